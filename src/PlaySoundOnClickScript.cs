@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PlaySoundOnClickScript : MonoBehaviour 
+{
+	void Start () 
+	{
+	}
+	
+	void Update () 
+	{
+	}
+}
