@@ -26,7 +26,7 @@ public class AchievementInfo : MonoBehaviour
     }
 	
 	public string Description {
-        get { return string.Format(Localization.Localize("A-" + key), targets[step]); }
+        get { return string.Format(Localization.Localize("A-" + key), targets[Math.Min(step, targets.Length-1)]); }
     }
 	
     private int _step {

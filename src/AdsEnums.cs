@@ -13,11 +13,6 @@ public delegate void Callback< T, U >( T arg1, U arg2 );
 
 public delegate void Callback< T, U, V >( T arg1, U arg2, V arg3);
 
-/// <summary>
-/// A null DateTime lets the handler get a result with no time.
-/// </summary>
-public delegate void NetworkTimeAction( System.Nullable< System.DateTime > datetime );
-
 public delegate void ICTAction( ICT timer );
 
 public enum ICTType

@@ -731,7 +731,7 @@ public class DataManager : MonoBehaviour {
                     dis = "Ninja Runner";
                     break;
                 }
-                UIManager.Instance.ShowAlert("Upgrades",dis+" is already Maximum");
+                UIManager.Instance.ShowAlert("Upgrades",dis+" is already Maximum", null, null);
             }
         }
         return false;

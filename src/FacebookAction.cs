@@ -19,7 +19,7 @@ public class FacebookAction : MonoBehaviour
 			switch (action)
 			{
 				case Action.Share:
-					FacebookInitialize.Utils.ShareToMyWall();
+					FacebookInitialize.Utils.ShareToMyWall(true);
 					break;
 				case Action.Invite:
 					FacebookInitialize.Utils.InviteMyFriends();

@@ -519,7 +519,7 @@ public class FacebookUtils
 			UnityEngine.Debug.Log("InitMyScore...");
 			// Sets the score to 0 when the user has no score for this app yet, so that the user
 			// appears in score queries.
-			FB.API("/me/score", HttpMethod.GET, (result) => {
+			FB.API("/me/scores", HttpMethod.GET, (result) => {
 				Dictionary<string, object> dict;
 				if (result.TryParse(out dict)) {
 					UnityEngine.Debug.Log("InitMyScore:");

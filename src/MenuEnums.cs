@@ -16,7 +16,8 @@ public enum MenuStates
 	ObjectivesCompletedMenu,
     ContinueMenu,
     PreGameBoostMenu,
-    QAMenu
+    QAMenu,
+    INVALID = -1
 }
 
 public enum ObjectivesTypes

@@ -313,10 +313,9 @@ public class MissionsManager : MonoBehaviour {
 			var model = missions[i];
             GameObject obj = new GameObject(string.Format("Mission{0} - {1}", i, model.key));
             var info = obj.AddComponent<MissionInfo>();
-            // Daily status comes from array position: models at an index at or above
-            // DailyMission1's value are daily. The missions array order must therefore match the
-            // enum.
-            info.Initialize(model, OnComplete, OnReward, OnSkip, i >= (int)DailyIdx);
+            // Daily status comes from the model's key, as in OnComplete and OnReward: keys at or
+            // above DailyMission1 are daily.
+            info.Initialize(model, OnComplete, OnReward, OnSkip, model.key >= DailyIdx);
 			if(info.isActive)
             {
                 obj.transform.parent = activeMission.transform;

@@ -138,7 +138,7 @@ public class MoreCoinMenuScript : Menu
 	void ReFreshScroller()
 	{
 		// The scroll is reset, then the grid is laid out again so hidden packs leave no gaps.
-		moreMenuScroll.transform.localPosition = defaultPosition;
+		moreMenuScroll.transform.localPosition = moreMenuScrollDefaultPos;
 		moreMenuScroll.ResetPosition();
 		moreMenuScroll.SetValue(1);
 		moreScrollUIGrid.repositionNow = true;

@@ -551,7 +551,7 @@ public class Player : StateImplementor
 		GameManager.Instance.PlayerController.DisableGravity();
 		GameManager.Instance.PlayerController.StopJumpInput();
 		
-		if (playerController.WallSide == PlayerController.WallPosition.Left)
+		if (playerController.WallSide == RunOnWallTrigger.WallSide.LeftSide)
 		{
 			currentAnimationClipName = "left_wall_run_start";
 		}
@@ -605,7 +605,7 @@ public class Player : StateImplementor
 		SoundsManager.Instance.PlaySoundEffect(SoundsManager.LevelSoundsEnum.PlayerJump, false);
 
 		playerController.AllowToQueueJump();
-		if (playerController.WallSide == PlayerController.WallPosition.Left)
+		if (playerController.WallSide == RunOnWallTrigger.WallSide.LeftSide)
 		{
 			currentAnimationClipName = "left_wall_run_loop";
 			mAnimation[currentAnimationClipName].speed = 1.2f;
@@ -677,7 +677,7 @@ public class Player : StateImplementor
 	{
 		SoundsManager.Instance.PlaySoundEffect(SoundsManager.LevelSoundsEnum.WallRunningLanding, false);
 		
-		if (playerController.WallSide == PlayerController.WallPosition.Left)
+		if (playerController.WallSide == RunOnWallTrigger.WallSide.LeftSide)
 		{
 			currentAnimationClipName = "left_wall_run_end";
 			mAnimation[currentAnimationClipName].speed = 0.5f;

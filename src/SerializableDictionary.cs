@@ -47,7 +47,10 @@ public class SerializableDictionary<TKey,TValue> : Dictionary<TKey,TValue> , IXm
     public void ReadXml(System.Xml.XmlReader reader)
     {
         // 从根元素向数据下移
+        bool wasEmpty = reader.IsEmptyElement;
         reader.Read();
+        if (wasEmpty)
+            return;
 
         XmlSerializer keySerializer = new XmlSerializer(typeof(TKey));
         System.Xml.Serialization.XmlSerializer valueSerializer = new XmlSerializer(typeof(TValue));
@@ -76,6 +79,7 @@ public class SerializableDictionary<TKey,TValue> : Dictionary<TKey,TValue> , IXm
             // the end element.
             reader.MoveToContent();
         }
+        reader.ReadEndElement();
     }
 
     public XmlSchema GetSchema()

@@ -105,12 +105,12 @@ public class StatsManager : MonoBehaviour
 	
 	
     /// <summary>
-    /// Adds val to the stored total, so a positive val grows the balance and a negative val lowers
-    /// it. Despite the name, a purchase must pass a negative amount. The change is saved at once.
+    /// Takes val from the stored total, so a purchase passes a positive amount and a reward a
+    /// negative one. The change is saved at once.
     /// </summary>
     public void DecreaseGoldCoins(int val)
     {
-        totalGoldCoins += val;
+        totalGoldCoins -= val;
 		SaveGoldToPlayerPrefs();
 
         // A positive val is reported as TotalCostCoins and a negative one as TotalCoins with its

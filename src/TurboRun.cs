@@ -22,9 +22,9 @@ public class TurboRun : PowerUp
 	{
 		base.OnPickup(playerGO);
 
-		// Requires purchaseCount of at least 1. Count 1 reads 200, and 200 / 50 gives 4; integer
-		// division drops remainders.
-		powerUpDuration = Duration[DataManager .Instance.GetPowerUpData(PowerUpTypes.TurboRun).purchaseCount-1] / SpeedBoost;
+		// Indexed by purchaseCount like Invisibility and MegaCoin. Count 1 reads 200, and 200 / 50
+		// gives 4; integer division drops remainders.
+		powerUpDuration = Duration[DataManager .Instance.GetPowerUpData(PowerUpTypes.TurboRun).purchaseCount] / SpeedBoost;
 
 		GameManager.Instance.AddPowerupCount();
 		

@@ -154,7 +154,7 @@ namespace Lanbenex
 				GameManager.Instance.PlayerController.RessurectAfterDeath();
                 //We need to update achievements this way after the second run because part of the distance is spent on the previous run
                 //before the sync data from achievements is called in a current game.
-                GameManager.Instance.DataForAchievementsProgress.NumberOfTripStartDistance = GameManager.Instance.Player.distanceTravelled;
+                GameManager.Instance.DataForAchievementsProgress.NumberOfTripStartDistance = GameManager.Instance.PlayerController.DistanceTravelled;
                 AchievementManager.Instance.UpdateAchievements();
             }
 			else

@@ -287,7 +287,7 @@ namespace Lanbenex
         public void OnTweetClicked ()
         {
             DataManager.Instance.Play_ButtonClickSound();
-            DataManager.Instance.Tweet();
+            DataManager.Instance.Tweet(true);
             Debug.Log("RestartMenuScript::TweetClicked");
         }
         

@@ -17,7 +17,7 @@ namespace PlayHaven {
 			PlayHavenInitialize.CheckAlive( gameObject );
 		}
 	
-		private void OnEnabled()
+		private void OnEnable()
 		{
 			PlayHavenInitialize.CheckAlive( gameObject );
 		}
