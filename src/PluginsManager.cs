@@ -209,18 +209,19 @@ public class PluginsManager : MonoBehaviour
 	}
 	//Store manager methods
 	public static void RequestPackage( string productid =" " ){
+		IapAdapter.RequestProducts(StoreKitKeys);
 	}
 	
 	public static void RestoreStoreKitTransactions(){
-		
+		IapAdapter.Restore();
 	}
 	
 	public static void PurchasePackage(int index){
-		
+		PurchasePackage(DataManager.Instance.packagesPricesData[index - 1].ID);
 	}
 
    public static void PurchasePackage(string productID){
-        
+        IapAdapter.Purchase(productID);
     }
 	
 	//Flurry methods

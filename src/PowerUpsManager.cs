@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Runs the timed power-ups by type (seconds of game time, frozen while paused): starts the effect
+/// on the player, warns warningTime before the end, ends it. Picking an active one again restarts
+/// its time.
+/// </summary>
+public class PowerUpsManager : MonoBehaviour
+{
+	private static PowerUpsManager _instance = null;
+	public static PowerUpsManager Instance
+	{
+		get
+		{
+			if (_instance == null)
+				_instance = FindObjectOfType(typeof(PowerUpsManager)) as PowerUpsManager;
+			return _instance;
+		}
+	}
+
+	public int turboRunSpeed = 50;
+	public float warningTime = 2f;
+
+	private Dictionary<PowerUpTypes, float> timeLeft = new Dictionary<PowerUpTypes, float>();
+	private List<PowerUpTypes> warned = new List<PowerUpTypes>();
+
+	public bool IsBoostActivated
+	{
+		get { return timeLeft.ContainsKey(PowerUpTypes.TurboRun); }
+	}
+
+	public bool IsInvisibilityActivated
+	{
+		get { return timeLeft.ContainsKey(PowerUpTypes.Invisibility); }
+	}
+
+	public bool IsRessurectionActivated
+	{
+		get { return timeLeft.ContainsKey(PowerUpTypes.Ressurection); }
+	}
+
+	public void PickedPowerUp(PowerUpTypes type, float duration)
+	{
+		bool active = timeLeft.ContainsKey(type);
+		timeLeft[type] = active ? Mathf.Max(timeLeft[type], duration) : duration;
+		if (!active)
+			Begin(type, false);
+		else if (warned.Remove(type))
+			Begin(type, true);
+	}
+
+	public void CancelPickedPowerUp(PowerUpTypes type)
+	{
+		if (timeLeft.ContainsKey(type))
+			End(type);
+	}
+
+	public void ClearAll()
+	{
+		foreach (PowerUpTypes type in new List<PowerUpTypes>(timeLeft.Keys))
+			End(type);
+	}
+
+	private void Update()
+	{
+		if (timeLeft.Count == 0 || GameManager.Instance.IsPaused())
+			return;
+
+		foreach (PowerUpTypes type in new List<PowerUpTypes>(timeLeft.Keys))
+		{
+			float left = timeLeft[type] -= Time.deltaTime;
+			if (left <= 0)
+			{
+				End(type);
+			}
+			else if (left <= warningTime && !warned.Contains(type))
+			{
+				warned.Add(type);
+				Warn(type);
+			}
+		}
+	}
+
+	// again: picked again during its warning, so the full effect comes back.
+	private void Begin(PowerUpTypes type, bool again)
+	{
+		PlayerController controller = GameManager.Instance.PlayerController;
+		if (type == PowerUpTypes.TurboRun)
+		{
+			if (again)
+			{
+				controller.wantedSpeed = controller.Speed = turboRunSpeed;
+				PowerUpEffectManager.instance.ActivatePowerUp(type);
+			}
+			else
+			{
+				controller.ActivateTurboSpeed(turboRunSpeed);
+			}
+		}
+		else if (type == PowerUpTypes.Invisibility)
+		{
+			GameManager.Instance.Player.ActivateInvisibility();
+		}
+	}
+
+	private void Warn(PowerUpTypes type)
+	{
+		if (type == PowerUpTypes.TurboRun)
+		{
+			GameManager.Instance.PlayerController.SendMessage("TurboSpeedWarningSpeed", turboRunSpeed);
+		}
+		else if (type == PowerUpTypes.Invisibility)
+		{
+			GameManager.Instance.PlayerController.InvisibilityWarning();
+			GameManager.Instance.Player.WarningPowerUp();
+		}
+	}
+
+	private void End(PowerUpTypes type)
+	{
+		timeLeft.Remove(type);
+		warned.Remove(type);
+		if (type == PowerUpTypes.TurboRun)
+		{
+			GameManager.Instance.PlayerController.DeactivateTurboSpeed(turboRunSpeed);
+			PowerUpEffectManager.instance.DeactivatePowerUp(type);
+			SoundsManager.Instance.StopSound(SoundsManager.LevelSoundsEnum.FireSpeedLoop);
+		}
+		else if (type == PowerUpTypes.Invisibility)
+		{
+			GameManager.Instance.Player.DeactivateInvisibility();
+			GameManager.Instance.Player.StopBlinking();
+		}
+	}
+}

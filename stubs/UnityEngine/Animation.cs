@@ -1,0 +1,95 @@
+// Stand-in for Unity's legacy Animation: named clips with a length; playing states advance with time and speed, Once stops at the end.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+    public class AnimationClip : Object
+    {
+        public float length { get; set; }
+        public WrapMode wrapMode { get; set; }
+    }
+
+    [System.Serializable]
+    public class AnimationState
+    {
+        internal AnimationState(AnimationClip clip, string name, WrapMode wrapMode) { this.clip = clip; this.name = name; this.wrapMode = wrapMode; }
+
+        public AnimationClip clip { get; private set; }
+        public string name { get; set; }
+        public bool enabled { get; set; }
+        public float speed { get; set; } = 1f;
+        public float time { get; set; }
+        public float weight { get; set; } = 1f;
+        public int layer { get; set; }
+        public WrapMode wrapMode { get; set; }
+        public float length { get { return clip.length; } }
+        public float normalizedTime { get { return length > 0f ? time / length : 1f; } set { time = value * length; } }
+
+        internal void Advance(float dt)
+        {
+            if (!enabled) return;
+            time += dt * speed;
+            WrapMode mode = wrapMode != WrapMode.Default ? wrapMode : clip.wrapMode;
+            if (mode == WrapMode.Loop || mode == WrapMode.PingPong) { if (length > 0f) time = Mathf.Repeat(time, length); }
+            else if (mode == WrapMode.ClampForever) time = Mathf.Clamp(time, 0f, length);
+            else if (time >= length || time < 0f) { enabled = false; time = 0f; }
+        }
+    }
+
+    public class Animation : Behaviour, IEnumerable
+    {
+        readonly List<AnimationState> states = new List<AnimationState>();
+        WrapMode mode;
+
+        public AnimationClip clip { get; set; }
+
+        public WrapMode wrapMode
+        {
+            get { return mode; }
+            set { mode = value; foreach (var s in states) s.wrapMode = value; }
+        }
+
+        public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
+        public bool isPlaying { get { return states.Exists(s => s.enabled); } }
+
+        public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
+        public AnimationClip GetClip(string name) { var s = this[name]; return s != null ? s.clip : null; }
+        public bool IsPlaying(string name) { var s = this[name]; return s != null && s.enabled; }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            states.RemoveAll(s => s.name == newName);
+            states.Add(new AnimationState(clip, newName, mode));
+            if (this.clip == null) this.clip = clip;
+        }
+
+        public bool Play() { return clip != null && Play(states.Find(s => s.clip == clip)?.name ?? clip.name); }
+
+        public bool Play(string name)
+        {
+            var state = this[name];
+            if (state == null) { Debug.LogWarning("The animation state " + name + " could not be played because it couldn't be found!"); return false; }
+            foreach (var s in states)
+                if (s != state && s.layer == state.layer) { s.enabled = false; s.time = 0f; }
+            state.enabled = true;
+            state.weight = 1f;
+            return true;
+        }
+
+        public void CrossFade(string name) { Play(name); }
+        public void CrossFade(string name, float fadeLength) { Play(name); }
+
+        public void Stop() { foreach (var s in states) { s.enabled = false; s.time = 0f; } }
+        public void Stop(string name) { var s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
+
+        public static void Internal_AdvanceAll(float dt)
+        {
+            foreach (Animation a in FindObjectsOfType(typeof(Animation)))
+                if (a.enabled && a.gameObject.activeInHierarchy)
+                    foreach (var s in a.states) s.Advance(dt);
+        }
+    }
+}
