@@ -40,12 +40,10 @@ public class AchievementManager : MonoBehaviour
 	}
 
 	void Update() {
-		// A run starts when the HUD comes up from the main or pre-game screen: what was earned
-		// before is no longer recent.
+		// A run starts when the HUD comes up from the main or pre-game screen (not back from a
+		// pause or continue): what was earned before is no longer recent.
 		UIState state = UIManager.Instance != null ? UIManager.Instance.currentState : null;
-		if (state == lastSeenState)
-			return;
-		if ((state is GameHudUIState || state is TutorialHudUIState) && (lastSeenState is MainUIState || lastSeenState is PreGameUIState))
+		if (state != lastSeenState && state is GameHudUIState && (state.lastState is MainUIState || state.lastState is PreGameUIState))
 			recentAchievements.Clear();
 		lastSeenState = state;
 	}

@@ -225,7 +225,6 @@ public class GameManager : StateImplementor
 		BonusMeter.Instance.ResetMeterLevel();
 		MissionsManager.Singleton.Reset();
 		AchievementsManager.Singleton.Reset();
-		DataManager.Instance.SetScore(0);
 		DataManager.Instance.SetCoins(0);
 	}
 

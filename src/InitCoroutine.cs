@@ -108,7 +108,7 @@ public class ICT
 	/// Returns false once the timer is closed.
 	/// </summary>
 	internal bool Advance(float deltaTime) {
-		if (running && (elapsed += deltaTime) >= seconds) {
+		if (running && (elapsed += deltaTime) >= seconds - 0.0001f) {
 			elapsed = 0;
 			running = type == ICTType.Loop;
 			if (!tick())

@@ -102,7 +102,7 @@ namespace UnityEngine
             var list = new List<FieldInfo>();
             for (Type c = t; c != null && c != typeof(Object) && c != typeof(Component) && c != typeof(Behaviour) && c != typeof(MonoBehaviour) && c != typeof(object) && c != typeof(ValueType); c = c.BaseType)
                 foreach (FieldInfo f in c.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.Attributes & FieldAttributes.NotSerialized) == 0 && !typeof(Delegate).IsAssignableFrom(f.FieldType)) list.Add(f);
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(Delegate).IsAssignableFrom(f.FieldType)) list.Add(f);
             return fieldCache[t] = list.ToArray();
         }
 
@@ -139,7 +139,7 @@ namespace UnityEngine
                     for (int i = 0; i < a.Length; i++) r.SetValue(CopyValue(a.GetValue(i), map), i);
                 return r;
             }
-            if ((t.Attributes & TypeAttributes.Serializable) == 0) return v;
+            if (!t.IsDefined(typeof(SerializableAttribute), false)) return v;
             object c = MemberwiseCloneOf(v);
             map[v] = c;
             CopyFields(v, c, t, map);
