@@ -22,11 +22,8 @@ namespace UnityEngine
         public bool enabled { get; set; }
         public float speed { get; set; } = 1f;
         public float time { get; set; }
-        public float weight { get; set; } = 1f;
-        public int layer { get; set; }
         public WrapMode wrapMode { get; set; }
         public float length { get { return clip.length; } }
-        public float normalizedTime { get { return length > 0f ? time / length : 1f; } set { time = value * length; } }
 
         internal void Advance(float dt)
         {
@@ -73,9 +70,8 @@ namespace UnityEngine
             var state = this[name];
             if (state == null) { Debug.LogWarning("The animation state " + name + " could not be played because it couldn't be found!"); return false; }
             foreach (var s in states)
-                if (s != state && s.layer == state.layer) { s.enabled = false; s.time = 0f; }
+                if (s != state) { s.enabled = false; s.time = 0f; }
             state.enabled = true;
-            state.weight = 1f;
             return true;
         }
 

@@ -31,8 +31,6 @@ namespace UnityEngine
         }
 
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
-        public static void LoadLevel(string name) { EngineLoop.LoadScene(name, false); }
-        public static void LoadLevelAdditive(string name) { EngineLoop.LoadScene(name, true); }
         public static AsyncOperation LoadLevelAsync(string name) { return EngineLoop.LoadScene(name, false); }
         public static AsyncOperation LoadLevelAdditiveAsync(string name) { return EngineLoop.LoadScene(name, true); }
     }

@@ -1,5 +1,4 @@
 // Stand-in for Unity's Input: keys, mouse buttons and acceleration fed by the host (no touches); Down/Up last one frame.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,32 +13,12 @@ namespace UnityEngine
         Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
-        public TouchPhase phase { get; set; }
-    }
-
     public static class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        static readonly Dictionary<string, KeyCode> names = new Dictionary<string, KeyCode>(StringComparer.OrdinalIgnoreCase)
-        { { "up", KeyCode.UpArrow }, { "down", KeyCode.DownArrow }, { "left", KeyCode.LeftArrow }, { "right", KeyCode.RightArrow },
-          { "enter", KeyCode.Return }, { "left shift", KeyCode.LeftShift }, { "right shift", KeyCode.RightShift } };
-
         public static Vector3 simulatedAcceleration;
         public static Vector3 acceleration { get { return simulatedAcceleration; } }
-        public static Vector3 mousePosition { get; set; }
-        public static Touch[] touches { get { return new Touch[0]; } }
-        public static int touchCount { get { return touches.Length; } }
-        public static bool anyKey { get { return held.Count > 0; } }
-        public static bool anyKeyDown { get { return down.Count > 0; } }
+        public static int touchCount { get { return 0; } }
 
         public static void SimulateKey(KeyCode key, bool isDown)
         {
@@ -49,25 +28,12 @@ namespace UnityEngine
 
         public static void SimulateMouseButton(int button, bool isDown) { SimulateKey(KeyCode.Mouse0 + button, isDown); }
 
-        public static Touch GetTouch(int index) { return touches[index]; }
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetKey(string name) { return GetKey(Parse(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-
-        static KeyCode Parse(string name)
-        {
-            KeyCode k;
-            if (names.TryGetValue(name, out k)) return k;
-            if (name.Length == 1 && char.IsDigit(name[0])) return KeyCode.Alpha0 + (name[0] - '0');
-            if (Enum.TryParse(name.Replace(" ", ""), true, out k)) return k;
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
-        }
 
         public static void Internal_EndFrame()
         {
@@ -77,7 +43,7 @@ namespace UnityEngine
         public static void Internal_Reset()
         {
             held.Clear(); down.Clear(); up.Clear();
-            simulatedAcceleration = Vector3.zero; mousePosition = Vector3.zero;
+            simulatedAcceleration = Vector3.zero;
         }
     }
 }

@@ -81,10 +81,7 @@ namespace UnityEngine
         public override Bounds bounds { get { return Capsule(center, radius, height, direction); } }
     }
 
-    public class Rigidbody : Component
-    {
-        public bool isKinematic { get; set; }
-    }
+    public class Rigidbody : Component { }
 
     public class CharacterController : Collider
     {
@@ -94,7 +91,6 @@ namespace UnityEngine
         public float stepOffset { get; set; } = 0.3f;
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
-        public CollisionFlags collisionFlags { get; private set; }
         public override Bounds bounds { get { return Capsule(center, radius, height, 1); } }
 
         bool Within(Transform t)
@@ -126,7 +122,7 @@ namespace UnityEngine
             transform.position += delta;
             velocity = Time.deltaTime > 0f ? delta / Time.deltaTime : Vector3.zero;
             isGrounded = (flags & CollisionFlags.Below) != 0;
-            return collisionFlags = flags;
+            return flags;
         }
     }
 
