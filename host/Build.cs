@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Lanbenex;
+using UnityEngine;
+
+// Helpers that make scene objects the way the editor would: a child with components, inspector fields set by name.
+public static class Build
+{
+    const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+    public static GameObject Obj(string name, GameObject parent = null, bool active = true)
+    {
+        var go = new GameObject(name);
+        if (!active) go.SetActive(false);
+        if (parent != null) go.transform.parent = parent.transform;
+        return go;
+    }
+
+    // Adds a component and sets its fields from name/value pairs.
+    public static T Add<T>(this GameObject go, params object[] fields) where T : Component
+    {
+        var c = go.AddComponent<T>();
+        Set(c, fields);
+        return c;
+    }
+
+    // Child object carrying one component with fields set.
+    public static T Child<T>(this GameObject parent, string name, params object[] fields) where T : Component
+    {
+        return Obj(name, parent).Add<T>(fields);
+    }
+
+    public static void Set(object target, params object[] fields)
+    {
+        for (int i = 0; i + 1 < fields.Length; i += 2)
+            SetOne(target, (string)fields[i], fields[i + 1]);
+    }
+
+    static void SetOne(object target, string name, object value)
+    {
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, All | BindingFlags.DeclaredOnly);
+            if (f != null) { f.SetValue(target, Convert(value, f.FieldType)); return; }
+            var p = t.GetProperty(name, All | BindingFlags.DeclaredOnly);
+            if (p != null && p.CanWrite) { p.SetValue(target, Convert(value, p.PropertyType)); return; }
+        }
+        throw new MissingMemberException(target.GetType().Name, name);
+    }
+
+    // Lets the builder pass a GameObject where a component is wanted (and the reverse), as the editor's drag and drop does.
+    static object Convert(object v, Type type)
+    {
+        if (v == null || type.IsInstanceOfType(v)) return v;
+        if (v is GameObject go && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
+        if (v is Component c && type == typeof(GameObject)) return c.gameObject;
+        if (v is Component c2 && typeof(Component).IsAssignableFrom(type)) return c2.GetComponent(type);
+        if (type.IsArray && v is Array a)
+        {
+            var r = Array.CreateInstance(type.GetElementType(), a.Length);
+            for (int i = 0; i < a.Length; i++) r.SetValue(Convert(a.GetValue(i), type.GetElementType()), i);
+            return r;
+        }
+        if (type.IsEnum) return Enum.ToObject(type, v);
+        return System.Convert.ChangeType(v, type);
+    }
+
+    // Fills every unset widget field of c with a child named after the field, as the editor's wiring would.
+    public static void Fill(Component c, params string[] skip)
+    {
+        for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+            foreach (var f in t.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                if (f.GetValue(c) == null && Array.IndexOf(skip, f.Name) < 0 && Widget(c.gameObject, f.Name, f.FieldType) is object w)
+                    f.SetValue(c, w);
+    }
+
+    static object Widget(GameObject parent, string name, Type type)
+    {
+        if (type == typeof(GameObject)) return Obj(name, parent);
+        if (type == typeof(Transform)) return Obj(name, parent).transform;
+        if (type == typeof(ValueEditScript)) return Text(parent, name);
+        if (type == typeof(UIButton)) { var b = Obj(name, parent); b.AddComponent<BoxCollider>(); return b.AddComponent<UIButton>(); }
+        if (type == typeof(UITweener)) type = typeof(TweenScale);
+        if (type == typeof(UIProgressBar)) type = typeof(UISlider);
+        if (type.IsAbstract || !typeof(MonoBehaviour).IsAssignableFrom(type) || type.Assembly != typeof(UILabel).Assembly) return null;
+        return Obj(name, parent).AddComponent(type);
+    }
+
+    // A label written through ValueEditScript, as the HUD and result screens use.
+    public static ValueEditScript Text(GameObject parent, string name)
+    {
+        var go = Obj(name, parent);
+        go.AddComponent<UILabel>();
+        return go.Add<ValueEditScript>("ObjectType", ValueEditObjects.Text);
+    }
+
+    // One NGUI control per public handler of the screen: a button for a parameterless one, a toggle for bool, a slider for float.
+    public static Dictionary<string, GameObject> Handlers(UIState screen)
+    {
+        var made = new Dictionary<string, GameObject>();
+        foreach (var m in screen.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+        {
+            var ps = m.GetParameters();
+            if (m.IsSpecialName || m.ReturnType != typeof(void) || made.ContainsKey(m.Name) || !typeof(UIState).IsAssignableFrom(m.GetBaseDefinition().DeclaringType)
+                || ps.Length > 1 || (ps.Length == 1 && ps[0].ParameterType != typeof(bool) && ps[0].ParameterType != typeof(float)))
+                continue;
+            var go = Obj(m.Name, screen.gameObject);
+            go.AddComponent<BoxCollider>();
+            var call = m;
+            if (ps.Length == 0)
+                EventDelegate.Add(go.AddComponent<UIButton>().onClick, () => call.Invoke(screen, null));
+            else if (ps[0].ParameterType == typeof(bool))
+            {
+                var toggle = go.AddComponent<UIToggle>();
+                toggle.value = true;
+                EventDelegate.Add(toggle.onChange, () => call.Invoke(screen, new object[] { toggle.value }));
+            }
+            else
+            {
+                var slider = go.AddComponent<UISlider>();
+                EventDelegate.Add(slider.onChange, () => call.Invoke(screen, new object[] { slider.value }));
+            }
+            made[m.Name] = go;
+        }
+        return made;
+    }
+
+    public static AnimationClip Clip(string name, float length)
+    {
+        return new AnimationClip { name = name, length = length };
+    }
+
+    // A legacy Animation holding the named clips (name, length pairs).
+    public static Animation Anim(GameObject go, params object[] clips)
+    {
+        var a = go.AddComponent<Animation>();
+        for (int i = 0; i + 1 < clips.Length; i += 2)
+            a.AddClip(Clip((string)clips[i], System.Convert.ToSingle(clips[i + 1])), (string)clips[i]);
+        return a;
+    }
+
+    public static BoxCollider Box(GameObject go, Vector3 center, Vector3 size, bool trigger)
+    {
+        var b = go.AddComponent<BoxCollider>();
+        b.center = center;
+        b.size = size;
+        b.isTrigger = trigger;
+        return b;
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts clean: its own data folder, an empty engine, and xData's once-per-process state cleared as a new process would have it.
+static class Kit
+{
+    public static void Fresh()
+    {
+        var dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+        EngineLoop.Reset();
+        ClearStatics();
+    }
+
+    // Quits (xData writes its files), then starts again on the same data folder.
+    public static void Restart()
+    {
+        EngineLoop.Quit();
+        EngineLoop.Reset();
+        ClearStatics();
+        new GameObject("xData").AddComponent<xData>();
+    }
+
+    // Runners of earlier tests stay subscribed to the static gesture events; a new process would have none.
+    static void ClearStatics()
+    {
+        const BindingFlags S = BindingFlags.Static | BindingFlags.NonPublic;
+        typeof(xData).GetField("isInstantiated", S).SetValue(null, false);
+        typeof(xDataPrefs).GetField("uniqueIdentifier", S).SetValue(null, null);
+        foreach (var f in typeof(FingerGestures).GetFields(S).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            f.SetValue(null, null);
+    }
+
+    // The start as a returning player (tutorial done) with some coins saved, on the main menu.
+    public static Commands Menu(int coins = 0)
+    {
+        Fresh();
+        PlayerPrefs.SetInt("firstRunTutorialIsDone", 1);
+        PlayerPrefs.SetInt("totalCoins", coins);
+        var c = GameScene.Start();
+        c.Run("click OnButtonTapToPlayClicked");
+        return c;
+    }
+
+    public static Commands Play(int coins = 0)
+    {
+        var c = Menu(coins);
+        c.Run("click OnButtonPlayClicked");
+        return c;
+    }
+
+    public static string Show(this Commands c) => c.Run("show");
+
+    // The first number after "key: " in the show output.
+    public static float Get(this Commands c, string key)
+    {
+        var line = c.Show().Split('\n').First(l => l.TrimStart().StartsWith(key + ": "));
+        var v = line.Substring(line.IndexOf(": ") + 2).Split(' ')[0].Replace(",", "");
+        return float.Parse(v, CultureInfo.InvariantCulture);
+    }
+
+    public static string Player(this Commands c) => c.Show().Split('\n').First(l => l.StartsWith("player: ")).Split(' ')[1];
+
+    public static string Screen(this Commands c) => c.Show().Split('\n')[0].Substring("screen: ".Length);
+
+    // Runs frames until the runner has covered the distance.
+    public static void RunTo(this Commands c, float distance)
+    {
+        for (int i = 0; i < 900 && c.Get("distance") < distance; i++) c.Run("frames 1");
+    }
+}
