@@ -25,10 +25,13 @@ public static class Build
         return c;
     }
 
-    // Child object carrying one component with fields set.
-    public static T Child<T>(this GameObject parent, string name, params object[] fields) where T : Component
+    // A tween that waits to be played, as the code's tweens are set in the editor.
+    public static T Tween<T>(this GameObject go, float duration, params object[] fields) where T : UITweener
     {
-        return Obj(name, parent).Add<T>(fields);
+        var t = go.Add<T>(fields);
+        t.duration = duration;
+        t.enabled = false;
+        return t;
     }
 
     public static void Set(object target, params object[] fields)
@@ -81,7 +84,7 @@ public static class Build
         if (type == typeof(Transform)) return Obj(name, parent).transform;
         if (type == typeof(ValueEditScript)) return Text(parent, name);
         if (type == typeof(UIButton)) { var b = Obj(name, parent); b.AddComponent<BoxCollider>(); return b.AddComponent<UIButton>(); }
-        if (type == typeof(UITweener)) type = typeof(TweenScale);
+        if (typeof(UITweener).IsAssignableFrom(type)) return Obj(name, parent).Tween<TweenScale>(1f);
         if (type == typeof(UIProgressBar)) type = typeof(UISlider);
         if (type.IsAbstract || !typeof(MonoBehaviour).IsAssignableFrom(type) || type.Assembly != typeof(UILabel).Assembly) return null;
         return Obj(name, parent).AddComponent(type);

@@ -27,6 +27,7 @@ public class Commands
                 case "tap": FingerGestures.RaiseTap(Vector2.zero); return Frame();
                 case "tilt": Input.simulatedAcceleration = new Vector3(Num(arg), 0, 0); return Frame();
                 case "key": return Key(arg);
+                case "background": EngineLoop.SendApplicationPause(true); EngineLoop.Step(1); EngineLoop.SendApplicationPause(false); return Frame();
                 case "show": return Show();
                 case "quit": Quit(); return "bye";
                 default: return "unknown command: " + parts[0];
@@ -82,7 +83,7 @@ public class Commands
         var go = Find(parts.Length > 1 ? parts[1] : "");
         if (go == null)
         {
-            GUI.QueueClick(arg);
+            GUI.QueueClick(arg.Replace("\\n", "\n"));
             return Frame();
         }
         var slider = go.GetComponent<UISlider>();
@@ -102,6 +103,7 @@ public class Commands
         if (screen != null)
             foreach (var l in screen.GetComponentsInChildren<UILabel>())
                 if (!string.IsNullOrEmpty(l.text)) sb.AppendLine("  " + l.name + ": " + l.text.Replace("\n", " "));
+        GameScene.ShowMenus(sb);
         var gm = GameManager.Instance;
         var dm = DataManager.Instance;
         if (dm != null) sb.AppendLine("coins: " + dm.GetTotalCoins());

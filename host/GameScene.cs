@@ -24,12 +24,7 @@ public static partial class GameScene
     static void BuildLoading()
     {
         Obj("xData").Add<xData>();
-        var ads = Obj("ADManager", null, false);
-        ads.Add<ADManager>("Ads", Obj("Ads", ads), "delayStart", 3);
-        Obj("PlayHaven", ads).Add<PlayHaven.PlayHavenInitialize>("MoreGamesPlacement", "more_games", "noStopPlacements", new string[0]);
-        ads.SetActive(true);
-        Obj("ChartBoost").Add<ChartBoostInitialize>();
-        Obj("SponsorPay").Add<SponsorPayInitialize>();
+        BuildAds();
 
         var loader = Obj("Loader", null, false);
         loader.Add<DontDestoryScript>();
@@ -58,6 +53,8 @@ public static partial class GameScene
         Obj("ShoppingMonitor").Add<ShoppingMonitor>();
         BuildChoosePlayer();
         BuildUI();
+        BuildMenus();
+        AdAnchors();
     }
 
     static MissionModel Mission(MissionEnum key, int[] targets, int[] rewards)

@@ -9,6 +9,8 @@ public static partial class GameScene
     public const float SegmentLength = 20f;
     // The track runs along +x from the origin, as the runner's lane keeping expects (it takes a zero lateral centre for the other axis).
     static readonly Quaternion Along = Quaternion.Euler(0, 90, 0);
+    // The ground's top: a revived runner is put back at (his radius - 1), which this keeps him standing on. The menu puts him at the origin, above it.
+    const float GroundY = -0.84f;
     static GameObject prefabs;
     static PowerBall coin;
 
@@ -39,7 +41,7 @@ public static partial class GameScene
 
         var pagoda = Pagoda();
         var generator = Obj("SegmentsGenerator", null, false);
-        generator.transform.position = new Vector3(SegmentLength / 2, 0, 0);
+        generator.transform.position = new Vector3(SegmentLength / 2, GroundY, 0);
         generator.transform.rotation = Along;
         generator.Add<SegmentsGenerator>("categories", new[] { Track() }, "tutorialCategory", Tutorial());
         generator.SetActive(true);
@@ -73,6 +75,7 @@ public static partial class GameScene
         Box(pagoda, new Vector3(0, 1, 0), new Vector3(4, 2, SegmentLength), true);
         Box(Obj("Ground", pagoda), new Vector3(0, -0.5f, 0), new Vector3(4, 1, SegmentLength), false);
         pagoda.Add<OnTriggerSendEventToObjectScript>("EventOnEnter", "", "EventOnStay", "", "EventOnExit", "PagodaSegmentExit");
+        pagoda.transform.position = new Vector3(0, GroundY, 0);
         pagoda.transform.rotation = Along;
         pagoda.SetActive(true);
         return pagoda;
@@ -181,7 +184,7 @@ public static partial class GameScene
         var exit = segment.NextSegmentPoints[0];
         exit.localPosition = new Vector3(2, 0, SegmentLength);
         exit.localRotation = Quaternion.Euler(0, 90, 0);
-        Part<DeathTrigger>(segment, "FallAtTurn", SegmentLength + 6, new Vector3(4, 2, 6), -3, "deathType", global::Player.DeathType.FallAtTurn);
+        Part<DeathTrigger>(segment, "FallAtTurn", SegmentLength + 6, new Vector3(4, 1, 8), -1.5f, "deathType", global::Player.DeathType.FallAtTurn);
         return segment;
     }
 
@@ -205,7 +208,7 @@ public static partial class GameScene
         var jump = Coins("JumpObstacle");
         Part<Obstacle>(jump, "LowBar", 16, new Vector3(4, 0.4f, 0.5f), 0.2f, "mainActionForDeathAnimation", Obstacle.ObstacleAvoidanceActions.Jump);
         var gap = Segment("Gap", global::Segment.SegmentTypes.Straight, false, 0, 8, 12, SegmentLength);
-        Part<DeathTrigger>(gap, "Hole", 10, new Vector3(4, 2, 4), -3, "deathType", global::Player.DeathType.FallInGap);
+        Part<DeathTrigger>(gap, "Hole", 14, new Vector3(4, 1, 12), -1.5f, "deathType", global::Player.DeathType.FallInGap);
         var slide = Segment("SlideObstacle");
         Part<Obstacle>(slide, "HighBar", 12, new Vector3(4, 1, 0.5f), 1.1f, "mainActionForDeathAnimation", Obstacle.ObstacleAvoidanceActions.Slide);
         var segments = new[]
@@ -222,13 +225,18 @@ public static partial class GameScene
         var lessons = new[]
         {
             TutorialSegment.LessonTypes.StartTiltLesson, TutorialSegment.LessonTypes.EndTiltLesson,
-            TutorialSegment.LessonTypes.StartJumpLesson, TutorialSegment.LessonTypes.EndJumpLesson,
-            TutorialSegment.LessonTypes.StartSlideLesson, TutorialSegment.LessonTypes.EndSlideLesson,
+            TutorialSegment.LessonTypes.StartJumpLesson, TutorialSegment.LessonTypes.Jump, TutorialSegment.LessonTypes.EndJumpLesson,
+            TutorialSegment.LessonTypes.StartSlideLesson, TutorialSegment.LessonTypes.Slide, TutorialSegment.LessonTypes.EndSlideLesson,
+            TutorialSegment.LessonTypes.StartBreakableObstacleLesson, TutorialSegment.LessonTypes.FatVaseObstacle, TutorialSegment.LessonTypes.EndBreakableObstacleLesson,
             TutorialSegment.LessonTypes.FinalWords, TutorialSegment.LessonTypes.TutorialEnd,
         };
         var segments = new Segment[lessons.Length];
         for (int i = 0; i < lessons.Length; i++)
             ((TutorialSegment)(segments[i] = Segment("Lesson-" + lessons[i], global::Segment.SegmentTypes.Straight, true))).lessonType = lessons[i];
+        // The lessons' obstacles: a bar to jump, a bar to slide under, a vase to break with a star.
+        Part<Obstacle>(segments[3], "LowBar", 16, new Vector3(4, 0.4f, 0.5f), 0.2f, "mainActionForDeathAnimation", Obstacle.ObstacleAvoidanceActions.Jump);
+        Part<Obstacle>(segments[6], "HighBar", 12, new Vector3(4, 1, 0.5f), 1.1f, "mainActionForDeathAnimation", Obstacle.ObstacleAvoidanceActions.Slide);
+        Part<Obstacle>(segments[9], "Vase", 16, new Vector3(4, 2, 0.5f), 1f, "mainActionForDeathAnimation", Obstacle.ObstacleAvoidanceActions.None);
         return new SegmentCategory { segments = segments, count = segments.Length, inOrder = true, trippingEnabled = false };
     }
 }

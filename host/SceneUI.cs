@@ -22,17 +22,19 @@ public static partial class GameScene
         Screen<TutorialHudUIState>(root, (s, b) =>
         {
             var arrows = new GameObject[5];
-            for (int i = 0; i < arrows.Length; i++) arrows[i] = s.gameObject.Child<TweenScale>(((TutorialArrowsOptions)i).ToString()).gameObject;
+            // Each arrow flashes, then hides itself.
+            for (int i = 0; i < arrows.Length; i++)
+                (arrows[i] = Obj(((TutorialArrowsOptions)i).ToString(), s.gameObject).Tween<TweenScale>(0.5f).gameObject).Add<DisableAfterTween>("disableAfterTime", 1.5f);
             var flying = Obj("tutorialFlyingMsg", s.gameObject);
             Set(s, "tutorialArrowsTweener", arrows, "SkipTutorialBtn", b["SkipTutorialButtonClicked"], "tutorialFlyingMsg", flying.AddComponent<UILabel>(),
-                "tutorialFlyingMsgTween", flying.Add<TweenScale>("duration", 1.5f));
+                "tutorialFlyingMsgTween", flying.Tween<TweenScale>(1.5f));
         });
         Screen<PauseUIState>(root);
         Screen<ContinueUIState>(root, (s, b) =>
         {
             var progress = Obj("progress", s.gameObject);
             progress.AddComponent<UISlider>();
-            var tween = progress.Add<TweenProgress>("duration", 5f, "from", 1f, "to", 0f);
+            var tween = progress.Tween<TweenProgress>(5f, "from", 1f, "to", 0f);
             EventDelegate.Add(tween.onFinished, s.ContinueCountdownFinished);
             Set(s, "tweenProgress", tween, "btnOK", b["OnOKClicked"], "btnYes", b["OnYesClicked"], "btnSkip", b["OnSkipClicked"]);
         });
@@ -40,8 +42,8 @@ public static partial class GameScene
         {
             var missions = Obj("Missions", s.gameObject);
             var details = Obj("Details", s.gameObject);
-            Set(s, "missions", MissionList(missions), "tweenerMissions", missions.Add<TweenPosition>("duration", 0.3f),
-                "tweenerDetails", details.Add<TweenPosition>("duration", 0.3f), "tweenerBtnMissions", b["ShowMissionsClicked"].Add<TweenScale>("duration", 0.3f),
+            Set(s, "missions", MissionList(missions), "tweenerMissions", missions.Tween<TweenPosition>(0.3f),
+                "tweenerDetails", details.Tween<TweenPosition>(0.3f), "tweenerBtnMissions", b["ShowMissionsClicked"].Tween<TweenScale>(0.3f),
                 "btnDetails", b["ShowDetailsClicked"].GetComponent<UIButton>());
             foreach (var f in new[] { "thisRunScore", "thisRunDistance", "thisRunCoins", "multiplyer", "deathDetail" })
                 Set(s, f, Text(details, f));
@@ -56,13 +58,12 @@ public static partial class GameScene
             }
             Set(s, "Close", b["OnButtonCloseClicked"]);
         });
-        Screen<StoreUIState>(root, (s, b) => Set(s, "UserCoins", Text(s.gameObject, "UserCoins")));
+        Screen<StoreUIState>(root, (s, b) => { Set(s, "UserCoins", Text(s.gameObject, "UserCoins")); Shop(s); });
         Screen<UpgradesUIState>(root, (s, b) => Upgrades(s, b));
-        Screen<SettingsUIState>(root);
-        Screen<MissionUIState>(root, (s, b) => Set(s, "missions", MissionList(Obj("Missions", s.gameObject))));
+        Screen<SettingsUIState>(root, Settings);
+        Screen<MissionUIState>(root, (s, b) => MissionScreen(s));
         Screen<DailyChallengeUIState>(root, (s, b) => DailyRewards(s.gameObject));
-        Screen<FriendsUIState>(root, (s, b) => Set(s, "Friends", Scores<FacebookScores, FacebookScore>(s.gameObject, "Friends"),
-            "Leaderboard", Scores<LeaderboardScores, LeaderboardScore>(s.gameObject, "Leaderboard")));
+        Screen<FriendsUIState>(root, Friends);
         Screen<ActivityIndicatorUIState>(root);
         Obj("SimpleLoadingScreen", root).AddComponent<SimpleLoadingScreen>();
         // The screens wake and hide themselves first; the manager then registers them and begins the first.
@@ -89,29 +90,28 @@ public static partial class GameScene
             meters[i] = m.Add<ValueEditScript>("ObjectType", ValueEditObjects.FilledSprite);
         }
         var multiplier = Text(go, "thisRunMultiplier");
-        multiplier.gameObject.AddComponent<TweenScale>();
         var bounce = multiplier.gameObject.AddComponent<BounceTweenScript>();
-        EventDelegate.Add(multiplier.GetComponent<TweenScale>().onFinished, bounce.TweenFinished);
+        EventDelegate.Add(multiplier.gameObject.Tween<TweenScale>(0.2f).onFinished, bounce.TweenFinished);
         var bonus = Text(go, "bonusScore");
         var achievement = Obj("achievement", go);
         var highScore = Obj("HighScore", go);
         highScore.AddComponent<UILabel>();
         var countDown = Obj("CountDown", go);
         countDown.AddComponent<UILabel>();
-        countDown.Add<TweenScale>("duration", 1f);
+        countDown.Tween<TweenScale>(1f);
         var coins = Obj("flyingCoins", go, false);
         var coin = Obj("coin", coins, false);
         coin.AddComponent<UISprite>();
-        var flight = coin.Add<TweenPositionWithRange>("duration", 0.5f, "fromOptions", new[] { Vector3.zero, new Vector3(-100, 0, 0), new Vector3(100, 0, 0) },
+        var flight = coin.Tween<TweenPositionWithRange>(0.5f, "fromOptions", new[] { Vector3.zero, new Vector3(-100, 0, 0), new Vector3(100, 0, 0) },
             "toMin", new Vector3(-200, 300, 0), "toMax", new Vector3(-150, 320, 0));
         coin.Add<DisableAfterTween>("disableAfterTime", 0.1f, "positionTweener", flight);
         var generator = coins.Add<FlyingCoinGeneratorScript>("coinPrefab", coin, "coinsToSave", 5,
             "spriteNames", new[] { "coin1", "coin2", "coin3", "coin4", "coin5", "coin6" });
         coins.SetActive(true);
         Set(s, "bonusMeter1", meters[0], "bonusMeter2", meters[1], "thisRunMultiplier", multiplier,
-            "bonusScore", bonus.gameObject.Add<TweenScale>("duration", 0.5f), "achivementTweener", achievement.Add<TweenScale>("duration", 1f),
+            "bonusScore", bonus.gameObject.Tween<TweenScale>(0.5f), "achivementTweener", achievement.Tween<TweenScale>(1f),
             "achivementsMsgLable", Obj("achivementsMsgLable", achievement).AddComponent<UILabel>(),
-            "HighScoreObject", highScore.Add<TweenScale>("duration", 1f),
+            "HighScoreObject", highScore.Tween<TweenScale>(1f),
             "CountDown", countDown.Add<CountDownScript>("startCounterValue", 3, "stopCounterValue", 0), "flyingCoinsObj", generator);
     }
 
@@ -120,6 +120,7 @@ public static partial class GameScene
     {
         var item = Obj("Item", Obj("List", parent)).AddComponent<UIMissionItem>();
         Fill(item);
+        MissionRow(item);
         return parent.Add<UIMissionItems>("ItemTemplate", item.gameObject);
     }
 
@@ -163,28 +164,5 @@ public static partial class GameScene
         }
         Fill(panel.Add<DailyRewards>("btnReceive", receive.GetComponent<UIButton>(), "days", days,
             "rewards", new List<int> { 100, 200, 300, 400, 500, 750, 1000 }));
-    }
-
-    // A friends or leaderboard panel: a grid holding the row template.
-    static TList Scores<TList, TRow>(GameObject screen, string name) where TList : Component where TRow : Component
-    {
-        var panel = Obj(name, screen);
-        panel.AddComponent<UIPanel>();
-        var grid = Obj("Grid", panel);
-        grid.AddComponent<UIGrid>();
-        var row = Obj("temp", grid).AddComponent<TRow>();
-        if (row is FacebookScore)
-        {
-            var check = Obj("btnCheck", row.gameObject);
-            check.AddComponent<UIButton>();
-            check.AddComponent<UIButtonEnabled>();
-            var receive = Obj("btnReceiveNormal", row.gameObject);
-            Obj("labReceive", receive).AddComponent<UILabel>();
-            Set(row, "btnCheck", check, "btnReceiveNormal", receive, "RewardNewFriend", 100, "RewardFriendThank", 10, "RewardPerCheck", 50, "PerCheck", 5);
-        }
-        Fill(row);
-        var list = panel.Add<TList>("temp", row.gameObject);
-        Fill(list, "btnFacebook");
-        return list;
     }
 }

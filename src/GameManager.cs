@@ -188,6 +188,8 @@ public class GameManager : StateImplementor
 		{
 			cutScene.InitializeCutScene();
 			cutScene.AddDelegateOnBeginState(CutSceneState.RunStartMaxPosition, cutScene.PlayRunMaxToCameraPos);
+			// The HUD offers the bought boosts once the camera has reached the runner.
+			cutScene.AddDelegateOnBeginState(CutSceneState.CutSceneFinished, UIManager.Instance.hudUIState.SetUtilities);
 		}
 		cutScene.PlayRunStartAnimation();
 	}
@@ -268,6 +270,13 @@ public class GameManager : StateImplementor
 	{
 		UpdateState(ShowingMenu);
 		RunInAutoMode = false;
+		// Leaving a run (pause or game over) goes back to the character menu and the old main menu.
+		if (UIManager.Instance != null && !(UIManager.Instance.currentState is MainUIState))
+		{
+			UIManager.Instance.changeState<MainUIState>();
+		}
+		if (MenuManager.Instance != null)
+			MenuManager.Instance.currentMenuState = MenuStates.MainMenu;
 		if (PlayerController != null)
 		{
 			PlayerController.enablePlayerInput = false;
@@ -276,13 +285,14 @@ public class GameManager : StateImplementor
 	}
 
 	/// <summary>
-	/// Ends the run: a tutorial run starts over; a game is scored, saved and the game-over screen
+	/// Ends the run: a tutorial run starts over from the start segment; a game is scored, saved and the game-over screen
 	/// shown. Calls after the end are ignored.
 	/// </summary>
 	public void EndGame()
 	{
 		if (currentState == PlayingTutorial)
 		{
+			PlayStartRunCutScene();
 			StartLevel();
 			return;
 		}
@@ -374,7 +384,7 @@ public class GameManager : StateImplementor
 		if (!objectivesPopupShown && AchievementManager.Instance.achievemntWasEarned)
 		{
 			objectivesPopupShown = true;
-			UIManager.Instance.ShowAlert("ObjectivesCompleted");
+			MenuManager.Instance.currentMenuState = MenuStates.ObjectivesCompletedMenu;
 		}
 	}
 }

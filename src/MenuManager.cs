@@ -34,6 +34,7 @@ public class MenuManager : MonoBehaviour
 	/// </summary>
 	void Start() {
 		BroadcastMessage("InitializeMenu", SendMessageOptions.DontRequireReceiver);
+		currentMenuState = MenuStates.MainMenu;
 	}
 
 	void OnGUI() {
@@ -47,34 +48,47 @@ public class MenuManager : MonoBehaviour
 
 	/// <summary>
 	/// Setting it shows the menu of that state (ID equal to the state's name, or with "Menu"
-	/// appended) and hides the one shown before. A state without a menu changes nothing.
+	/// appended; the store is the coin shop) and hides the one shown before, which Back returns to.
+	/// Setting the shown state shows it again. A state without a menu changes nothing.
 	/// </summary>
 	public MenuStates currentMenuState {
 		get { return _currentMenuState; }
 		set {
-			Menu shown = currentMenu;
-			if (!ShowMenu(value))
+			Menu menu = FindMenu(value);
+			if (menu == null)
 				return;
-			if (shown != null)
+			if (currentMenu != null && currentMenu != menu) {
 				previousMenus.Push(_currentMenuState);
-			_currentMenuState = value;
+				currentMenu.hidden = true;
+			}
+			Show(value, menu);
 		}
 	}
 
-	bool ShowMenu(MenuStates state) {
+	Menu FindMenu(MenuStates state) {
+		if (state == MenuStates.StoreMenu)
+			state = MenuStates.MoreCoins;
 		Menu menu;
-		if (!menus.TryGetValue(state.ToString(), out menu) && !menus.TryGetValue(state + "Menu", out menu))
-			return false;
-		if (currentMenu != null)
-			currentMenu.hidden = true;
-		menu.hidden = false;
+		if (menus.TryGetValue(state.ToString(), out menu) || menus.TryGetValue(state + "Menu", out menu))
+			return menu;
+		return null;
+	}
+
+	/// <summary>
+	/// The state changes before the menu shows, so a menu may open another while showing.
+	/// </summary>
+	void Show(MenuStates state, Menu menu) {
+		_currentMenuState = state;
 		currentMenu = menu;
-		return true;
+		menu.hidden = false;
 	}
 
 	public void ShowPreviousMenu() {
-		if (previousMenus.Count > 0 && ShowMenu(previousMenus.Peek()))
-			_currentMenuState = previousMenus.Pop();
+		if (previousMenus.Count == 0)
+			return;
+		currentMenu.hidden = true;
+		MenuStates state = previousMenus.Pop();
+		Show(state, FindMenu(state));
 	}
 
 	/// <summary>

@@ -305,7 +305,7 @@ namespace Lanbenex
         {
             // The isActived checks make show and hide idempotent, so the native spinner is never
             // started or stopped twice.
-            if (!aiUIState.isActived)
+            if (aiUIState && !aiUIState.isActived)
             {
                 aiUIState.begin();
             }

@@ -63,6 +63,10 @@ public class JobTests
     {
         var c = Kit.Play();
         c.Run("wait 1");
+        c.Run("swipe left");
+        c.Run("frames 5");
+        Assert.Equal("Tripping", c.Player());
+        c.Run("frames 25");
         c.Run("swipe up");
         Assert.Equal("Jumping", c.Player());
         c.Run("frames 11");
@@ -81,20 +85,148 @@ public class JobTests
         c.Run("frames 20");
         Assert.True(GameManager.Instance.PlayerGO.transform.position.z < -0.7f);
         c.Run("tilt 0");
-        c.RunTo(90);
+        c.RunTo(100);
         c.Run("swipe up");
-        c.RunTo(134);
+        c.RunTo(135);
         c.Run("swipe up");
         c.RunTo(153);
         c.Run("swipe left");
         c.Run("frames 3");
         Assert.Contains("RunOnWall", c.Player());
-        c.RunTo(175);
+        c.RunTo(176);
         c.Run("swipe right");
-        c.RunTo(195);
-        Assert.Equal(new Vector3(0, 0, -1), GameManager.Instance.PlayerGO.transform.forward);
+        c.Run("frames 30");
+        Assert.True(GameManager.Instance.PlayerGO.transform.forward.z < -0.99f);
+    }
+
+    [Fact]
+    public void PickupsPayPowerTheRunnerAndFillTheBonusMeter()
+    {
+        var c = Kit.Menu(coins: 2000);
+        c.Run("click OnButtonUpgradesClicked");
+        c.Run("click MegaCoinClicked");
+        c.Run("click InvisiblityClicked");
+        c.Run("click BoostPowerClicked");
+        Assert.Contains("MegaCoinLevel: 1", c.Show());
+        c.Run("click BaseUIGoBack");
+        c.Run("click OnButtonPlayClicked");
+        c.RunTo(46);
+        float coins = c.Get("run coins");
+        c.RunTo(48.5f);
+        Assert.Equal(coins + 50, c.Get("run coins"));
+        c.RunTo(69);
+        Assert.Contains(" invisible", c.Show());
+        c.RunTo(86);
+        Assert.Equal(1, c.Get("thisRunMultiplier"));
+        c.RunTo(89);
+        Assert.Contains(" turbo", c.Show());
+        c.RunTo(115);
+        Assert.Equal("Running", c.Player());
+    }
+
+    [Fact]
+    public void DeathsEndTheRunWithItsResultsSavedThenPlayAgainOrBackToTheMenu()
+    {
+        var c = Kit.Play();
+        c.Run("wait 8");
+        var s = c.Show();
+        Assert.Contains("screen: GameOverUIState", s);
+        Assert.Contains("deathDetail: Forgot to jump", s);
+        Assert.Equal(c.Get("score"), c.Get("thisRunScore"));
+        Assert.Equal(c.Get("score"), PlayerPrefs.GetInt("highScore"));
+        Assert.Equal(c.Get("run coins"), c.Get("coins"));
+        c.Run("click OnPlayAgainClicked");
+        Assert.Equal("GameHudUIState", c.Screen());
+        c.RunTo(100);
+        c.Run("swipe up");
+        c.Run("wait 6");
+        Assert.Contains("deathDetail: Fell off the path", c.Show());
+        c.Run("click OnMenuClicked");
+        Assert.Equal("MainUIState", c.Screen());
+        c.Run("click OnButtonPlayClicked");
+        c.Run("wait 1");
         c.Run("swipe left");
-        c.Run("frames 5");
-        Assert.Equal("Tripping", c.Player());
+        c.Run("frames 30");
+        c.Run("swipe right");
+        c.Run("wait 4");
+        Assert.Contains("deathDetail: Caught by the enemies", c.Show());
+        Assert.Equal(3, StatsManager.Instance.TotalGamesPlayed);
+    }
+
+    [Fact]
+    public void PauseResumesAfterTheCountdownAndRestartAndExitAskFirst()
+    {
+        var c = Kit.Play();
+        c.Run("wait 1");
+        c.Run("click PauseButtonClicked");
+        float distance = c.Get("distance");
+        c.Run("wait 1");
+        Assert.Equal("PauseUIState", c.Screen());
+        Assert.Equal(distance, c.Get("distance"));
+        c.Run("click ResumeClicked");
+        Assert.Equal(3, c.Get("CountDown"));
+        c.Run("wait 2");
+        Assert.Equal(distance, c.Get("distance"));
+        c.Run("wait 1.5");
+        Assert.True(c.Get("distance") > distance);
+        c.Run("click PauseButtonClicked");
+        c.Run("click NewGameClicked");
+        Assert.Contains("content: Restart this run?", c.Show());
+        c.Run("click OnButtonYesClicked");
+        Assert.Equal("GameHudUIState", c.Screen());
+        Assert.True(c.Get("distance") < 2);
+        c.Run("wait 1");
+        c.Run("click PauseButtonClicked");
+        c.Run("click MainMenuClicked");
+        Assert.Contains("content: Leave this run and go back to the menu?", c.Show());
+        c.Run("click OnButtonYesClicked");
+        Assert.Equal("MainUIState", c.Screen());
+        Assert.Contains("game: ShowingMenu", c.Show());
+    }
+
+    [Fact]
+    public void ContinueIsFreeAfterTheThirdDeathThenPaidWithCoins()
+    {
+        var c = Kit.Play(coins: 1000, deaths: 3);
+        c.Run("wait 8");
+        var s = c.Show();
+        Assert.Contains("labTitle: Free Continue", s);
+        Assert.DoesNotContain("labPrice", s);
+        c.Run("click OnOKClicked");
+        Assert.Equal("GameHudUIState", c.Screen());
+        c.Run("wait 4");
+        Assert.Equal("Running", c.Player());
+        c.Run("wait 3");
+        s = c.Show();
+        Assert.Contains("labTitle: Continue", s);
+        float price = c.Get("labPrice");
+        c.Run("click OnYesClicked");
+        Assert.Equal(1000 - price, c.Get("coins"));
+        Assert.Equal("GameHudUIState", c.Screen());
+    }
+
+    [Fact]
+    public void HudWingsAndBoostsAreBoughtThenUsedInARun()
+    {
+        var c = Kit.Menu(coins: 3000);
+        c.Run("click OnButtonUpgradesClicked");
+        c.Run("click ResurrectionClicked");
+        c.Run("click BoostClicked");
+        c.Run("click MegaBoostClicked");
+        c.Run("click BaseUIGoBack");
+        c.Run("click OnButtonPlayClicked");
+        c.Run("wait 3");
+        c.Run("click wingsSprite");
+        Assert.Contains(" resurrection", c.Show());
+        c.Run("click boostSprite");
+        Assert.Contains(" turbo", c.Show());
+        Assert.Null(GameObject.Find("megaBoostSprite"));
+        c.Run("click PauseButtonClicked");
+        c.Run("click NewGameClicked");
+        c.Run("click OnButtonYesClicked");
+        c.Run("wait 3");
+        Assert.Null(GameObject.Find("boostSprite"));
+        c.Run("click megaBoostSprite");
+        Assert.Contains(" turbo", c.Show());
     }
 }

@@ -29,30 +29,38 @@ static class Kit
         new GameObject("xData").AddComponent<xData>();
     }
 
-    // Runners of earlier tests stay subscribed to the static gesture events; a new process would have none.
+    // Runners and ad wrappers of earlier tests stay subscribed to the static gesture and Chartboost events, the banner anchor count stays, and Facebook's login state and caches stay set; a new process would have none of these.
     static void ClearStatics()
     {
         const BindingFlags S = BindingFlags.Static | BindingFlags.NonPublic;
         typeof(xData).GetField("isInstantiated", S).SetValue(null, false);
         typeof(xDataPrefs).GetField("uniqueIdentifier", S).SetValue(null, null);
-        foreach (var f in typeof(FingerGestures).GetFields(S).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+        ADManager.AdMobAnchors = 0;
+        foreach (var f in typeof(FingerGestures).GetFields(S).Concat(typeof(Chartboost.CBManager).GetFields(S)).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
             f.SetValue(null, null);
+        FacebookInitialize.Utils = new FacebookUtils();
+        FacebookInitialize.Gifting = new FacebookGifting();
+        FacebookInitialize.permissible = true;
+        FacebookInitialize.isInited = null;
+        foreach (var n in new[] { "AppInfos", "UserInfos" })
+            typeof(FacebookInitialize).GetField(n, S).SetValue(null, new System.Collections.Generic.Dictionary<string, object>());
     }
 
     // The start as a returning player (tutorial done) with some coins saved, on the main menu.
-    public static Commands Menu(int coins = 0)
+    public static Commands Menu(int coins = 0, int deaths = 0)
     {
         Fresh();
         PlayerPrefs.SetInt("firstRunTutorialIsDone", 1);
         PlayerPrefs.SetInt("totalCoins", coins);
+        PlayerPrefs.SetInt("DeathCounter", deaths);
         var c = GameScene.Start();
         c.Run("click OnButtonTapToPlayClicked");
         return c;
     }
 
-    public static Commands Play(int coins = 0)
+    public static Commands Play(int coins = 0, int deaths = 0)
     {
-        var c = Menu(coins);
+        var c = Menu(coins, deaths);
         c.Run("click OnButtonPlayClicked");
         return c;
     }
@@ -71,9 +79,9 @@ static class Kit
 
     public static string Screen(this Commands c) => c.Show().Split('\n')[0].Substring("screen: ".Length);
 
-    // Runs frames until the runner has covered the distance.
-    public static void RunTo(this Commands c, float distance)
+    // Runs frames until the runner is at x along the track (it runs along +x up to its first turn).
+    public static void RunTo(this Commands c, float x)
     {
-        for (int i = 0; i < 900 && c.Get("distance") < distance; i++) c.Run("frames 1");
+        for (int i = 0; i < 900 && GameManager.Instance.PlayerGO.transform.position.x < x; i++) c.Run("frames 1");
     }
 }

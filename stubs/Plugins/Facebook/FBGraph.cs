@@ -61,6 +61,9 @@ internal sealed class FBGraph : MonoBehaviour
             case "GET app":
                 return Json.Serialize(new Dictionary<string, object> { { "id", App }, { "name", "Runner" },
                     { "link", "https://www.facebook.com/appcenter/" + App }, { "logo_url", Picture(App) } });
+            case "GET me/scores":
+                return Data(scores.Where(s => s.Key == Me).Select(s => new Dictionary<string, object> { { "user", Who(Me) }, { "score", s.Value },
+                    { "application", new Dictionary<string, object> { { "id", App } } } }).ToList());
             case "GET me/apprequests": return Data(requests.Values.Where(r => ((Dictionary<string, object>)r["to"])["id"].Equals(Me)).ToList());
             case "GET fql": return Fql(form.ContainsKey("q") ? form["q"] : string.Empty);
             case "POST me/scores":

@@ -1,0 +1,31 @@
+using Lanbenex;
+using UnityEngine;
+using static Build;
+
+// The store screen's coin packs: the product ids the store is asked for, the coins of each pack, one button and price per pack, restore.
+public static partial class GameScene
+{
+    public static readonly string[] PackIds = { "coins_pack_1", "coins_pack_2", "coins_pack_3", "coins_pack_4" };
+    public static readonly int[] PackCoins = { 5000, 12000, 30000, 75000 };
+
+    static void Shop(StoreUIState s)
+    {
+        var store = Obj("Store", s.gameObject);
+        Set(s, "Store", store);
+        PluginsManager.StoreKitKeys = PackIds;
+        DataManager.Instance.StoreKitPackagesCoins = PackCoins;
+        var labels = new UILabel[PackIds.Length];
+        for (int i = 0; i < labels.Length; i++)
+        {
+            var pack = Obj("CoinsPackage" + (i + 1), store);
+            pack.AddComponent<BoxCollider>();
+            int index = i + 1;
+            EventDelegate.Add(pack.AddComponent<UIButton>().onClick, () => DataManager.Instance.StoreKitPackagePurchase(index));
+            labels[i] = Obj("PackPrice" + (i + 1), pack).AddComponent<UILabel>();
+        }
+        var panel = store.Add<StorePackagesPanel>("PackagesPriceLable", labels);
+        var restore = Obj("OnRestoreClicked", store);
+        restore.AddComponent<BoxCollider>();
+        EventDelegate.Add(restore.AddComponent<UIButton>().onClick, panel.OnRestoreClicked);
+    }
+}

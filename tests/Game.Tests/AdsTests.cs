@@ -1,0 +1,140 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Lanbenex;
+using PlayHaven;
+using UnityEngine;
+using Xunit;
+
+// The ad jobs: the launch-count gate, interstitials and more games, PlayHaven placements and rewards, SponsorPay polling, the banner.
+// The ad stand-ins give nothing, so each test reads what the game logs as it calls them.
+public class AdsTests : IDisposable
+{
+    readonly StringWriter log = new StringWriter();
+    readonly TextWriter console = Console.Out;
+
+    public AdsTests() { Console.SetOut(log); }
+
+    public void Dispose() { Console.SetOut(console); }
+
+    string Since(int mark) => log.ToString().Substring(mark);
+
+    int Mark => log.GetStringBuilder().Length;
+
+    // The n-th launch of a returning player, on the start screen.
+    static Commands Launch(int n)
+    {
+        Kit.Fresh();
+        PlayerPrefs.SetInt("firstRunTutorialIsDone", 1);
+        var c = GameScene.Start();
+        for (int i = 1; i < n; i++)
+        {
+            Kit.Restart();
+            c = GameScene.Start();
+        }
+        return c;
+    }
+
+    // Runs frame by frame until the game-over screen is up.
+    static void RunToGameOver(Commands c)
+    {
+        for (int i = 0; i < 1800 && !(UIManager.Instance.currentState is GameOverUIState); i++) c.Run("frames 1");
+        Assert.IsType<GameOverUIState>(UIManager.Instance.currentState);
+    }
+
+    [Fact]
+    public void AdsStartOnTheThirdLaunch()
+    {
+        Kit.Fresh();
+        for (int launch = 1; launch <= 4; launch++)
+        {
+            if (launch > 1) Kit.Restart();
+            var mark = Mark;
+            GameScene.Start();
+            var on = launch >= 3;
+            Assert.Equal(on, ADManager.Singleton.IsActive);
+            Assert.Equal(on, ADManager.Singleton.Ads.activeSelf);
+            Assert.Contains("[" + on + "] PlayHaven Content Request: game_launch.", Since(mark));
+        }
+        Assert.Equal(3, xDataPrefs.Get<int>("ADdelayStart"));
+    }
+
+    [Fact]
+    public void MoreGamesComeFromPlayHavenAndGameOverShowsAChartboostInterstitial()
+    {
+        var c = Launch(3);
+        Assert.Contains("[PlayHaven] PreFetch More Games!", log.ToString());
+        c.Run("click OnButtonMoreGameClicked");
+        Assert.Contains("[PlayHaven] Request More Games!", log.ToString());
+        c.Run("click OnButtonTapToPlayClicked");
+        c.Run("click OnButtonPlayClicked");
+        var mark = Mark;
+        RunToGameOver(c);
+        Assert.Contains("[True] ChartBoost Interstitial show.\ndidShowInterstitialEvent: default\ndidDismissInterstitialEvent: default\n"
+            + "didCacheInterstitialEvent: default", Since(mark));
+    }
+
+    [Fact]
+    public void ScreensRequestTheirPlayHavenPlacements()
+    {
+        var c = Launch(3);
+        foreach (var line in new[] { "OnButtonTapToPlayClicked", "OnButtonMissionsClicked", "BaseUIGoBack", "OnButtonSettingsClicked", "BaseUIGoBack",
+            "OnButtonDailyChallengeClicked", "BaseUIGoBack", "OnButtonUpgradesClicked", "BaseUIGoBack", "BaseUIStore", "BaseUIGoBack" })
+            c.Run("click " + line);
+        Assert.Equal(new[] { "game_launch", "click_mission", "click_settings", "click_daily_mission", "click_upgrade", "click_store", "store_exit_without_purchase" },
+            Regex.Matches(log.ToString(), @"\[True\] PlayHaven Content Request: (\w+)\.").Select(m => m.Groups[1].Value));
+    }
+
+    [Fact]
+    public void AnAppGratisRewardStopsAdsAndAnchorsDropTheirRequestersTheFrameTheyAreEnabled()
+    {
+        var c = Launch(3);
+        c.Run("click OnButtonTapToPlayClicked");
+        c.Run("click OnButtonPlayClicked");
+        RunToGameOver(c);
+        var requester = GameObject.Find("game_over").GetComponent<PlayHavenContentRequester>();
+        Assert.True(requester != null);
+        c.Run("click OnMenuClicked");
+        c.Run("click BaseUIStore");
+        var coins = DataManager.Instance.GetTotalCoins();
+        GameObject.Find("earn_coins").SendMessage("OnPlayHavenRewardGiven", new Reward { name = "AppGratis", quantity = 300 });
+        Assert.Equal(coins + 300, DataManager.Instance.GetTotalCoins());
+        c.Run("click BaseUIGoBack");
+        Assert.False(ADManager.Singleton.Ads.activeSelf);
+        c.Run("click OnButtonPlayClicked");
+        RunToGameOver(c);
+        Assert.True(requester == null);
+        Kit.Restart();
+        var mark = Mark;
+        GameScene.Start();
+        Assert.Contains("[False] PlayHaven Content Request: game_launch.", Since(mark));
+    }
+
+    [Fact]
+    public void SponsorPayPollsForCoinsAfterAResumeAndGetsNone()
+    {
+        var c = Kit.Menu(coins: 100);
+        c.Run("click BaseUIStore");
+        c.Run("click OnSponsorpayClicked");
+        Assert.Contains("[SponsorPay][OFW]: CLOSE_FINISHED", log.ToString());
+        c.Run("background");
+        c.Run("wait 200");
+        Assert.Equal(7, Regex.Matches(log.ToString(), "Delta of coins request succeeded").Count);
+        Assert.NotEqual("", PlayerPrefs.GetString("SP_LastTransactionId"));
+        Assert.Equal(100, DataManager.Instance.GetTotalCoins());
+    }
+
+    [Fact]
+    public void TheBannerShowsWhileAScreenWithAnAnchorIsUp()
+    {
+        var c = Launch(3);
+        Assert.False(AdMobManager.instance.visible);
+        c.Run("click OnButtonTapToPlayClicked");
+        Assert.True(AdMobManager.instance.visible);
+        c.Run("click OnButtonUpgradesClicked");
+        Assert.False(AdMobManager.instance.visible);
+        c.Run("click BaseUIGoBack");
+        Assert.True(AdMobManager.instance.visible);
+    }
+}

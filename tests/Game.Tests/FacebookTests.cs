@@ -1,0 +1,216 @@
+using System.Collections.Generic;
+using System.Linq;
+using Facebook.MiniJSON;
+using UnityEngine;
+using Xunit;
+
+// Facebook from the start: opt in and log in on the friends screen, rewards, share, post, invite, the friends and leaderboard panels, gifts.
+public class FacebookTests
+{
+    const string Me = "100000000000001", Alex = "100000000000002", Sam = "100000000000003", Kim = "100000000000004";
+
+    // Opens the friends screen and logs in through its Facebook button, closing the first-login reward alert.
+    static Commands LoggedIn()
+    {
+        var c = Kit.Menu();
+        c.Run("click OnButtonFriendsClicked");
+        c.Run("click btnFacebook");
+        c.Run("click OnButtonYesClicked");
+        c.Run("wait 1");
+        c.Run("click OnButtonOKClicked");
+        c.Run("frames 3");
+        return c;
+    }
+
+    // The app requests the Facebook stand-in holds, as its servers would.
+    static Dictionary<string, Dictionary<string, object>> Requests()
+    {
+        var graph = UnityEngine.Object.FindObjectOfType(typeof(FB).Assembly.GetType("FBGraph"));
+        return (Dictionary<string, Dictionary<string, object>>)graph.GetType().GetField("requests", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(graph);
+    }
+
+    // A friend sends the player an app request from their own device.
+    static void FriendSends(string id, string from, string data, string time)
+    {
+        Requests()[id] = new Dictionary<string, object> { { "id", id }, { "from", new Dictionary<string, object> { { "id", from }, { "name", "Alex Rivers" } } },
+            { "to", new Dictionary<string, object> { { "id", Me }, { "name", "Local Player" } } }, { "data", data }, { "created_time", time } };
+    }
+
+    [Fact]
+    public void OptingInLogsInPaysTheFirstLoginRewardAndPostsAZeroScore()
+    {
+        var c = Kit.Menu();
+        c.Run("click OnButtonFriendsClicked");
+        Assert.Contains("labReward: 500", c.Show());
+        c.Run("click btnFacebook");
+        Assert.Contains("content: Connect to Facebook?", c.Show());
+        c.Run("click OnButtonYesClicked");
+        c.Run("wait 1");
+        var s = c.Show();
+        Assert.Contains("content: You got 500 coins for connecting!", s);
+        Assert.Contains("coins: 500", s);
+        Assert.True(FacebookInitialize.IsLoggedIn);
+        Assert.Equal("Local Player", FacebookInitialize.UserName);
+        c.Run("click OnButtonOKClicked");
+        c.Run("frames 3");
+        s = c.Show();
+        Assert.DoesNotContain("labReward", s);
+        Assert.Contains("labName: Alex Rivers", s);
+        Assert.DoesNotContain("Local Player", s);
+        // A new player's score is set to 0, so the player is among the scores rather than unscored (-1).
+        var mine = FacebookInitialize.Utils.FriendsAndScores.Single(d => d["user_id"].ToString() == Me);
+        Assert.Equal(0, mine["value"].ToInt32());
+    }
+
+    [Fact]
+    public void ReturningPlayerIsLoggedInAtStartAndSharesForCoinsOnceADay()
+    {
+        LoggedIn();
+        Kit.Restart();
+        var c = GameScene.Start();
+        c.Run("wait 1");
+        Assert.True(FacebookInitialize.IsLoggedIn);
+        Assert.Equal(2, FacebookInitialize.LoginCount);
+        c.Run("click OnButtonTapToPlayClicked");
+        c.Run("click OnButtonFriendsClicked");
+        Assert.Contains("coins: 500", c.Show());
+        Assert.Contains("Reward: +500", c.Show());
+        c.Run("click btnShare");
+        c.Run("frames 2");
+        Assert.Contains("content: Shared!", c.Show());
+        c.Run("click OnButtonOKClicked");
+        c.Run("frames 2");
+        Assert.Contains("coins: 1000", c.Show());
+        Assert.DoesNotContain("Reward: +500", c.Show());
+        c.Run("click btnShare");
+        c.Run("frames 2");
+        c.Run("click OnButtonOKClicked");
+        c.Run("frames 2");
+        Assert.Contains("coins: 1000", c.Show());
+    }
+
+    [Fact]
+    public void GameOverPostsTheScreenshotWithADailyReward()
+    {
+        var c = LoggedIn();
+        c.Run("click BaseUIGoBack");
+        c.Run("click OnButtonPlayClicked");
+        for (int i = 0; i < 60 && c.Screen() != "GameOverUIState"; i++) c.Run("wait 1");
+        c.Run("frames 30");
+        float coins = c.Get("coins");
+        c.Run("click OnFacebookClicked");
+        c.Run("frames 3");
+        Assert.Contains("content: Shared!", c.Show());
+        c.Run("click OnButtonOKClicked");
+        c.Run("frames 2");
+        Assert.Equal(coins + 500, c.Get("coins"));
+        c.Run("click OnFacebookClicked");
+        c.Run("frames 3");
+        c.Run("click OnButtonOKClicked");
+        c.Run("frames 2");
+        Assert.Equal(coins + 500, c.Get("coins"));
+    }
+
+    [Fact]
+    public void FriendNotPlayingYetIsInvited()
+    {
+        var c = LoggedIn();
+        foreach (var button in new[] { "btnInvite", "btnInviteNewFriend" })
+        {
+            c.Run("click " + button);
+            c.Run("frames 2");
+            Assert.Contains("content: Invitation sent!", c.Show());
+            c.Run("click OnButtonOKClicked");
+        }
+        var invites = Requests().Values.Where(r => (string)r["message"] == "Come and run with me!").Select(r => ((Dictionary<string, object>)r["to"])["id"]);
+        Assert.Equal(new object[] { Kim, Kim }, invites.ToArray());
+    }
+
+    [Fact]
+    public void FriendsPanelListsFriendsAndPaysEachNewFriendBonusOnce()
+    {
+        var c = LoggedIn();
+        var s = c.Show();
+        Assert.Contains("labName: Alex Rivers\n  labName: Sam Hill\n  labName: Kim Lee", s.Replace("\r", ""));
+        c.Run("click btnReceiveNewFriend");
+        s = c.Show();
+        Assert.Contains("coins: 600", s);
+        Assert.Contains("labUncheck: 1200m/500m", s);
+        c.Run("click btnReceiveNewFriend");
+        Assert.Contains("labUncheck: 800m/500m", c.Show());
+        Assert.Contains("coins: 700", c.Show());
+        c.Run("click BaseUIGoBack");
+        c.Run("click OnButtonFriendsClicked");
+        c.Run("frames 3");
+        s = c.Show();
+        Assert.Contains("labUncheck: 1200m/500m", s);
+        Assert.Contains("labUncheck: 800m/500m", s);
+        c.Run("click btnReceiveNewFriend");
+        Assert.Contains("coins: 700", c.Show());
+    }
+
+    [Fact]
+    public void CheckingAFriendsScorePaysCoinsAndSendsAThankYouGift()
+    {
+        var c = LoggedIn();
+        c.Run("click btnReceiveNewFriend");
+        c.Run("click btnCheck");
+        Assert.Contains("coins: 650", c.Show());
+        Assert.Contains("content: Send thanks to your friend?", c.Show());
+        c.Run("click OnButtonYesClicked");
+        c.Run("frames 2");
+        Assert.Contains("content: You thanked Alex Rivers.", c.Show());
+        var gift = Requests().Values.Single(r => ((Dictionary<string, object>)r["to"])["id"].Equals(Alex));
+        Assert.Equal("{\"gift\":1}", gift["data"]);
+        c.Run("click OnButtonOKClicked");
+        Assert.Contains("labUncheck: 700m/500m", c.Show());
+        c.Run("click btnCheck");
+        c.Run("click OnButtonNoClicked");
+        Assert.Contains("coins: 700", c.Show());
+        Assert.Equal("btnCheck is disabled", c.Run("click btnCheck"));
+    }
+
+    [Fact]
+    public void GiftsFromFriendsAreFetchedParsedAndReceivedOnceForExp()
+    {
+        var c = Kit.Menu();
+        c.Run("click OnButtonFriendsClicked");
+        c.Run("click btnFacebook");
+        c.Run("click OnButtonYesClicked");
+        // Of a sender's requests the newest is kept; one whose data is not a gift list counts as an unknown gift.
+        FriendSends("700_1", Alex, "not a gift", "2024-05-22T09:00:00+0000");
+        FriendSends("700_2", Alex, Json.Serialize(new Dictionary<FBGifts, int> { { FBGifts.gift, 1 } }), "2024-05-22T10:00:00+0000");
+        FriendSends("700_3", Sam, "not a gift", "2024-05-22T11:00:00+0000");
+        c.Run("wait 1");
+        c.Run("click OnButtonOKClicked");
+        c.Run("frames 3");
+        Assert.Empty(Requests());
+        var exp = MissionsManager.Singleton.EXPAndLevel.EXP;
+        c.Run("click btnReceiveNewFriend");
+        c.Run("click btnReceiveNewFriend");
+        Assert.Equal(2, c.Show().Split("labReceive: +10EXP").Length - 1);
+        c.Run("click btnReceiveNormal");
+        Assert.Contains("content: Your friend thanks you!", c.Show());
+        c.Run("click OnButtonOKClicked");
+        Assert.Equal(exp + 10, MissionsManager.Singleton.EXPAndLevel.EXP);
+        c.Run("click btnReceiveNormal");
+        c.Run("click OnButtonOKClicked");
+        Assert.Equal(exp + 10, MissionsManager.Singleton.EXPAndLevel.EXP);
+        Assert.DoesNotContain("labReceive", c.Show());
+    }
+
+    [Fact]
+    public void LeaderboardRanksFriendsScoresHighestFirst()
+    {
+        var c = LoggedIn();
+        c.Run("click OnToggleValueChange");
+        c.Run("frames 3");
+        var s = c.Show().Replace("\r", "");
+        Assert.Contains("labTitle: Leaderboard", s);
+        Assert.Contains("labIndex: 1\n  labName: Alex Rivers\n  labScore: 1200m\n  labIndex: 2\n  labName: Sam Hill\n  labScore: 800m", s);
+        Assert.DoesNotContain("Kim Lee", s);
+        Assert.DoesNotContain("Local Player", s);
+        c.Run("click OnToggleValueChange");
+        Assert.Contains("labTitle: Friends", c.Show());
+    }
+}

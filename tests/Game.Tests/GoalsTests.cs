@@ -1,0 +1,145 @@
+using System.Linq;
+using System.Reflection;
+using com.tinylabproductions.u3d_gps_bridge;
+using UnityEngine;
+using Xunit;
+
+// Missions, tiered achievements and objectives, reached from the start.
+public class GoalsTests
+{
+    // With this seed the missions are queued as OneCoins, OneJump, OneMeters (active), then OneTurn and TotalMeters.
+    const int Seed = 10;
+
+    static MissionInfo Active(MissionEnum key) => MissionsManager.Singleton.GetActiveMission(false).FirstOrDefault(m => m.key == key);
+
+    static void ToGameOver(Commands c)
+    {
+        for (int i = 0; i < 60 && c.Screen() != "GameOverUIState"; i++) c.Run("wait 0.5");
+        Assert.Equal("GameOverUIState", c.Screen());
+    }
+
+    static void Jumps(Commands c, int n)
+    {
+        for (int i = 0; i < n; i++) { c.Run("swipe up"); c.Run("frames 16"); }
+    }
+
+    [Fact]
+    public void MissionsCountInARunAndTheGameOverScreenClaimsTheFinishedOnesForExp()
+    {
+        Random.seed = Seed;
+        var c = Kit.Play();
+        c.Run("wait 2");
+        Jumps(c, 3);
+        ToGameOver(c);
+        var s = c.Show();
+        Assert.Contains("Jump 3 times in one run", s);
+        Assert.Contains("RateOfProgress: 3/3", s);
+        Assert.Contains("RateOfProgress: 50/50", s);
+        Assert.InRange(Active(MissionEnum.OneMeters).current, c.Get("distance") - 5, c.Get("distance") + 5);
+
+        c.Run("wait 2");
+        s = c.Show();
+        Assert.DoesNotContain("Jump 3 times in one run", s);
+        Assert.DoesNotContain("Collect 50 coins in one run", s);
+        Assert.Contains("Turn 2 times in one run", s);
+        Assert.Contains("Run 1000 m in total", s);
+        Assert.Equal(200f, MissionsManager.Singleton.EXPAndLevel.EXP);
+        Assert.Equal(0f, c.Get("coins") - c.Get("run coins"));
+
+        c.Run("click OnMenuClicked");
+        c.Run("click OnButtonMissionsClicked");
+        Assert.Contains("Level: X1", c.Show());
+        c.Run("frames 2");
+        Assert.Equal(0.8f, GameObject.Find("LevelProgress").GetComponent<UISlider>().value, 3);
+    }
+
+    [Fact]
+    public void ADailyMissionIsListedApartAndClaimedForCoins()
+    {
+        var c = Kit.Menu();
+        c.Run("click OnButtonMissionsClicked");
+        var row = GameObject.Find("Daily").GetComponentsInChildren<UIMissionItem>().Single();
+        Assert.Equal(MissionEnum.DailyMission1, row.mission.key);
+        Assert.Contains("Run 2000 m today", c.Show());
+        c.Run("click BaseUIGoBack");
+
+        // Nothing in a run feeds the daily key; this is the call the run code makes for a mission.
+        MissionsManager.Singleton.Fetch(MissionEnum.DailyMission1, 2000);
+        c.Run("click OnButtonMissionsClicked");
+        Assert.Contains("RateOfProgress: 2000/2000", c.Show());
+        c.Run("click ok");
+        c.Run("wait 1.5");
+        Assert.Equal(500f, c.Get("coins"));
+        Assert.Equal(0f, MissionsManager.Singleton.EXPAndLevel.EXP);
+        Assert.DoesNotContain("Run 2000 m today", c.Show());
+        Assert.Empty(MissionsManager.Singleton.GetActiveMission(true));
+    }
+
+    [Fact]
+    public void AMissionIsSkippedForCoinsAfterTheConfirmAndTheNextComesFromTheQueue()
+    {
+        Random.seed = Seed;
+        var c = Kit.Menu(coins: 60);
+        c.Run("click OnButtonMissionsClicked");
+        c.Run("click btnSkip");
+        Assert.Contains("Skip this mission for 50 coins?", c.Show());
+        Assert.Equal(60f, c.Get("coins"));
+        c.Run("click OnButtonYesClicked");
+        c.Run("wait 1.2");
+        var s = c.Show();
+        Assert.Equal(10f, c.Get("coins"));
+        Assert.DoesNotContain("Collect 50 coins in one run", s);
+        Assert.Contains("Turn 2 times in one run", s);
+        Assert.Null(Active(MissionEnum.OneCoins));
+
+        c.Run("click btnSkip");
+        Assert.Contains("Not enough coins.", c.Show());
+        Assert.Equal(10f, c.Get("coins"));
+    }
+
+    [Fact]
+    public void TieredAchievementsCompleteEveryTierAndReportTheirPointsToPlayGames()
+    {
+        var c = Kit.Play();
+        var jumps = GameObject.Find("Achievement2 - OneJump").GetComponent<AchievementInfo>();
+        c.Run("wait 2");
+        Jumps(c, 3);
+        Assert.Equal(3f, jumps.current);
+
+        // The rest of the jumps, one call each as the jump code makes it.
+        for (int i = 0; i < 247; i++) AchievementsManager.Singleton.Fetch(AchievementEnum.OneJump);
+        var client = (Client)typeof(GameCenterInitialize).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameCenterInitialize.Singleton);
+        Assert.Equal(new[] { "CgkI-OneJump1", "CgkI-OneJump2", "CgkI-OneJump3" }, client.achievements.OrderBy(a => a));
+        Assert.Equal(new[] { -1, -1, -1 }, jumps.reports);
+        Assert.Equal(80, AchievementsManager.Singleton.TotalPoints);
+        Assert.Equal("Achievement - Complete", jumps.transform.parent.name);
+
+        ToGameOver(c);
+        Assert.Equal(80, client.scores["YOUR_LEADERBOARD_ID_2"]);
+    }
+
+    [Fact]
+    public void ObjectivesAreEarnedByNameInARunAndKeptAsRecentUntilTheNextRun()
+    {
+        const string dash = "Use a Ninja Dash Powerup";
+        var c = Kit.Menu(coins: 600);
+        c.Run("click OnButtonUpgradesClicked");
+        c.Run("click BoostClicked");
+        c.Run("click BaseUIGoBack");
+        c.Run("click OnButtonPlayClicked");
+        c.Run("wait 2");
+        Assert.Empty(DataManager.Instance.GetRecentAchievments());
+        c.Run("click BoostClicked");
+        Assert.Contains(" turbo", c.Show());
+        Assert.Equal(new[] { dash }, DataManager.Instance.GetRecentAchievments().Select(a => a.Name));
+        Assert.True(DataManager.Instance.GetObjectives(ObjectivesTypes.Sprinter));
+        Assert.Equal(1, PlayerPrefs.GetInt(dash + "_Earned"));
+
+        ToGameOver(c);
+        Assert.Equal(new[] { dash }, DataManager.Instance.GetRecentAchievments().Select(a => a.Name));
+        c.Run("click OnPlayAgainClicked");
+        c.Run("frames 5");
+        Assert.Empty(DataManager.Instance.GetRecentAchievments());
+        Assert.Equal(1, AchievementManager.Instance.numberOfAchievementsUnlocked);
+    }
+}
