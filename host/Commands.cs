@@ -116,8 +116,8 @@ public class Commands
             {
                 var p = gm.Player.transform.position;
                 var pm = PowerUpsManager.Instance;
-                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "player: {0} at ({1:F1}, {2:F1}, {3:F1}){4}{5}{6}", gm.Player.currentState.Name, p.x, p.y, p.z,
-                    pm.IsBoostActivated ? " turbo" : "", pm.IsInvisibilityActivated ? " invisible" : "", pm.IsRessurectionActivated ? " resurrection" : ""));
+                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "player: {0} at ({1:F1}, {2:F1}, {3:F1}){4}{5}{6}{7}", gm.Player.currentState.Name, p.x, p.y, p.z,
+                    pm.IsBoostActivated ? " turbo" : "", pm.IsInvisibilityActivated ? " invisible" : "", pm.IsRessurectionActivated ? " resurrection" : "", pm.IsMagnetActivated ? " magnet" : ""));
             }
             sb.Append("game: " + (gm.currentState != null ? gm.currentState.Name : "-"));
         }

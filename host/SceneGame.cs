@@ -167,10 +167,10 @@ public static partial class GameScene
         return segment;
     }
 
-    static Segment Pickup<T>(string name) where T : PowerUp
+    static Segment Pickup<T>(string name, float z = 17) where T : PowerUp
     {
         var segment = Coins(name);
-        Part<T>(segment, name + "Pickup", 17, PickupSize);
+        Part<T>(segment, name + "Pickup", z, PickupSize);
         return segment;
     }
 
@@ -202,7 +202,7 @@ public static partial class GameScene
         return segment;
     }
 
-    // The track, laid in this order and then again: coins, pickups, an obstacle to jump, a gap, a wall run, a right turn, an obstacle to slide under.
+    // The track, laid in this order and then again: coins, pickups (mega coin, invisibility, magnet, turbo run), an obstacle to jump, a gap, a wall run, a right turn, an obstacle to slide under.
     static SegmentCategory Track()
     {
         var jump = Coins("JumpObstacle");
@@ -213,8 +213,8 @@ public static partial class GameScene
         Part<Obstacle>(slide, "HighBar", 12, new Vector3(4, 1, 0.5f), 1.1f, "mainActionForDeathAnimation", Obstacle.ObstacleAvoidanceActions.Slide);
         var segments = new[]
         {
-            Coins("Coins"), Pickup<MegaCoin>("MegaCoin"), Pickup<Invisibility>("Invisibility"), Pickup<TurboRun>("TurboRun"),
-            jump, Coins("Coins"), gap, WallRun(), Turn(), slide, Coins("Coins"), Coins("Coins"),
+            Coins("Coins"), Pickup<MegaCoin>("MegaCoin"), Pickup<Invisibility>("Invisibility"), Pickup<Magnet>("Magnet", 1), Pickup<TurboRun>("TurboRun"),
+            jump, Coins("Coins"), gap, WallRun(), Turn(), slide, Coins("Coins"),
         };
         return new SegmentCategory { segments = segments, count = segments.Length, inOrder = true };
     }

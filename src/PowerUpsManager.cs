@@ -21,6 +21,9 @@ public class PowerUpsManager : MonoBehaviour
 
 	public int turboRunSpeed = 50;
 	public float warningTime = 2f;
+	// The magnet pulls coins this near to the player, at this speed.
+	public float magnetRange = 8f;
+	public float magnetSpeed = 30f;
 
 	private Dictionary<PowerUpTypes, float> timeLeft = new Dictionary<PowerUpTypes, float>();
 	private List<PowerUpTypes> warned = new List<PowerUpTypes>();
@@ -33,6 +36,11 @@ public class PowerUpsManager : MonoBehaviour
 	public bool IsInvisibilityActivated
 	{
 		get { return timeLeft.ContainsKey(PowerUpTypes.Invisibility); }
+	}
+
+	public bool IsMagnetActivated
+	{
+		get { return timeLeft.ContainsKey(PowerUpTypes.CoinMagnet); }
 	}
 
 	public bool IsRessurectionActivated
@@ -80,6 +88,22 @@ public class PowerUpsManager : MonoBehaviour
 				Warn(type);
 			}
 		}
+		if (IsMagnetActivated)
+		{
+			PullCoins();
+		}
+	}
+
+	private void PullCoins()
+	{
+		Vector3 target = GameManager.Instance.PlayerGO.transform.position;
+		foreach (PowerBall coin in FindObjectsOfType(typeof(PowerBall)))
+		{
+			if (Vector3.Distance(coin.transform.position, target) < magnetRange)
+			{
+				coin.transform.position = Vector3.MoveTowards(coin.transform.position, target, magnetSpeed * Time.deltaTime);
+			}
+		}
 	}
 
 	// again: picked again during its warning, so the full effect comes back.
@@ -101,6 +125,10 @@ public class PowerUpsManager : MonoBehaviour
 		else if (type == PowerUpTypes.Invisibility)
 		{
 			GameManager.Instance.Player.ActivateInvisibility();
+		}
+		else if (type == PowerUpTypes.CoinMagnet)
+		{
+			GameManager.Instance.Player.MagnetParticlesScript.p.gameObject.SetActiveRecursively(true);
 		}
 	}
 
@@ -131,6 +159,10 @@ public class PowerUpsManager : MonoBehaviour
 		{
 			GameManager.Instance.Player.DeactivateInvisibility();
 			GameManager.Instance.Player.StopBlinking();
+		}
+		else if (type == PowerUpTypes.CoinMagnet)
+		{
+			GameManager.Instance.Player.MagnetParticlesScript.p.gameObject.SetActiveRecursively(false);
 		}
 	}
 }
