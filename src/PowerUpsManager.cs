@@ -96,7 +96,9 @@ public class PowerUpsManager : MonoBehaviour
 
 	private void PullCoins()
 	{
-		Vector3 target = GameManager.Instance.PlayerGO.transform.position;
+		// Toward where the player will be at the next step, so the coin meets him there.
+		PlayerController controller = GameManager.Instance.PlayerController;
+		Vector3 target = controller.transform.position + controller.transform.forward * controller.Speed * Time.deltaTime;
 		foreach (PowerBall coin in FindObjectsOfType(typeof(PowerBall)))
 		{
 			if (Vector3.Distance(coin.transform.position, target) < magnetRange)

@@ -85,15 +85,15 @@ public class JobTests
         c.Run("frames 20");
         Assert.True(GameManager.Instance.PlayerGO.transform.position.z < -0.7f);
         c.Run("tilt 0");
-        c.RunTo(100);
+        c.RunTo(120);
         c.Run("swipe up");
-        c.RunTo(135);
+        c.RunTo(155);
         c.Run("swipe up");
-        c.RunTo(153);
+        c.RunTo(173);
         c.Run("swipe left");
         c.Run("frames 3");
         Assert.Contains("RunOnWall", c.Player());
-        c.RunTo(176);
+        c.RunTo(196);
         c.Run("swipe right");
         c.Run("frames 30");
         Assert.True(GameManager.Instance.PlayerGO.transform.forward.z < -0.99f);
@@ -107,6 +107,7 @@ public class JobTests
         c.Run("click MegaCoinClicked");
         c.Run("click InvisiblityClicked");
         c.Run("click BoostPowerClicked");
+        c.Run("click MagnetClicked");
         Assert.Contains("MegaCoinLevel: 1", c.Show());
         c.Run("click BaseUIGoBack");
         c.Run("click OnButtonPlayClicked");
@@ -116,11 +117,18 @@ public class JobTests
         Assert.Equal(coins + 50, c.Get("run coins"));
         c.RunTo(69);
         Assert.Contains(" invisible", c.Show());
-        c.RunTo(86);
+        c.RunTo(72);
+        Assert.Contains(" magnet", c.Show());
+        c.Run("tilt 0.2");
+        coins = c.Get("run coins");
+        c.RunTo(88);
+        Assert.True(GameManager.Instance.PlayerGO.transform.position.z < -0.6f);
+        Assert.True(c.Get("run coins") >= coins + 40);
         Assert.Equal(1, c.Get("thisRunMultiplier"));
-        c.RunTo(89);
+        c.Run("tilt 0");
+        c.RunTo(109);
         Assert.Contains(" turbo", c.Show());
-        c.RunTo(115);
+        c.RunTo(135);
         Assert.Equal("Running", c.Player());
     }
 
@@ -128,7 +136,7 @@ public class JobTests
     public void DeathsEndTheRunWithItsResultsSavedThenPlayAgainOrBackToTheMenu()
     {
         var c = Kit.Play();
-        c.Run("wait 8");
+        c.Run("wait 10");
         var s = c.Show();
         Assert.Contains("screen: GameOverUIState", s);
         Assert.Contains("deathDetail: Forgot to jump", s);
@@ -137,7 +145,7 @@ public class JobTests
         Assert.Equal(c.Get("run coins"), c.Get("coins"));
         c.Run("click OnPlayAgainClicked");
         Assert.Equal("GameHudUIState", c.Screen());
-        c.RunTo(100);
+        c.RunTo(120);
         c.Run("swipe up");
         c.Run("wait 6");
         Assert.Contains("deathDetail: Fell off the path", c.Show());
@@ -188,7 +196,7 @@ public class JobTests
     public void ContinueIsFreeAfterTheThirdDeathThenPaidWithCoins()
     {
         var c = Kit.Play(coins: 1000, deaths: 3);
-        c.Run("wait 8");
+        c.Run("wait 10");
         var s = c.Show();
         Assert.Contains("labTitle: Free Continue", s);
         Assert.DoesNotContain("labPrice", s);
