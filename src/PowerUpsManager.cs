@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Runs the timed power-ups by type (seconds of game time, frozen while paused): starts the effect
-/// on the player, warns warningTime before the end, ends it. Picking an active one again restarts
-/// its time.
+/// on the player, warns warningTime before the end, ends it. Picking an active one again tops its
+/// time up to the new duration.
 /// </summary>
 public class PowerUpsManager : MonoBehaviour
 {

@@ -40,7 +40,7 @@ public class SegmentsGenerator : MonoBehaviour
 	/// </summary>
 	public void Reset()
 	{
-		Traverse(root, Remove);
+		Remove(root);
 		withTutorial = DataManager.Instance != null && DataManager.Instance.isTutorialOn && tutorialCategory != null && tutorialCategory.segments.Length > 0;
 		current = null;
 		root = Spawn(null, 0);
@@ -100,7 +100,7 @@ public class SegmentsGenerator : MonoBehaviour
 		{
 			if (i != index)
 			{
-				Traverse(segment.next[i], Remove);
+				Remove(segment.next[i]);
 				segment.next[i] = null;
 			}
 		}
@@ -159,17 +159,13 @@ public class SegmentsGenerator : MonoBehaviour
 		return categories[i];
 	}
 
+	// Destroys the piece and every piece after it.
 	private void Remove(Segment segment)
-	{
-		Destroy(segment.gameObject);
-	}
-
-	private static void Traverse(Segment segment, TreeVisitor<Segment> visit)
 	{
 		if (segment == null)
 			return;
 		foreach (Segment next in segment.next)
-			Traverse(next, visit);
-		visit(segment);
+			Remove(next);
+		Destroy(segment.gameObject);
 	}
 }

@@ -70,7 +70,7 @@ public static class FB
     public static void Feed(string toId, string link, string linkName, string linkCaption, string linkDescription, string picture,
         string mediaSource, string actionName, string actionLink, string reference, Dictionary<string, string[]> properties, FacebookDelegate callback)
     {
-        G.Answer(callback, G.Feed(new Dictionary<string, string> { { "link", link }, { "name", linkName }, { "caption", linkCaption }, { "description", linkDescription }, { "picture", picture } }));
+        G.Answer(callback, G.Feed());
     }
 
     public static void AppRequest(string message, string[] to = null, string filters = "", string[] excludeIds = null,

@@ -21,7 +21,7 @@ internal sealed class FBGraph : MonoBehaviour
     };
     readonly Dictionary<string, long> scores = new Dictionary<string, long> { { "100000000000002", 1200 }, { "100000000000003", 800 } };
     readonly Dictionary<string, Dictionary<string, object>> requests = new Dictionary<string, Dictionary<string, object>>();
-    readonly Dictionary<string, Dictionary<string, string>> posts = new Dictionary<string, Dictionary<string, string>>();
+    readonly HashSet<string> posts = new HashSet<string>();
     long nextId = 500000000000000;
 
     internal void Later(Action a) { due.Add(a); }
@@ -45,8 +45,7 @@ internal sealed class FBGraph : MonoBehaviour
 
     static string Data(object list) { return Json.Serialize(new Dictionary<string, object> { { "data", list } }); }
 
-    string NameOf(string id) { return users.First(u => u[0] == id)[1]; }
-    Dictionary<string, object> Who(string id) { return new Dictionary<string, object> { { "id", id }, { "name", NameOf(id) } }; }
+    Dictionary<string, object> Who(string id) { return new Dictionary<string, object> { { "id", id }, { "name", users.First(u => u[0] == id)[1] } }; }
     static string Picture(string id) { return string.Format("http://graph.facebook.com/{0}/picture?type=square", id); }
 
     internal string Graph(string query, HttpMethod method, Dictionary<string, string> form)
@@ -76,17 +75,17 @@ internal sealed class FBGraph : MonoBehaviour
             case "POST me/feed":
             case "POST me/photos":
                 if (!publish) return Error("(#200) Requires extended permission: publish_actions", 200);
-                return Feed(form);
+                return Feed();
         }
         if (method == HttpMethod.DELETE && path.Length > 0 && path.IndexOf('/') < 0 && (requests.Remove(path) || posts.Remove(path))) return "true";
         return Error("Unknown path components: /" + path, 2500);
     }
 
-    internal string Feed(Dictionary<string, string> fields)
+    internal string Feed()
     {
         if (Permissions == null) return Error("The user is not logged in.", 2500);
         string id = Me + "_" + nextId++;
-        posts[id] = fields;
+        posts.Add(id);
         return Json.Serialize(new Dictionary<string, object> { { "id", id } });
     }
 
@@ -107,13 +106,13 @@ internal sealed class FBGraph : MonoBehaviour
 
     string Fql(string q)
     {
-        var named = new Dictionary<string, List<Dictionary<string, object>>>
+        var tables = new Dictionary<string, List<Dictionary<string, object>>>
         {
-            { "user", users.Select(u => new Dictionary<string, object> { { "uid", u[0] }, { "name", u[1] }, { "pic_square", Picture(u[0]) }, { "is_app_user", u[2] == "1" } }).ToList() },
+            { "user", users.Select(u => new Dictionary<string, object> { { "uid", u[0] }, { "name", u[1] }, { "pic_square", Picture(u[0]) }, { "is_app_user", u[2] } }).ToList() },
             { "friend", users.Skip(1).SelectMany(u => new[] { new Dictionary<string, object> { { "uid1", Me }, { "uid2", u[0] } }, new Dictionary<string, object> { { "uid1", u[0] }, { "uid2", Me } } }).ToList() },
             { "score", scores.Select(s => new Dictionary<string, object> { { "user_id", s.Key }, { "value", s.Value }, { "app_id", App } }).ToList() },
         };
-        var fql = new Fql(n => named.ContainsKey(n) ? named[n] : null, Me, App);
+        var fql = new Fql(tables);
         try
         {
             var multi = q.TrimStart().StartsWith("{") ? Json.Deserialize(q) as Dictionary<string, object> : null;
@@ -122,7 +121,7 @@ internal sealed class FBGraph : MonoBehaviour
             foreach (var kv in multi)
             {
                 var rows = fql.Run(kv.Value.ToString());
-                named["#" + kv.Key] = rows;
+                tables["#" + kv.Key] = rows;
                 sets.Add(new Dictionary<string, object> { { "name", kv.Key }, { "fql_result_set", rows } });
             }
             return Data(sets);

@@ -1,25 +1,22 @@
-// Stand-in for Facebook's FQL endpoint: evaluates plain SELECT ... FROM ... [WHERE ...] [ORDER BY ...] queries on the stand-in's tables.
+// Stand-in for Facebook's FQL endpoint: evaluates SELECT cols FROM table [WHERE col IN (query) | col = value, AND, OR] [ORDER BY col [DESC]] on the stand-in's tables.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Row = System.Collections.Generic.Dictionary<string, object>;
 
 internal sealed class Fql
 {
-    readonly Func<string, List<Dictionary<string, object>>> table;
-    readonly string me, app;
+    readonly Dictionary<string, List<Row>> tables;
     List<string> t;
     int p;
 
-    public Fql(Func<string, List<Dictionary<string, object>>> table, string me, string app)
-    {
-        this.table = table; this.me = me; this.app = app;
-    }
+    public Fql(Dictionary<string, List<Row>> tables) { this.tables = tables; }
 
-    public List<Dictionary<string, object>> Run(string q)
+    public List<Row> Run(string q)
     {
-        t = Regex.Matches(q, "\"[^\"]*\"|'[^']*'|[A-Za-z_#][A-Za-z0-9_#]*|\\d+|\\S").Cast<Match>().Select(m => m.Value).ToList();
+        t = Regex.Matches(q, "[A-Za-z0-9_#]+|\\S").Cast<Match>().Select(m => m.Value).ToList();
         p = 0;
         var r = Query();
         if (p != t.Count) throw new FormatException("Unexpected " + t[p]);
@@ -36,31 +33,30 @@ internal sealed class Fql
 
     string Next() { if (p >= t.Count) throw new FormatException("Unexpected end"); return t[p++]; }
 
-    List<Dictionary<string, object>> Query()
+    List<Row> Query()
     {
         Expect("SELECT");
         var cols = new List<string>();
         do cols.Add(Next()); while (Accept(","));
         Expect("FROM");
         string name = Next();
-        var rows = table(name);
-        if (rows == null) throw new FormatException("Unknown table " + name);
-        if (Accept("WHERE")) { var w = Or(); rows = rows.Where(w).ToList(); }
+        List<Row> table;
+        if (!tables.TryGetValue(name, out table)) throw new FormatException("Unknown table " + name);
+        IEnumerable<Row> rows = table;
+        if (Accept("WHERE")) rows = rows.Where(Or());
         if (Accept("ORDER"))
         {
             Expect("BY");
             string col = Next();
-            bool desc = Accept("DESC");
-            if (!desc) Accept("ASC");
-            Comparison<Dictionary<string, object>> cmp = (a, b) => Compare(Get(a, col), Get(b, col));
-            var sorted = rows.ToList();
-            sorted.Sort(desc ? (a, b) => cmp(b, a) : cmp);
-            rows = sorted;
+            var cmp = Comparer<object>.Create(Compare);
+            rows = Accept("DESC") ? rows.OrderByDescending(r => Get(r, col), cmp) : rows.OrderBy(r => Get(r, col), cmp);
         }
-        return rows.Select(r => cols[0] == "*" ? new Dictionary<string, object>(r) : cols.ToDictionary(c => c, c => Get(r, c))).ToList();
+        return rows.Select(r => cols.ToDictionary(c => c, c => Get(r, c))).ToList();
     }
 
-    static object Get(Dictionary<string, object> r, string col) { object v; return r.TryGetValue(col, out v) ? v : null; }
+    static object Get(Row r, string col) { object v; return r.TryGetValue(col, out v) ? v : null; }
+
+    static string Str(object o) { return o == null ? null : Convert.ToString(o, CultureInfo.InvariantCulture); }
 
     static int Compare(object a, object b)
     {
@@ -70,54 +66,39 @@ internal sealed class Fql
         return string.CompareOrdinal(Str(a), Str(b));
     }
 
-    static string Str(object o)
-    {
-        if (o is bool) return (bool)o ? "1" : "0";
-        return o == null ? null : Convert.ToString(o, CultureInfo.InvariantCulture);
-    }
-
-    Func<Dictionary<string, object>, bool> Or()
+    Func<Row, bool> Or()
     {
         var a = And();
         while (Accept("OR")) { var l = a; var r = And(); a = x => l(x) || r(x); }
         return a;
     }
 
-    Func<Dictionary<string, object>, bool> And()
+    Func<Row, bool> And()
     {
         var a = Cmp();
         while (Accept("AND")) { var l = a; var r = Cmp(); a = x => l(x) && r(x); }
         return a;
     }
 
-    Func<Dictionary<string, object>, bool> Cmp()
+    // col IN (query of one column), or col = a number, me() or app().
+    Func<Row, bool> Cmp()
     {
-        if (Accept("(")) { var e = Or(); Expect(")"); return e; }
-        var left = Operand();
+        string col = Next();
         if (Accept("IN"))
         {
             Expect("(");
-            var set = new HashSet<string>(Query().Select(r => Str(r.Values.FirstOrDefault())));
+            var set = new HashSet<string>(Query().Select(r => Str(r.Values.First())));
             Expect(")");
-            return x => set.Contains(Str(left(x)));
+            return x => set.Contains(Str(Get(x, col)));
         }
         Expect("=");
-        var right = Operand();
-        return x => Str(left(x)) == Str(right(x));
-    }
-
-    Func<Dictionary<string, object>, object> Operand()
-    {
-        string s = Next();
-        if (s[0] == '"' || s[0] == '\'') { string v = s.Substring(1, s.Length - 2); return x => v; }
-        if (char.IsDigit(s[0])) return x => s;
+        string v = Next();
         if (Accept("("))
         {
             Expect(")");
-            string v = s.ToLowerInvariant() == "me" ? me : s.ToLowerInvariant() == "app" ? app : null;
-            if (v == null) throw new FormatException("Unknown function " + s);
-            return x => v;
+            v = v == "me" ? FBGraph.Me : v == "app" ? FBGraph.App : throw new FormatException("Unknown function " + v);
         }
-        return x => Get(x, s);
+        else if (!char.IsDigit(v[0])) throw new FormatException("Expected a value, not " + v);
+        return x => Str(Get(x, col)) == v;
     }
 }

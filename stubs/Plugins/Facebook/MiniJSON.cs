@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 
 namespace Facebook.MiniJSON
@@ -15,143 +16,118 @@ namespace Facebook.MiniJSON
             if (json == null) return null;
             try
             {
-                int i = 0;
-                object v = Read(json, ref i);
-                Skip(json, ref i);
-                return i == json.Length ? v : null;
+                var r = new Reader(json);
+                object v = r.Value();
+                return r.End() ? v : null;
             }
             catch (Exception) { return null; }
         }
 
-        static void Skip(string s, ref int i) { while (i < s.Length && char.IsWhiteSpace(s[i])) i++; }
-
-        static object Read(string s, ref int i)
+        sealed class Reader
         {
-            Skip(s, ref i);
-            char c = s[i];
-            if (c == '{')
+            readonly string s;
+            int i;
+
+            public Reader(string s) { this.s = s; }
+
+            public bool End()
             {
-                var d = new Dictionary<string, object>();
-                i++; Skip(s, ref i);
-                if (s[i] == '}') { i++; return d; }
+                while (i < s.Length && char.IsWhiteSpace(s[i])) i++;
+                return i == s.Length;
+            }
+
+            char Peek() { End(); return s[i]; }
+
+            public object Value()
+            {
+                char c = Peek();
+                if (c == '{')
+                {
+                    var d = new Dictionary<string, object>();
+                    Items('}', () => { string k = (string)Value(); if (Peek() != ':') throw new FormatException(); i++; d[k] = Value(); });
+                    return d;
+                }
+                if (c == '[')
+                {
+                    var l = new List<object>();
+                    Items(']', () => l.Add(Value()));
+                    return l;
+                }
+                if (c == '"') return Text();
+                if (Word("true")) return true;
+                if (Word("false")) return false;
+                if (Word("null")) return null;
+                int start = i;
+                while (i < s.Length && "+-.eE0123456789".IndexOf(s[i]) >= 0) i++;
+                string n = s.Substring(start, i - start);
+                long lv;
+                if (long.TryParse(n, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out lv)) return lv;
+                return double.Parse(n, NumberStyles.Float, CultureInfo.InvariantCulture);
+            }
+
+            // The items between the opening bracket at i and close, separated by commas.
+            void Items(char close, Action item)
+            {
+                i++;
+                if (Peek() == close) { i++; return; }
                 while (true)
                 {
-                    Skip(s, ref i);
-                    string k = (string)Read(s, ref i);
-                    Skip(s, ref i);
-                    if (s[i++] != ':') throw new FormatException();
-                    d[k] = Read(s, ref i);
-                    Skip(s, ref i);
-                    if (s[i] == ',') { i++; continue; }
-                    if (s[i++] == '}') return d;
-                    throw new FormatException();
+                    item();
+                    char c = Peek();
+                    i++;
+                    if (c == close) return;
+                    if (c != ',') throw new FormatException();
                 }
             }
-            if (c == '[')
+
+            bool Word(string w)
             {
-                var l = new List<object>();
-                i++; Skip(s, ref i);
-                if (s[i] == ']') { i++; return l; }
+                if (string.CompareOrdinal(s, i, w, 0, w.Length) != 0) return false;
+                i += w.Length;
+                return true;
+            }
+
+            string Text()
+            {
+                var sb = new StringBuilder();
+                i++;
                 while (true)
                 {
-                    l.Add(Read(s, ref i));
-                    Skip(s, ref i);
-                    if (s[i] == ',') { i++; continue; }
-                    if (s[i++] == ']') return l;
-                    throw new FormatException();
-                }
-            }
-            if (c == '"') return ReadString(s, ref i);
-            if (Word(s, ref i, "true")) return true;
-            if (Word(s, ref i, "false")) return false;
-            if (Word(s, ref i, "null")) return null;
-            int start = i;
-            while (i < s.Length && "+-.eE0123456789".IndexOf(s[i]) >= 0) i++;
-            string n = s.Substring(start, i - start);
-            long lv;
-            if (long.TryParse(n, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out lv)) return lv;
-            return double.Parse(n, NumberStyles.Float, CultureInfo.InvariantCulture);
-        }
-
-        static bool Word(string s, ref int i, string w)
-        {
-            if (string.CompareOrdinal(s, i, w, 0, w.Length) != 0) return false;
-            i += w.Length;
-            return true;
-        }
-
-        static string ReadString(string s, ref int i)
-        {
-            var sb = new StringBuilder();
-            i++;
-            while (true)
-            {
-                char c = s[i++];
-                if (c == '"') return sb.ToString();
-                if (c != '\\') { sb.Append(c); continue; }
-                c = s[i++];
-                switch (c)
-                {
-                    case 'b': sb.Append('\b'); break;
-                    case 'f': sb.Append('\f'); break;
-                    case 'n': sb.Append('\n'); break;
-                    case 'r': sb.Append('\r'); break;
-                    case 't': sb.Append('\t'); break;
-                    case 'u': sb.Append((char)Convert.ToInt32(s.Substring(i, 4), 16)); i += 4; break;
-                    default: sb.Append(c); break;
+                    char c = s[i++];
+                    if (c == '"') return sb.ToString();
+                    if (c != '\\') { sb.Append(c); continue; }
+                    c = s[i++];
+                    switch (c)
+                    {
+                        case 'b': sb.Append('\b'); break;
+                        case 'f': sb.Append('\f'); break;
+                        case 'n': sb.Append('\n'); break;
+                        case 'r': sb.Append('\r'); break;
+                        case 't': sb.Append('\t'); break;
+                        case 'u': sb.Append((char)Convert.ToInt32(s.Substring(i, 4), 16)); i += 4; break;
+                        default: sb.Append(c); break;
+                    }
                 }
             }
         }
 
         // Enum keys and values are written by name; other unknown objects as their ToString() text.
-        public static string Serialize(object obj)
+        public static string Serialize(object o)
         {
-            var sb = new StringBuilder();
-            Write(sb, obj);
-            return sb.ToString();
+            if (o == null) return "null";
+            if (o is bool) return (bool)o ? "true" : "false";
+            if (o is string || o is Enum || o is char) return Quote(o.ToString());
+            var d = o as IDictionary;
+            if (d != null) return "{" + string.Join(",", d.Keys.Cast<object>().Select(k => Quote(k.ToString()) + ":" + Serialize(d[k]))) + "}";
+            if (o is IEnumerable) return "[" + string.Join(",", ((IEnumerable)o).Cast<object>().Select(Serialize)) + "]";
+            if (o is float || o is double || o is decimal) return Convert.ToDouble(o).ToString("R", CultureInfo.InvariantCulture);
+            if (o.GetType().IsPrimitive) return Convert.ToString(o, CultureInfo.InvariantCulture);
+            return Quote(o.ToString());
         }
 
-        static void Write(StringBuilder sb, object o)
+        static string Quote(string s)
         {
-            if (o == null) sb.Append("null");
-            else if (o is bool) sb.Append((bool)o ? "true" : "false");
-            else if (o is string || o is Enum || o is char) WriteString(sb, o.ToString());
-            else if (o is IDictionary)
-            {
-                sb.Append('{');
-                bool first = true;
-                foreach (DictionaryEntry e in (IDictionary)o)
-                {
-                    if (!first) sb.Append(',');
-                    first = false;
-                    WriteString(sb, e.Key.ToString());
-                    sb.Append(':');
-                    Write(sb, e.Value);
-                }
-                sb.Append('}');
-            }
-            else if (o is IEnumerable)
-            {
-                sb.Append('[');
-                bool first = true;
-                foreach (object v in (IEnumerable)o)
-                {
-                    if (!first) sb.Append(',');
-                    first = false;
-                    Write(sb, v);
-                }
-                sb.Append(']');
-            }
-            else if (o is float || o is double || o is decimal)
-                sb.Append(Convert.ToDouble(o).ToString("R", CultureInfo.InvariantCulture));
-            else if (o is IConvertible && o.GetType().IsPrimitive)
-                sb.Append(Convert.ToString(o, CultureInfo.InvariantCulture));
-            else WriteString(sb, o.ToString());
-        }
-
-        static void WriteString(StringBuilder sb, string s)
-        {
-            sb.Append('"');
+            var sb = new StringBuilder("\"");
             foreach (char c in s)
             {
                 switch (c)
@@ -167,7 +143,7 @@ namespace Facebook.MiniJSON
                         break;
                 }
             }
-            sb.Append('"');
+            return sb.Append('"').ToString();
         }
     }
 }

@@ -5,34 +5,20 @@ using UnityEngine;
 // The OnClick message runs onClick unless the button is disabled.
 public class UIButton : MonoBehaviour
 {
-	public static UIButton current;
-
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
 	public bool isEnabled { get; set; } = true;
 
 	void OnClick()
 	{
-		if (!isEnabled) return;
-		current = this;
-		EventDelegate.Execute(onClick);
-		current = null;
+		if (isEnabled) EventDelegate.Execute(onClick);
 	}
 }
 
+// No sprites are wired to it, so there is nothing to reset.
 public class UIImageButton : MonoBehaviour
 {
-	public UISprite target;
-	public string normalSprite;
-	public string disabledSprite;
-	bool mEnabled = true;
-
-	public bool isEnabled { get { return mEnabled; } set { mEnabled = value; ResetSprite(); } }
-
-	public void ResetSprite()
-	{
-		if (target != null) target.spriteName = mEnabled ? normalSprite : disabledSprite;
-	}
+	public void ResetSprite() { }
 }
 
 // Passes the OnClick message to a delegate, unless a disabled UIButton on the same object blocks it.
@@ -55,14 +41,11 @@ public class UIEventListener : MonoBehaviour
 	}
 }
 
-// A check box: OnClick flips it; in a group (non-zero) turning one on turns the others off.
+// A check box: OnClick flips it.
 public class UIToggle : MonoBehaviour
 {
-	static readonly List<UIToggle> all = new List<UIToggle>();
 	public static UIToggle current;
 
-	public int group;
-	public bool optionCanBeNone;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	bool mValue;
 
@@ -73,9 +56,6 @@ public class UIToggle : MonoBehaviour
 		{
 			if (value == mValue) return;
 			mValue = value;
-			if (value && group != 0)
-				foreach (UIToggle other in all.ToArray())
-					if (other != this && other.group == group) other.value = false;
 			UIToggle previous = current;
 			current = this;
 			EventDelegate.Execute(onChange);
@@ -83,14 +63,7 @@ public class UIToggle : MonoBehaviour
 		}
 	}
 
-	void OnEnable() { all.Add(this); }
-
-	void OnDisable() { all.Remove(this); }
-
-	void OnClick()
-	{
-		if (enabled && !(mValue && group != 0 && !optionCanBeNone)) value = !mValue;
-	}
+	void OnClick() { if (enabled) value = !mValue; }
 }
 
 // A 0..1 value, snapped to numberOfSteps positions when there are more than one; onChange runs when it changes.

@@ -6,11 +6,9 @@ public class EventDelegate
 	public delegate void Callback();
 
 	readonly Callback mCallback;
-	public bool oneShot;
+	bool mOneShot;
 
 	public EventDelegate(Callback call) { mCallback = call; }
-
-	public void Execute() { if (mCallback != null) mCallback(); }
 
 	// Runs a snapshot of the list: entries added meanwhile wait for the next run, entries removed meanwhile are skipped.
 	public static void Execute(List<EventDelegate> list)
@@ -19,8 +17,8 @@ public class EventDelegate
 		foreach (EventDelegate del in list.ToArray())
 		{
 			if (!list.Contains(del)) continue;
-			if (del.oneShot) list.Remove(del);
-			del.Execute();
+			if (del.mOneShot) list.Remove(del);
+			if (del.mCallback != null) del.mCallback();
 		}
 	}
 
@@ -30,7 +28,7 @@ public class EventDelegate
 	{
 		EventDelegate del = list.Find(d => d.mCallback == callback);
 		if (del != null) return del;
-		del = new EventDelegate(callback) { oneShot = oneShot };
+		del = new EventDelegate(callback) { mOneShot = oneShot };
 		list.Add(del);
 		return del;
 	}

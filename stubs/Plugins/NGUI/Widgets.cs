@@ -5,11 +5,6 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
 	public Color color = Color.white;
-	public int depth;
-	public int width = 100;
-	public int height = 100;
-
-	public float alpha { get { return color.a; } set { Color c = color; c.a = Mathf.Clamp01(value); color = c; } }
 }
 
 public class UILabel : UIWidget
@@ -37,7 +32,6 @@ public class UISpriteAnimation : MonoBehaviour
 
 public class UIPanel : MonoBehaviour
 {
-	public int depth;
 	float mAlpha = 1f;
 
 	public float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }

@@ -28,11 +28,11 @@ namespace SponsorPay
         public void RequestNewCoins() { RequestNewCoins(null); }
         public void RequestNewCoins(string currencyName) { due.Add(() => { if (OnDeltaOfCoinsReceived != null) OnDeltaOfCoinsReceived(0, "NO_TRANSACTION"); }); }
 
-        public void LaunchOfferWall(string currencyName) { Result(OnOfferWallResultReceived, "CLOSE_FINISHED"); }
-        public void RequestBrandEngageOffers(string currencyName, bool showRewardNotification) { due.Add(() => { if (OnBrandEngageRequestResponseReceived != null) OnBrandEngageRequestResponseReceived(false); }); }
-        public void StartBrandEngage() { Result(OnBrandEngageResultReceived, "CLOSE_ABORTED"); }
+        public void LaunchOfferWall(string currencyName) { Later(OnOfferWallResultReceived, "CLOSE_FINISHED"); }
+        public void RequestBrandEngageOffers(string currencyName, bool showRewardNotification) { Later(OnBrandEngageRequestResponseReceived, false); }
+        public void StartBrandEngage() { Later(OnBrandEngageResultReceived, "CLOSE_ABORTED"); }
 
-        void Result(Action<string> e, string status) { due.Add(() => { if (e != null) e(status); }); }
+        void Later<T>(Action<T> e, T value) { due.Add(() => { if (e != null) e(value); }); }
     }
 
     public class SponsorPayPluginMonoBehaviour : MonoBehaviour
