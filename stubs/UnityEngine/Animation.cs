@@ -1,5 +1,4 @@
 // Stand-in for Unity's legacy Animation: named clips with a length; playing states advance with time and speed, Once stops at the end.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,7 +8,6 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length { get; set; }
-        public WrapMode wrapMode { get; set; }
     }
 
     [System.Serializable]
@@ -29,19 +27,16 @@ namespace UnityEngine
         {
             if (!enabled) return;
             time += dt * speed;
-            WrapMode mode = wrapMode != WrapMode.Default ? wrapMode : clip.wrapMode;
-            if (mode == WrapMode.Loop || mode == WrapMode.PingPong) { if (length > 0f) time = Mathf.Repeat(time, length); }
-            else if (mode == WrapMode.ClampForever) time = Mathf.Clamp(time, 0f, length);
+            if (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong) { if (length > 0f) time = Mathf.Repeat(time, length); }
+            else if (wrapMode == WrapMode.ClampForever) time = Mathf.Clamp(time, 0f, length);
             else if (time >= length || time < 0f) { enabled = false; time = 0f; }
         }
     }
 
-    public class Animation : Behaviour, IEnumerable
+    public class Animation : Behaviour
     {
         readonly List<AnimationState> states = new List<AnimationState>();
         WrapMode mode;
-
-        public AnimationClip clip { get; set; }
 
         public WrapMode wrapMode
         {
@@ -52,7 +47,6 @@ namespace UnityEngine
         public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
         public bool isPlaying { get { return states.Exists(s => s.enabled); } }
 
-        public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
         public AnimationClip GetClip(string name) { var s = this[name]; return s != null ? s.clip : null; }
         public bool IsPlaying(string name) { var s = this[name]; return s != null && s.enabled; }
 
@@ -60,10 +54,7 @@ namespace UnityEngine
         {
             states.RemoveAll(s => s.name == newName);
             states.Add(new AnimationState(clip, newName, mode));
-            if (this.clip == null) this.clip = clip;
         }
-
-        public bool Play() { return clip != null && Play(states.Find(s => s.clip == clip)?.name ?? clip.name); }
 
         public bool Play(string name)
         {
@@ -75,11 +66,7 @@ namespace UnityEngine
             return true;
         }
 
-        public void CrossFade(string name) { Play(name); }
-        public void CrossFade(string name, float fadeLength) { Play(name); }
-
-        public void Stop() { foreach (var s in states) { s.enabled = false; s.time = 0f; } }
-        public void Stop(string name) { var s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
+        public void CrossFade(string name, float fadeLength = 0.3f) { Play(name); }
 
         public static void Internal_AdvanceAll(float dt)
         {

@@ -1,26 +1,21 @@
 // Stand-in for Unity's coroutines and yield instructions: each coroutine resumes by what it last yielded.
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using System.Reflection;
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForSeconds { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
+    public sealed class WaitForEndOfFrame { }
 
-    // Scene loads and other background work; subclasses may override isDone.
-    public class AsyncOperation : YieldInstruction
+    // A scene load: done once the scene is built.
+    public sealed class AsyncOperation
     {
-        internal bool done;
-        public virtual bool isDone => done;
-        public virtual float progress => done ? 1f : 0f;
+        public bool isDone { get; internal set; }
+        public float progress => isDone ? 1f : 0f;
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
-        internal enum Stage { Update, Fixed, EndOfFrame, Child, Frame, Seconds, Poll }
+        internal enum Stage { Update, EndOfFrame, Child, Frame, Seconds, Poll }
         internal MonoBehaviour owner;
         internal IEnumerator routine;
         internal string methodName;
@@ -28,7 +23,7 @@ namespace UnityEngine
         Stage kind;
         int frame, phase;
         float until;
-        object poll;
+        Func<bool> poll;
         Coroutine child;
 
         internal static Coroutine Start(MonoBehaviour mb, IEnumerator routine, string name)
@@ -51,7 +46,7 @@ namespace UnityEngine
             {
                 bool more;
                 try { more = routine.MoveNext(); }
-                catch (Exception e) { Debug.LogException(e, owner); more = false; }
+                catch (Exception e) { Debug.LogException(e); more = false; }
                 if (done) return;
                 if (!more) { Finish(); return; }
                 object y = routine.Current;
@@ -62,8 +57,9 @@ namespace UnityEngine
                     case Coroutine co: if (co.done) continue; child = co; kind = Stage.Child; return;
                     case WaitForSeconds w: kind = Stage.Seconds; until = Time.time + w.seconds; return;
                     case WaitForEndOfFrame _: kind = Stage.EndOfFrame; return;
-                    case WaitForFixedUpdate _: kind = Stage.Fixed; return;
-                    default: poll = y; kind = IsDoneProperty(y) != null ? Stage.Poll : Stage.Frame; return;
+                    case AsyncOperation op: poll = () => op.isDone; kind = Stage.Poll; return;
+                    case WWW w: poll = () => w.isDone; kind = Stage.Poll; return;
+                    default: kind = Stage.Frame; return;
                 }
             }
         }
@@ -76,19 +72,6 @@ namespace UnityEngine
                 if (!c.done && c.kind == Stage.Child && c.child == this) c.Resume();
         }
 
-        static readonly Dictionary<Type, PropertyInfo> isDoneCache = new Dictionary<Type, PropertyInfo>();
-        static PropertyInfo IsDoneProperty(object o)
-        {
-            if (o == null) return null;
-            Type t = o.GetType();
-            if (!isDoneCache.TryGetValue(t, out var p))
-            {
-                p = t.GetProperty("isDone", BindingFlags.Public | BindingFlags.Instance);
-                isDoneCache[t] = p = p != null && p.PropertyType == typeof(bool) ? p : null;
-            }
-            return p;
-        }
-
         bool Due(Stage stage)
         {
             bool nextFrame = frame < EngineLoop.FrameCount;
@@ -96,7 +79,7 @@ namespace UnityEngine
             {
                 case Stage.Frame: return stage == Stage.Update && nextFrame;
                 case Stage.Seconds: return stage == Stage.Update && nextFrame && Time.time >= until;
-                case Stage.Poll: return stage == Stage.Update && nextFrame && (bool)IsDoneProperty(poll).GetValue(poll);
+                case Stage.Poll: return stage == Stage.Update && nextFrame && poll();
                 case Stage.Child: return false;
                 default: return stage == kind && phase < EngineLoop.phase;
             }

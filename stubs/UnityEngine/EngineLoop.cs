@@ -1,6 +1,5 @@
 // Stand-in for Unity's player loop: runs frames at a fixed step, sends lifecycle messages, runs invokes, coroutines, destroys and scene loads.
-// For other stand-ins: a yielded AsyncOperation (override isDone) or any object with a public bool isDone property is waited for
-// until isDone is true. LoadScene returns an AsyncOperation that is done once the scene is built.
+// LoadScene returns an AsyncOperation that is done once the scene is built.
 using System;
 using System.Collections.Generic;
 namespace UnityEngine
@@ -16,7 +15,7 @@ namespace UnityEngine
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static int phase;
-        static readonly List<(Object obj, float at)> destroys = new List<(Object, float)>();
+        internal static readonly List<Object> destroys = new List<Object>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly List<string> sceneOrder = new List<string>();
         static readonly List<(string name, bool additive, AsyncOperation op)> loads = new List<(string, bool, AsyncOperation)>();
@@ -44,7 +43,6 @@ namespace UnityEngine
                 Time.deltaTime = FixedStep;
                 Each("FixedUpdate");
                 Physics.Internal_FixedStep();
-                Coroutine.RunStage(Coroutine.Stage.Fixed);
             }
             Time.deltaTime = FixedStep * Time.timeScale;
             Time.time += Time.deltaTime;
@@ -58,18 +56,21 @@ namespace UnityEngine
             Each("OnGUI");
             GUI.Internal_EndFrame();
             Coroutine.RunStage(Coroutine.Stage.EndOfFrame);
-            foreach (var d in destroys.ToArray())
-                if (d.at <= Time.time) { destroys.Remove(d); DestroyNow(d.obj, false); }
+            Object[] due = destroys.ToArray();
+            destroys.Clear();
+            foreach (Object o in due) DestroyNow(o);
             foreach (var l in loads.ToArray()) { loads.Remove(l); Load(l.name, l.additive, l.op); }
             objects.RemoveAll(g => g.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
             Input.Internal_EndFrame();
         }
 
-        static void Each(string message)
+        static void Each(string message) => Each(message, mb => mb.enabledSent && mb.started);
+
+        static void Each(string message, Predicate<MonoBehaviour> when, object arg = null)
         {
             foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (!mb.destroyed && mb.enabledSent && mb.started) Messages.Call(mb, message);
+                if (!mb.destroyed && when(mb)) Messages.Call(mb, message, arg);
         }
 
         static void RunInvokes()
@@ -83,12 +84,7 @@ namespace UnityEngine
                 }
         }
 
-        internal static void ScheduleDestroy(Object obj, float t)
-        {
-            if (obj) destroys.Add((obj, Time.time + t));
-        }
-
-        internal static void DestroyNow(Object obj, bool immediate)
+        internal static void DestroyNow(Object obj)
         {
             if (!obj) return;
             switch (obj)
@@ -146,20 +142,16 @@ namespace UnityEngine
 
         static void Load(string name, bool additive, AsyncOperation op)
         {
-            op.done = true;
+            op.isDone = true;
             if (!scenes.TryGetValue(name, out Action build)) { Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been registered."); return; }
             if (!additive)
                 foreach (GameObject g in objects.ToArray())
-                    if (!g.destroyed && g.transform.parentT == null && !g.keep) DestroyNow(g, false);
+                    if (!g.destroyed && g.transform.parentT == null && !g.keep) DestroyNow(g);
             build();
             Broadcast("OnLevelWasLoaded", sceneOrder.IndexOf(name));
         }
 
-        static void Broadcast(string message, object arg = null)
-        {
-            foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (!mb.destroyed && mb.gameObject.activeInHierarchy) Messages.Call(mb, message, arg != null, arg);
-        }
+        static void Broadcast(string message, object arg = null) => Each(message, mb => mb.gameObject.activeInHierarchy, arg);
 
         public static void SendApplicationPause(bool paused) => Broadcast("OnApplicationPause", paused);
 

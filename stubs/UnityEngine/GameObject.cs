@@ -8,12 +8,10 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool self = true, keep;
-        public int layer;
         public string tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] types) : this(name, true) { foreach (Type t in types) AddComponent(t); }
         internal GameObject(string name, bool register)
         {
             this.name = name;
@@ -48,8 +46,6 @@ namespace UnityEngine
             foreach (Transform ch in transform.children.ToArray()) ch.gameObject.SyncTree();
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         internal void Attach(Component c)
         {
             c.go = this;
@@ -61,8 +57,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (GetComponent(r.type) == null) AddComponent(r.type);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             if (c is MonoBehaviour mb && activeInHierarchy) mb.Activate();
@@ -87,63 +82,37 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => GetComponent(typeof(T)) is T t ? t : default;
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            return null;
-        }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components) if (!c.destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
+        public Component GetComponent(Type type) => components.Find(c => !c.destroyed && type.IsInstanceOfType(c));
+        public Component GetComponent(string type) => components.Find(c => !c.destroyed && c.GetType().Name == type);
         public T[] GetComponents<T>() => Array.ConvertAll(GetComponents(typeof(T)), c => (T)(object)c);
         public Component[] GetComponents(Type type) => components.FindAll(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
 
-        public T GetComponentInChildren<T>() => GetComponentInChildren(typeof(T)) is T t ? t : default;
-        public Component GetComponentInChildren(Type type)
+        public T GetComponentInChildren<T>()
         {
-            Component[] all = GetComponentsInChildren(type, false);
-            return all.Length > 0 ? all[0] : null;
+            T[] all = GetComponentsInChildren<T>();
+            return all.Length > 0 ? all[0] : default;
         }
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => (T)(object)c);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            var r = new List<Component>();
-            Collect(transform, type, includeInactive, r);
+            var r = new List<T>();
+            Collect(transform, includeInactive, r);
             return r.ToArray();
         }
-        static void Collect(Transform t, Type type, bool inactive, List<Component> r)
+        static void Collect<T>(Transform t, bool inactive, List<T> r)
         {
             if (!inactive && !t.gameObject.activeInHierarchy) return;
-            r.AddRange(t.gameObject.GetComponents(type));
-            foreach (Transform c in t.children) Collect(c, type, inactive, r);
-        }
-        public T GetComponentInParent<T>() => GetComponentInParent(typeof(T)) is T t ? t : default;
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = transform; t != null; t = t.parentT)
-                if (t.gameObject.activeInHierarchy) { Component c = t.gameObject.GetComponent(type); if (c != null) return c; }
-            return null;
+            r.AddRange(t.gameObject.GetComponents<T>());
+            foreach (Transform c in t.children) Collect(c, inactive, r);
         }
 
         public Renderer renderer => GetComponent<Renderer>();
         public Animation animation => GetComponent<Animation>();
-        public Collider collider => GetComponent<Collider>();
-        public Camera camera => GetComponent<Camera>();
-        public Light light => GetComponent<Light>();
-        public AudioSource audio => GetComponent<AudioSource>();
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) =>
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
             Messages.Deliver(new[] { this }, methodName, value, options);
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object value) => BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
         public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             var list = new List<GameObject>();
             transform.CollectTree(list);
@@ -171,12 +140,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.objects.FindAll(g => g.activeInHierarchy && g.tag == tag).ToArray();
+        public static GameObject FindWithTag(string tag) => EngineLoop.objects.Find(g => g.activeInHierarchy && g.tag == tag);
     }
 }

@@ -26,21 +26,18 @@ namespace UnityEngine
             if (objectOff) StopAllCoroutines();
         }
 
-        public static void print(object message) => Debug.Log(message);
-
         public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             EngineLoop.invokes.Add(new EngineLoop.Invocation { mb = this, name = methodName, due = Time.time + time, rate = repeatRate });
-        public void CancelInvoke() => EngineLoop.invokes.RemoveAll(i => i.mb == (object)this);
-        public void CancelInvoke(string methodName) => EngineLoop.invokes.RemoveAll(i => i.mb == (object)this && i.name == methodName);
-        public bool IsInvoking() => EngineLoop.invokes.Exists(i => i.mb == (object)this);
-        public bool IsInvoking(string methodName) => EngineLoop.invokes.Exists(i => i.mb == (object)this && i.name == methodName);
+        public void CancelInvoke(string methodName = null) => EngineLoop.invokes.RemoveAll(i => Mine(i, methodName));
+        public bool IsInvoking(string methodName = null) => EngineLoop.invokes.Exists(i => Mine(i, methodName));
+        bool Mine(EngineLoop.Invocation i, string methodName) => i.mb == (object)this && (methodName == null || i.name == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutine.Start(this, routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            Messages.Target m = Messages.Pick(GetType(), methodName, value != null, value);
+            Messages.Target m = Messages.Pick(GetType(), methodName, value);
             if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.method.ReturnType))
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
@@ -49,8 +46,6 @@ namespace UnityEngine
             return Coroutine.Start(this, (IEnumerator)m.Invoke(this, value), methodName);
         }
         public void StopCoroutine(string methodName) => Coroutine.StopWhere(c => c.owner == (object)this && c.methodName == methodName);
-        public void StopCoroutine(IEnumerator routine) => Coroutine.StopWhere(c => c.owner == (object)this && c.routine == routine);
-        public void StopCoroutine(Coroutine routine) => Coroutine.StopWhere(c => c == routine);
         public void StopAllCoroutines() => Coroutine.StopWhere(c => c.owner == (object)this);
     }
 
@@ -67,7 +62,7 @@ namespace UnityEngine
 
         static readonly Dictionary<(Type, string), Target[]> cache = new Dictionary<(Type, string), Target[]>();
 
-        internal static Target[] Find(Type type, string name)
+        static Target[] Find(Type type, string name)
         {
             if (cache.TryGetValue((type, name), out var r)) return r;
             var list = new List<Target>();
@@ -81,22 +76,20 @@ namespace UnityEngine
             return cache[(type, name)] = list.ToArray();
         }
 
-        internal static Target Pick(Type type, string name, bool hasArg, object arg)
+        // With an argument: the overload taking its type, else one taking nothing.
+        internal static Target Pick(Type type, string name, object arg)
         {
             Target[] all = Find(type, name);
-            foreach (Target t in all)
-                if (hasArg ? t.count == 1 && (arg == null ? !t.param.IsValueType : t.param.IsInstanceOfType(arg)) : t.count == 0) return t;
-            if (hasArg) foreach (Target t in all) if (t.count == 0) return t;
-            return null;
+            return Array.Find(all, t => arg == null ? t.count == 0 : t.count == 1 && t.param.IsInstanceOfType(arg)) ?? Array.Find(all, t => t.count == 0);
         }
 
-        internal static bool Call(MonoBehaviour mb, string name, bool hasArg = false, object arg = null)
+        internal static bool Call(MonoBehaviour mb, string name, object arg = null)
         {
-            Target t = Pick(mb.GetType(), name, hasArg, arg);
+            Target t = Pick(mb.GetType(), name, arg);
             if (t == null) return false;
             object r;
             try { r = t.Invoke(mb, arg); }
-            catch (TargetInvocationException e) { Debug.LogException(e.InnerException, mb); return true; }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return true; }
             if (r is IEnumerator ie && !mb.destroyed) mb.StartCoroutine(ie);
             return true;
         }
@@ -107,7 +100,7 @@ namespace UnityEngine
             foreach (GameObject g in targets)
                 if (g.activeInHierarchy)
                     foreach (Component c in g.components.ToArray())
-                        if (c is MonoBehaviour mb && !mb.destroyed) any |= Call(mb, name, value != null, value);
+                        if (c is MonoBehaviour mb && !mb.destroyed) any |= Call(mb, name, value);
             if (!any && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + name + " has no receiver!");
         }

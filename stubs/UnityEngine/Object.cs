@@ -12,7 +12,6 @@ namespace UnityEngine
         internal bool destroyed;
         string objName = "";
         public virtual string name { get => objName; set => objName = value; }
-        public int GetInstanceID() => id;
 
         static bool Dead(Object o) => (object)o == null || o.destroyed;
         public static bool operator ==(Object a, Object b) => Dead(a) ? Dead(b) : (object)a == (object)b;
@@ -22,11 +21,9 @@ namespace UnityEngine
         public override int GetHashCode() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static void Destroy(Object obj) => Destroy(obj, 0);
-        public static void Destroy(Object obj, float t) => EngineLoop.ScheduleDestroy(obj, t);
-        public static void DestroyObject(Object obj) => Destroy(obj, 0);
-        public static void DestroyObject(Object obj, float t) => Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj, true);
+        public static void Destroy(Object obj) { if (obj) EngineLoop.destroys.Add(obj); }
+        public static void DestroyObject(Object obj) => Destroy(obj);
+        public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject g = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -75,7 +72,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject src, Transform parent, Dictionary<object, object> map, List<(Component, Component)> pairs)
         {
-            var g = new GameObject(src.name, false) { self = src.self, tag = src.tag, layer = src.layer };
+            var g = new GameObject(src.name, false) { self = src.self, tag = src.tag };
             EngineLoop.objects.Add(g);
             map[src] = g;
             Transform st = src.transform, t = g.transform;

@@ -59,15 +59,9 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 c = transform.TransformPoint(center);
-                float scale = 0f;
-                for (int i = 0; i < 3; i++)
-                {
-                    var axis = Vector3.zero;
-                    axis[i] = 1f;
-                    scale = Mathf.Max(scale, (transform.TransformPoint(center + axis) - c).magnitude);
-                }
-                return new Bounds(c, Vector3.one * radius * scale * 2f);
+                Vector3 s = transform.lossyScale;
+                float scale = Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+                return new Bounds(transform.TransformPoint(center), Vector3.one * radius * scale * 2f);
             }
         }
     }
@@ -88,16 +82,10 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public float stepOffset { get; set; } = 0.3f;
+        const float stepOffset = 0.3f;
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
         public override Bounds bounds { get { return Capsule(center, radius, height, 1); } }
-
-        bool Within(Transform t)
-        {
-            for (; t != null; t = t.parent) if (t == transform) return true;
-            return false;
-        }
 
         public CollisionFlags Move(Vector3 motion)
         {
@@ -108,7 +96,7 @@ namespace UnityEngine
             b.center += new Vector3(motion.x, 0f, motion.z);
             foreach (var c in Physics.LiveColliders())
             {
-                if (c.isTrigger || Within(c.transform)) continue;
+                if (c.isTrigger || c.transform.IsChildOf(transform)) continue;
                 Bounds o = c.bounds;
                 if (b.min.x >= o.max.x || b.max.x <= o.min.x || b.min.z >= o.max.z || b.max.z <= o.min.z) continue;
                 float up = o.max.y - bottom, down = o.min.y - top;

@@ -6,45 +6,35 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
         public Material() { }
-        public Material(Material source)
-        {
-            name = source.name; mainTexture = source.mainTexture;
-            colors = new Dictionary<string, Color>(source.colors);
-            floats = new Dictionary<string, float>(source.floats);
-        }
+        public Material(Material source) { name = source.name; colors = new Dictionary<string, Color>(source.colors); }
 
-        public Texture mainTexture { get; set; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Color GetColor(string property) { Color c; return colors.TryGetValue(property, out c) ? c : Color.white; }
         public void SetColor(string property, Color value) { colors[property] = value; }
-        public float GetFloat(string property) { float f; return floats.TryGetValue(property, out f) ? f : 0f; }
-        public void SetFloat(string property, float value) { floats[property] = value; }
+        public void SetFloat(string property, float value) { }
     }
 
     public class Renderer : Component
     {
+        Material shared;
         [System.NonSerialized] Material instance;
 
-        public bool enabled { get; set; } = true;
-        public Material sharedMaterial { get; set; }
-
+        // A copy made from a shared material (also one a copied object shares) becomes this renderer's own.
         public Material material
         {
             get
             {
-                if (instance == null || instance != sharedMaterial)
-                    sharedMaterial = instance = sharedMaterial != null ? new Material(sharedMaterial) { name = sharedMaterial.name + " (Instance)" } : new Material();
+                if (instance == null || instance != shared)
+                    shared = instance = shared != null ? new Material(shared) { name = shared.name + " (Instance)" } : new Material();
                 return instance;
             }
-            set { sharedMaterial = instance = value; }
+            set { shared = instance = value; }
         }
     }
 
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
 
     public class Light : Behaviour
     {
@@ -63,7 +53,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60f;
+        const float fieldOfView = 60f;
 
         public static Camera main
         {
@@ -73,7 +63,7 @@ namespace UnityEngine
                 foreach (Camera c in FindObjectsOfType(typeof(Camera)))
                 {
                     if (!c.enabled) continue;
-                    if (c.CompareTag("MainCamera")) return c;
+                    if (c.tag == "MainCamera") return c;
                     if (first == null) first = c;
                 }
                 return first;

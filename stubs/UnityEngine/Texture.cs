@@ -17,7 +17,7 @@ namespace UnityEngine
     {
         static uint[] crcTable;
 
-        public TextureFormat format { get; private set; }
+        TextureFormat format;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 

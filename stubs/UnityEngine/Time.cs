@@ -7,8 +7,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float fixedDeltaTime => EngineLoop.FixedStep;
-        public static int frameCount => EngineLoop.FrameCount;
         public static float timeScale { get => scale; set => scale = value < 0 ? 0 : value; }
     }
 }

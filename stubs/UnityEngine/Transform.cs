@@ -1,20 +1,18 @@
 // Stand-in for Unity's Transform: local/world position, rotation and scale, parent and children, lookup by name or path.
-using System.Collections;
 using System.Collections.Generic;
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition = Vector3.zero;
-        Quaternion lr = Quaternion.identity;
+        public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
         internal Transform() { }
 
-        public Quaternion localRotation { get => lr; set => lr = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
+        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 position
         {
             get => parentT == null ? localPosition : parentT.TransformPoint(localPosition);
@@ -22,42 +20,39 @@ namespace UnityEngine
         }
         public Quaternion rotation
         {
-            get => parentT == null ? lr : parentT.rotation * lr;
-            set => lr = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
+            get => parentT == null ? localRotation : parentT.rotation * localRotation;
+            set => localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
 
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
+        public Vector3 right => rotation * Vector3.right;
+        public Vector3 up => rotation * Vector3.up;
 
-        public Transform parent { get => parentT; set => SetParent(value, true); }
-        public void SetParent(Transform p) => SetParent(p, true);
-        public void SetParent(Transform p, bool worldPositionStays)
+        // Keeps the world position, rotation and scale.
+        public Transform parent
         {
-            if (p == parentT) return;
-            for (Transform t = p; t != null; t = t.parentT) if (t == this) { Debug.LogError("Cannot parent a transform to its own child"); return; }
-            Vector3 wp = position, ws = lossyScale;
-            Quaternion wr = rotation;
-            parentT?.children.Remove(this);
-            parentT = p;
-            p?.children.Add(this);
-            if (worldPositionStays)
+            get => parentT;
+            set
             {
+                if (value == parentT) return;
+                if (value != null && value.IsChildOf(this)) { Debug.LogError("Cannot parent a transform to its own child"); return; }
+                Vector3 wp = position, ws = lossyScale;
+                Quaternion wr = rotation;
+                parentT?.children.Remove(this);
+                parentT = value;
+                value?.children.Add(this);
                 position = wp; rotation = wr;
-                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                localScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
+                localScale = Div(ws, value == null ? Vector3.one : value.lossyScale);
+                gameObject.SyncTree();
             }
-            gameObject.SyncTree();
         }
-        static float Div(float a, float b) => b == 0 ? 0 : a / b;
+        static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
 
         public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null, true); }
         public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
         internal void CollectTree(List<GameObject> list) { list.Add(gameObject); foreach (Transform c in children) c.CollectTree(list); }
 
@@ -77,34 +72,29 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 p)
         {
-            Vector3 v = localPosition + lr * Vector3.Scale(localScale, p);
+            Vector3 v = localPosition + localRotation * Vector3.Scale(localScale, p);
             return parentT == null ? v : parentT.TransformPoint(v);
         }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            Vector3 v = Quaternion.Inverse(lr) * ((parentT == null ? p : parentT.InverseTransformPoint(p)) - localPosition);
-            return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
+            return Div(Quaternion.Inverse(localRotation) * ((parentT == null ? p : parentT.InverseTransformPoint(p)) - localPosition), localScale);
         }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void Translate(Vector3 t, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? TransformDirection(t) : t;
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
-        public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self)
+        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self)
         {
-            Quaternion q = Quaternion.Euler(eulerAngles);
-            if (relativeTo == Space.Self) lr = lr * q; else rotation = q * rotation;
+            Quaternion q = Quaternion.Euler(x, y, z);
+            if (relativeTo == Space.Self) localRotation = localRotation * q; else rotation = q * rotation;
         }
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
         public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) =>
             rotation = Quaternion.AngleAxis(angle, relativeTo == Space.Self ? TransformDirection(axis) : axis) * rotation;
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        public void LookAt(Transform target) => LookAt(target.position);
+        public void LookAt(Vector3 worldPosition)
         {
             Vector3 d = worldPosition - position;
-            if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, worldUp);
+            if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d);
         }
     }
 }
