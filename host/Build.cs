@@ -83,7 +83,7 @@ public static class Build
         if (type == typeof(GameObject)) return Obj(name, parent);
         if (type == typeof(Transform)) return Obj(name, parent).transform;
         if (type == typeof(ValueEditScript)) return Text(parent, name);
-        if (type == typeof(UIButton)) { var b = Obj(name, parent); b.AddComponent<BoxCollider>(); return b.AddComponent<UIButton>(); }
+        if (type == typeof(UIButton)) return Control<UIButton>(parent, name);
         if (typeof(UITweener).IsAssignableFrom(type)) return Obj(name, parent).Tween<TweenScale>(1f);
         if (type == typeof(UIProgressBar)) type = typeof(UISlider);
         if (type.IsAbstract || !typeof(MonoBehaviour).IsAssignableFrom(type) || type.Assembly != typeof(UILabel).Assembly) return null;
@@ -108,30 +108,49 @@ public static class Build
             if (m.IsSpecialName || m.ReturnType != typeof(void) || made.ContainsKey(m.Name) || !typeof(UIState).IsAssignableFrom(m.GetBaseDefinition().DeclaringType)
                 || ps.Length > 1 || (ps.Length == 1 && ps[0].ParameterType != typeof(bool) && ps[0].ParameterType != typeof(float)))
                 continue;
-            var go = Obj(m.Name, screen.gameObject);
-            go.AddComponent<BoxCollider>();
             var call = m;
             if (ps.Length == 0)
-                EventDelegate.Add(go.AddComponent<UIButton>().onClick, () => call.Invoke(screen, null));
+                made[m.Name] = Button(screen.gameObject, m.Name, () => call.Invoke(screen, null));
             else if (ps[0].ParameterType == typeof(bool))
             {
-                var toggle = go.AddComponent<UIToggle>();
+                var toggle = Control<UIToggle>(screen.gameObject, m.Name);
                 toggle.value = true;
                 EventDelegate.Add(toggle.onChange, () => call.Invoke(screen, new object[] { toggle.value }));
+                made[m.Name] = toggle.gameObject;
             }
             else
             {
-                var slider = go.AddComponent<UISlider>();
+                var slider = Control<UISlider>(screen.gameObject, m.Name);
                 EventDelegate.Add(slider.onChange, () => call.Invoke(screen, new object[] { slider.value }));
+                made[m.Name] = slider.gameObject;
             }
-            made[m.Name] = go;
         }
         return made;
     }
 
-    public static AnimationClip Clip(string name, float length)
+    // A clickable widget T (a button, toggle or slider) with its collider.
+    public static T Control<T>(GameObject parent, string name) where T : Component
     {
-        return new AnimationClip { name = name, length = length };
+        var go = Obj(name, parent);
+        go.AddComponent<BoxCollider>();
+        return go.AddComponent<T>();
+    }
+
+    // A button; onClick, when given, runs on a click.
+    public static GameObject Button(GameObject parent, string name, EventDelegate.Callback onClick = null)
+    {
+        var b = Control<UIButton>(parent, name);
+        if (onClick != null) EventDelegate.Add(b.onClick, onClick);
+        return b.gameObject;
+    }
+
+    // An object that wakes with its inspector fields already set, as a loaded scene's objects do.
+    public static T Loaded<T>(string name, params object[] fields) where T : Component
+    {
+        var go = Obj(name, null, false);
+        var c = go.Add<T>(fields);
+        go.SetActive(true);
+        return c;
     }
 
     // A legacy Animation holding the named clips (name, length pairs).
@@ -139,7 +158,7 @@ public static class Build
     {
         var a = go.AddComponent<Animation>();
         for (int i = 0; i + 1 < clips.Length; i += 2)
-            a.AddClip(Clip((string)clips[i], System.Convert.ToSingle(clips[i + 1])), (string)clips[i]);
+            a.AddClip(new AnimationClip { name = (string)clips[i], length = System.Convert.ToSingle(clips[i + 1]) }, (string)clips[i]);
         return a;
     }
 

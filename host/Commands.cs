@@ -100,10 +100,13 @@ public class Commands
         var ui = UIManager.Instance;
         var screen = ui != null ? ui.currentState : null;
         sb.AppendLine("screen: " + (screen != null ? screen.GetType().Name : "(none)"));
-        if (screen != null)
-            foreach (var l in screen.GetComponentsInChildren<UILabel>())
-                if (!string.IsNullOrEmpty(l.text)) sb.AppendLine("  " + l.name + ": " + l.text.Replace("\n", " "));
-        GameScene.ShowMenus(sb);
+        if (screen != null) Labels(sb, screen);
+        // The old menus shown, and their popup.
+        foreach (var m in UnityEngine.Object.FindObjectsOfType<Menu>().Concat<Component>(UnityEngine.Object.FindObjectsOfType<PopUpMenuScript>()))
+        {
+            sb.AppendLine("menu: " + m.name);
+            Labels(sb, m);
+        }
         var gm = GameManager.Instance;
         var dm = DataManager.Instance;
         if (dm != null) sb.AppendLine("coins: " + dm.GetTotalCoins());
@@ -122,5 +125,12 @@ public class Commands
             sb.Append("game: " + (gm.currentState != null ? gm.currentState.Name : "-"));
         }
         return sb.ToString().TrimEnd();
+    }
+
+    // The text of the active labels under c.
+    static void Labels(StringBuilder sb, Component c)
+    {
+        foreach (var l in c.GetComponentsInChildren<UILabel>())
+            if (!string.IsNullOrEmpty(l.text)) sb.AppendLine("  " + l.name + ": " + l.text.Replace("\n", " "));
     }
 }

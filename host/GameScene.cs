@@ -44,10 +44,10 @@ public static partial class GameScene
         Obj("StatsManager").Add<StatsManager>();
         Obj("SoundsManager").Add<SoundsManager>();
         Obj("NetworkTime").Add<NetworkTime>("UseLocalTime", true);
-        Obj("MissionsManager", null, false).Add<MissionsManager>("missions", Missions()).gameObject.SetActive(true);
-        Obj("AchievementsManager", null, false).Add<AchievementsManager>("achievements", AchievementModels()).gameObject.SetActive(true);
-        Obj("AchievementManager", null, false).Add<AchievementManager>("Achievements", Objectives()).gameObject.SetActive(true);
-        Obj("Facebook", null, false).Add<FacebookInitialize>("RewardFBLogin", 500).gameObject.SetActive(true);
+        Loaded<MissionsManager>("MissionsManager", "missions", Missions());
+        Loaded<AchievementsManager>("AchievementsManager", "achievements", AchievementModels());
+        Loaded<AchievementManager>("AchievementManager", "Achievements", Objectives());
+        Loaded<FacebookInitialize>("Facebook", "RewardFBLogin", 500);
         Obj("GameCenter").Add<GameCenterInitialize>();
         Obj("PluginsManager").Add<PluginsManager>();
         Obj("ShoppingMonitor").Add<ShoppingMonitor>();

@@ -40,14 +40,6 @@ public static partial class GameScene
         Set(s, "Friends", friends, "Leaderboard", board);
     }
 
-    static GameObject Button(GameObject parent, string name)
-    {
-        var go = Obj(name, parent);
-        go.AddComponent<BoxCollider>();
-        go.AddComponent<UIButton>();
-        return go;
-    }
-
     // A panel with its grid, the row template (made by row) and the login button with its reward badge.
     static T Panel<T>(GameObject screen, string name, System.Action<GameObject> row) where T : Component
     {

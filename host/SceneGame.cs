@@ -202,15 +202,20 @@ public static partial class GameScene
         return segment;
     }
 
+    // Bars across the track: a low one to jump, a high one to slide under.
+    static void LowBar(Segment s) { Part<Obstacle>(s, "LowBar", 16, new Vector3(4, 0.4f, 0.5f), 0.2f, "mainActionForDeathAnimation", Obstacle.ObstacleAvoidanceActions.Jump); }
+
+    static void HighBar(Segment s) { Part<Obstacle>(s, "HighBar", 12, new Vector3(4, 1, 0.5f), 1.1f, "mainActionForDeathAnimation", Obstacle.ObstacleAvoidanceActions.Slide); }
+
     // The track, laid in this order and then again: coins, pickups (mega coin, invisibility, magnet, turbo run), an obstacle to jump, a gap, a wall run, a right turn, an obstacle to slide under.
     static SegmentCategory Track()
     {
         var jump = Coins("JumpObstacle");
-        Part<Obstacle>(jump, "LowBar", 16, new Vector3(4, 0.4f, 0.5f), 0.2f, "mainActionForDeathAnimation", Obstacle.ObstacleAvoidanceActions.Jump);
+        LowBar(jump);
         var gap = Segment("Gap", global::Segment.SegmentTypes.Straight, false, 0, 8, 12, SegmentLength);
         Part<DeathTrigger>(gap, "Hole", 14, new Vector3(4, 1, 12), -1.5f, "deathType", global::Player.DeathType.FallInGap);
         var slide = Segment("SlideObstacle");
-        Part<Obstacle>(slide, "HighBar", 12, new Vector3(4, 1, 0.5f), 1.1f, "mainActionForDeathAnimation", Obstacle.ObstacleAvoidanceActions.Slide);
+        HighBar(slide);
         var segments = new[]
         {
             Coins("Coins"), Pickup<MegaCoin>("MegaCoin"), Pickup<Invisibility>("Invisibility"), Pickup<Magnet>("Magnet", 1), Pickup<TurboRun>("TurboRun"),
@@ -234,8 +239,8 @@ public static partial class GameScene
         for (int i = 0; i < lessons.Length; i++)
             ((TutorialSegment)(segments[i] = Segment("Lesson-" + lessons[i], global::Segment.SegmentTypes.Straight, true))).lessonType = lessons[i];
         // The lessons' obstacles: a bar to jump, a bar to slide under, a vase to break with a star.
-        Part<Obstacle>(segments[3], "LowBar", 16, new Vector3(4, 0.4f, 0.5f), 0.2f, "mainActionForDeathAnimation", Obstacle.ObstacleAvoidanceActions.Jump);
-        Part<Obstacle>(segments[6], "HighBar", 12, new Vector3(4, 1, 0.5f), 1.1f, "mainActionForDeathAnimation", Obstacle.ObstacleAvoidanceActions.Slide);
+        LowBar(segments[3]);
+        HighBar(segments[6]);
         Part<Obstacle>(segments[9], "Vase", 16, new Vector3(4, 2, 0.5f), 1f, "mainActionForDeathAnimation", Obstacle.ObstacleAvoidanceActions.None);
         return new SegmentCategory { segments = segments, count = segments.Length, inOrder = true, trippingEnabled = false };
     }

@@ -29,5 +29,5 @@ public class ClickMessage : MonoBehaviour
 {
     public string message;
 
-    void OnClick() { SendMessageUpwards(message); }
+    void OnClick() { gameObject.SendMessageUpwards(message); }
 }

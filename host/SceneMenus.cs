@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using UnityEngine;
 using static Build;
 
@@ -49,9 +48,9 @@ public static partial class GameScene
 
         var popup = Obj("Popup", root, false).AddComponent<PopUpMenuScript>();
         var yesNo = Obj("yesNoButtons", popup.gameObject);
-        Set(popup, "yesNoButtons", yesNo, "okButton", Button(popup.gameObject, "OK", popup, "YesClicked"),
-            "yesLabel", Obj("yesLabel", Button(yesNo, "YesClicked", popup, "YesClicked")).AddComponent<UILabel>(),
-            "noLabel", Obj("noLabel", Button(yesNo, "NoClicked", popup, "NoClicked")).AddComponent<UILabel>());
+        Set(popup, "yesNoButtons", yesNo, "okButton", Button(popup.gameObject, "OK", popup.YesClicked),
+            "yesLabel", Obj("yesLabel", Button(yesNo, "YesClicked", popup.YesClicked)).AddComponent<UILabel>(),
+            "noLabel", Obj("noLabel", Button(yesNo, "NoClicked", popup.NoClicked)).AddComponent<UILabel>());
         Fill(popup);
         Set(root.AddComponent<MenuManager>(), "popupRef", popup);
         root.SetActive(true);
@@ -65,19 +64,11 @@ public static partial class GameScene
         EventDelegate.Add(tween.onFinished, () => menu.SendMessage("TweenFinished"));
         buttons = typeof(T).GetMethods(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly)
             .Where(m => m.Name.EndsWith("Clicked") && m.GetParameters().Length == 0)
-            .ToDictionary(m => m.Name, m => Button(menu.gameObject, m.Name, menu, m.Name));
+            .ToDictionary(m => m.Name, m => Button(menu.gameObject, m.Name, () => menu.SendMessage(m.Name)));
         var field = typeof(T).GetField("AllMenuButtons");
         if (field != null)
             field.SetValue(menu, buttons.Values.Where(go => !go.name.Contains("Package")).Select(go => (UITweener)go.Tween<TweenScale>(0.2f)).ToArray());
         return menu;
-    }
-
-    static GameObject Button(GameObject parent, string name, Component target, string handler)
-    {
-        var go = Obj(name, parent);
-        go.AddComponent<BoxCollider>();
-        EventDelegate.Add(go.AddComponent<UIButton>().onClick, () => target.SendMessage(handler));
-        return go;
     }
 
     // A scroll view holding a grid, set into the menu's two fields; the list starts below the menu's origin.
@@ -88,16 +79,5 @@ public static partial class GameScene
         var g = Obj("Grid", view.gameObject).Add<UIGrid>("arrangement", UIGrid.Arrangement.Vertical, "cellHeight", 100f);
         Set(menu, scroll, view, grid, g);
         return g;
-    }
-
-    // For `show`: each old menu shown, and their popup, with the text of its active labels.
-    public static void ShowMenus(StringBuilder sb)
-    {
-        foreach (var m in Object.FindObjectsOfType<Menu>().Concat<Component>(Object.FindObjectsOfType<PopUpMenuScript>()))
-        {
-            sb.AppendLine("menu: " + m.name);
-            foreach (var l in m.GetComponentsInChildren<UILabel>())
-                if (!string.IsNullOrEmpty(l.text)) sb.AppendLine("  " + l.name + ": " + l.text.Replace("\n", " "));
-        }
     }
 }

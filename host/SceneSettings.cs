@@ -11,13 +11,8 @@ public static partial class GameScene
         foreach (var sound in new[] { false, true })
         {
             var name = sound ? "Sound" : "Music";
-            var slider = Obj(name + "Volume", s.gameObject);
-            slider.AddComponent<BoxCollider>();
-            slider.AddComponent<UISlider>();
-            slider.Add<UIVolume>("isSound", sound);
-            var toggle = Obj(name + "Toggle", s.gameObject);
-            toggle.AddComponent<BoxCollider>();
-            toggle.AddComponent<UIToggle>();
+            Control<UISlider>(s.gameObject, name + "Volume").gameObject.Add<UIVolume>("isSound", sound);
+            var toggle = Control<UIToggle>(s.gameObject, name + "Toggle").gameObject;
             toggle.Add<UIVolume>("isSound", sound);
             toggle.AddComponent<UIVolumeToggle>();
         }

@@ -17,15 +17,11 @@ public static partial class GameScene
         var labels = new UILabel[PackIds.Length];
         for (int i = 0; i < labels.Length; i++)
         {
-            var pack = Obj("CoinsPackage" + (i + 1), store);
-            pack.AddComponent<BoxCollider>();
             int index = i + 1;
-            EventDelegate.Add(pack.AddComponent<UIButton>().onClick, () => DataManager.Instance.StoreKitPackagePurchase(index));
-            labels[i] = Obj("PackPrice" + (i + 1), pack).AddComponent<UILabel>();
+            var pack = Button(store, "CoinsPackage" + index, () => DataManager.Instance.StoreKitPackagePurchase(index));
+            labels[i] = Obj("PackPrice" + index, pack).AddComponent<UILabel>();
         }
         var panel = store.Add<StorePackagesPanel>("PackagesPriceLable", labels);
-        var restore = Obj("OnRestoreClicked", store);
-        restore.AddComponent<BoxCollider>();
-        EventDelegate.Add(restore.AddComponent<UIButton>().onClick, panel.OnRestoreClicked);
+        Button(store, "OnRestoreClicked", panel.OnRestoreClicked);
     }
 }

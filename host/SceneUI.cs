@@ -150,9 +150,7 @@ public static partial class GameScene
     static void DailyRewards(GameObject screen)
     {
         var panel = Obj("DailyRewards", screen);
-        var receive = Obj("btnReceive", panel);
-        receive.AddComponent<BoxCollider>();
-        receive.AddComponent<UIButton>();
+        var receive = Button(panel, "btnReceive");
         receive.AddComponent<UIButtonEnabled>();
         var days = new List<Transform>();
         for (int i = 1; i <= 7; i++)
@@ -162,7 +160,7 @@ public static partial class GameScene
             Obj("labDay", day).AddComponent<UILabel>();
             days.Add(day.transform);
         }
-        Fill(panel.Add<DailyRewards>("btnReceive", receive.GetComponent<UIButton>(), "days", days,
+        Fill(panel.Add<DailyRewards>("btnReceive", receive, "days", days,
             "rewards", new List<int> { 100, 200, 300, 400, 500, 750, 1000 }));
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Lanbenex;
@@ -9,38 +8,23 @@ using Xunit;
 
 // The ad jobs: the launch-count gate, interstitials and more games, PlayHaven placements and rewards, SponsorPay polling, the banner.
 // The ad stand-ins give nothing, so each test reads what the game logs as it calls them.
+// Runs reach the game-over screen frame by frame: its anchors act the very frame it is enabled.
 public class AdsTests : IDisposable
 {
-    readonly StringWriter log = new StringWriter();
-    readonly TextWriter console = Console.Out;
+    readonly Kit.Log log = new Kit.Log();
 
-    public AdsTests() { Console.SetOut(log); }
-
-    public void Dispose() { Console.SetOut(console); }
+    public void Dispose() { log.Dispose(); }
 
     string Since(int mark) => log.ToString().Substring(mark);
 
-    int Mark => log.GetStringBuilder().Length;
+    int Mark => log.ToString().Length;
 
     // The n-th launch of a returning player, on the start screen.
     static Commands Launch(int n)
     {
-        Kit.Fresh();
-        PlayerPrefs.SetInt("firstRunTutorialIsDone", 1);
-        var c = GameScene.Start();
-        for (int i = 1; i < n; i++)
-        {
-            Kit.Restart();
-            c = GameScene.Start();
-        }
+        var c = Kit.Returning();
+        for (int i = 1; i < n; i++) c = Kit.Relaunch();
         return c;
-    }
-
-    // Runs frame by frame until the game-over screen is up.
-    static void RunToGameOver(Commands c)
-    {
-        for (int i = 0; i < 1800 && !(UIManager.Instance.currentState is GameOverUIState); i++) c.Run("frames 1");
-        Assert.IsType<GameOverUIState>(UIManager.Instance.currentState);
     }
 
     [Fact]
@@ -49,9 +33,8 @@ public class AdsTests : IDisposable
         Kit.Fresh();
         for (int launch = 1; launch <= 4; launch++)
         {
-            if (launch > 1) Kit.Restart();
             var mark = Mark;
-            GameScene.Start();
+            if (launch > 1) Kit.Relaunch(); else GameScene.Start();
             var on = launch >= 3;
             Assert.Equal(on, ADManager.Singleton.IsActive);
             Assert.Equal(on, ADManager.Singleton.Ads.activeSelf);
@@ -70,7 +53,7 @@ public class AdsTests : IDisposable
         c.Run("click OnButtonTapToPlayClicked");
         c.Run("click OnButtonPlayClicked");
         var mark = Mark;
-        RunToGameOver(c);
+        c.ToGameOver(1);
         Assert.Contains("[True] ChartBoost Interstitial show.\ndidShowInterstitialEvent: default\ndidDismissInterstitialEvent: default\n"
             + "didCacheInterstitialEvent: default", Since(mark));
     }
@@ -92,7 +75,7 @@ public class AdsTests : IDisposable
         var c = Launch(3);
         c.Run("click OnButtonTapToPlayClicked");
         c.Run("click OnButtonPlayClicked");
-        RunToGameOver(c);
+        c.ToGameOver(1);
         var requester = GameObject.Find("game_over").GetComponent<PlayHavenContentRequester>();
         Assert.True(requester != null);
         c.Run("click OnMenuClicked");
@@ -103,11 +86,10 @@ public class AdsTests : IDisposable
         c.Run("click BaseUIGoBack");
         Assert.False(ADManager.Singleton.Ads.activeSelf);
         c.Run("click OnButtonPlayClicked");
-        RunToGameOver(c);
+        c.ToGameOver(1);
         Assert.True(requester == null);
-        Kit.Restart();
         var mark = Mark;
-        GameScene.Start();
+        Kit.Relaunch();
         Assert.Contains("[False] PlayHaven Content Request: game_launch.", Since(mark));
     }
 

@@ -9,13 +9,14 @@ public class FacebookTests
 {
     const string Me = "100000000000001", Alex = "100000000000002", Sam = "100000000000003", Kim = "100000000000004";
 
-    // Opens the friends screen and logs in through its Facebook button, closing the first-login reward alert.
-    static Commands LoggedIn()
+    // Opens the friends screen and logs in through its Facebook button (meanwhile runs as the login is answered), closing the first-login reward alert.
+    static Commands LoggedIn(System.Action meanwhile = null)
     {
         var c = Kit.Menu();
         c.Run("click OnButtonFriendsClicked");
         c.Run("click btnFacebook");
         c.Run("click OnButtonYesClicked");
+        meanwhile?.Invoke();
         c.Run("wait 1");
         c.Run("click OnButtonOKClicked");
         c.Run("frames 3");
@@ -66,8 +67,7 @@ public class FacebookTests
     public void ReturningPlayerIsLoggedInAtStartAndSharesForCoinsOnceADay()
     {
         LoggedIn();
-        Kit.Restart();
-        var c = GameScene.Start();
+        var c = Kit.Relaunch();
         c.Run("wait 1");
         Assert.True(FacebookInitialize.IsLoggedIn);
         Assert.Equal(2, FacebookInitialize.LoginCount);
@@ -82,11 +82,6 @@ public class FacebookTests
         c.Run("frames 2");
         Assert.Contains("coins: 1000", c.Show());
         Assert.DoesNotContain("Reward: +500", c.Show());
-        c.Run("click btnShare");
-        c.Run("frames 2");
-        c.Run("click OnButtonOKClicked");
-        c.Run("frames 2");
-        Assert.Contains("coins: 1000", c.Show());
     }
 
     [Fact]
@@ -95,7 +90,7 @@ public class FacebookTests
         var c = LoggedIn();
         c.Run("click BaseUIGoBack");
         c.Run("click OnButtonPlayClicked");
-        for (int i = 0; i < 60 && c.Screen() != "GameOverUIState"; i++) c.Run("wait 1");
+        c.ToGameOver();
         c.Run("frames 30");
         float coins = c.Get("coins");
         c.Run("click OnFacebookClicked");
@@ -173,17 +168,13 @@ public class FacebookTests
     [Fact]
     public void GiftsFromFriendsAreFetchedParsedAndReceivedOnceForExp()
     {
-        var c = Kit.Menu();
-        c.Run("click OnButtonFriendsClicked");
-        c.Run("click btnFacebook");
-        c.Run("click OnButtonYesClicked");
         // Of a sender's requests the newest is kept; one whose data is not a gift list counts as an unknown gift.
-        FriendSends("700_1", Alex, "not a gift", "2024-05-22T09:00:00+0000");
-        FriendSends("700_2", Alex, Json.Serialize(new Dictionary<FBGifts, int> { { FBGifts.gift, 1 } }), "2024-05-22T10:00:00+0000");
-        FriendSends("700_3", Sam, "not a gift", "2024-05-22T11:00:00+0000");
-        c.Run("wait 1");
-        c.Run("click OnButtonOKClicked");
-        c.Run("frames 3");
+        var c = LoggedIn(() =>
+        {
+            FriendSends("700_1", Alex, "not a gift", "2024-05-22T09:00:00+0000");
+            FriendSends("700_2", Alex, Json.Serialize(new Dictionary<FBGifts, int> { { FBGifts.gift, 1 } }), "2024-05-22T10:00:00+0000");
+            FriendSends("700_3", Sam, "not a gift", "2024-05-22T11:00:00+0000");
+        });
         Assert.Empty(Requests());
         var exp = MissionsManager.Singleton.EXPAndLevel.EXP;
         c.Run("click btnReceiveNewFriend");

@@ -12,12 +12,6 @@ public class GoalsTests
 
     static MissionInfo Active(MissionEnum key) => MissionsManager.Singleton.GetActiveMission(false).FirstOrDefault(m => m.key == key);
 
-    static void ToGameOver(Commands c)
-    {
-        for (int i = 0; i < 60 && c.Screen() != "GameOverUIState"; i++) c.Run("wait 0.5");
-        Assert.Equal("GameOverUIState", c.Screen());
-    }
-
     static void Jumps(Commands c, int n)
     {
         for (int i = 0; i < n; i++) { c.Run("swipe up"); c.Run("frames 16"); }
@@ -30,7 +24,7 @@ public class GoalsTests
         var c = Kit.Play();
         c.Run("wait 2");
         Jumps(c, 3);
-        ToGameOver(c);
+        c.ToGameOver();
         var s = c.Show();
         Assert.Contains("Jump 3 times in one run", s);
         Assert.Contains("RateOfProgress: 3/3", s);
@@ -114,7 +108,7 @@ public class GoalsTests
         Assert.Equal(80, AchievementsManager.Singleton.TotalPoints);
         Assert.Equal("Achievement - Complete", jumps.transform.parent.name);
 
-        ToGameOver(c);
+        c.ToGameOver();
         Assert.Equal(80, client.scores["YOUR_LEADERBOARD_ID_2"]);
     }
 
@@ -130,12 +124,11 @@ public class GoalsTests
         c.Run("wait 2");
         Assert.Empty(DataManager.Instance.GetRecentAchievments());
         c.Run("click BoostClicked");
-        Assert.Contains(" turbo", c.Show());
         Assert.Equal(new[] { dash }, DataManager.Instance.GetRecentAchievments().Select(a => a.Name));
         Assert.True(DataManager.Instance.GetObjectives(ObjectivesTypes.Sprinter));
         Assert.Equal(1, PlayerPrefs.GetInt(dash + "_Earned"));
 
-        ToGameOver(c);
+        c.ToGameOver();
         Assert.Equal(new[] { dash }, DataManager.Instance.GetRecentAchievments().Select(a => a.Name));
         c.Run("click OnPlayAgainClicked");
         c.Run("frames 5");

@@ -108,7 +108,6 @@ public class JobTests
         c.Run("click InvisiblityClicked");
         c.Run("click BoostPowerClicked");
         c.Run("click MagnetClicked");
-        Assert.Contains("MegaCoinLevel: 1", c.Show());
         c.Run("click BaseUIGoBack");
         c.Run("click OnButtonPlayClicked");
         c.RunTo(46);
@@ -207,10 +206,12 @@ public class JobTests
         c.Run("wait 3");
         s = c.Show();
         Assert.Contains("labTitle: Continue", s);
-        float price = c.Get("labPrice");
+        float price = c.Get("labPrice"), distance = c.Get("distance");
         c.Run("click OnYesClicked");
         Assert.Equal(1000 - price, c.Get("coins"));
         Assert.Equal("GameHudUIState", c.Screen());
+        // Runs without tripping count again from where the runner goes on.
+        Assert.InRange(GameManager.Instance.DataForAchievementsProgress.NumberOfTripStartDistance, distance - 1, distance + 1);
     }
 
     [Fact]

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Lanbenex;
 using UnityEngine;
 using Xunit;
 
@@ -46,14 +47,27 @@ static class Kit
             typeof(FacebookInitialize).GetField(n, S).SetValue(null, new System.Collections.Generic.Dictionary<string, object>());
     }
 
-    // The start as a returning player (tutorial done) with some coins saved, on the main menu.
-    public static Commands Menu(int coins = 0, int deaths = 0)
+    // Quits and starts again on the same data, as the next launch.
+    public static Commands Relaunch()
+    {
+        Restart();
+        return GameScene.Start();
+    }
+
+    // The start as a returning player (tutorial done) with some coins saved, on the start screen.
+    public static Commands Returning(int coins = 0, int deaths = 0)
     {
         Fresh();
         PlayerPrefs.SetInt("firstRunTutorialIsDone", 1);
         PlayerPrefs.SetInt("totalCoins", coins);
         PlayerPrefs.SetInt("DeathCounter", deaths);
-        var c = GameScene.Start();
+        return GameScene.Start();
+    }
+
+    // The same, on the main menu.
+    public static Commands Menu(int coins = 0, int deaths = 0)
+    {
+        var c = Returning(coins, deaths);
         c.Run("click OnButtonTapToPlayClicked");
         return c;
     }
@@ -83,5 +97,25 @@ static class Kit
     public static void RunTo(this Commands c, float x)
     {
         for (int i = 0; i < 900 && GameManager.Instance.PlayerGO.transform.position.x < x; i++) c.Run("frames 1");
+    }
+
+    // Runs frames, step at a time (half a second unless told; at most a minute), until the game-over screen is up.
+    public static void ToGameOver(this Commands c, int step = 15)
+    {
+        for (int i = 0; i < 1800 / step && !(UIManager.Instance.currentState is GameOverUIState); i++) c.Run("frames " + step);
+        Assert.IsType<GameOverUIState>(UIManager.Instance.currentState);
+    }
+
+    // Captures what the game logs until disposed.
+    public sealed class Log : IDisposable
+    {
+        readonly TextWriter console = Console.Out;
+        readonly StringWriter text = new StringWriter();
+
+        public Log() { Console.SetOut(text); }
+
+        public override string ToString() => text.ToString();
+
+        public void Dispose() { Console.SetOut(console); }
     }
 }

@@ -44,9 +44,14 @@ public class PersistenceTests
         bin.Gifts["req1"] = 2;
         bin.Reqs["req2"] = "friend";
         xDataPrefs.SetClassInstance("FBGiftsBin", bin);
+        xDataPrefs.SetClassInstance("NoGifts", new FBGiftsBin { Reqs = { ["req3"] = "other" } });
         Kit.Restart();
         var back = xDataPrefs.GetClassInstance<FBGiftsBin>("FBGiftsBin");
         Assert.Equal(2, back.Gifts["req1"]);
         Assert.Equal("friend", back.Reqs["req2"]);
+        // An empty dictionary reads as empty, and the one after it is still read.
+        var none = xDataPrefs.GetClassInstance<FBGiftsBin>("NoGifts");
+        Assert.Empty(none.Gifts);
+        Assert.Equal("other", none.Reqs["req3"]);
     }
 }

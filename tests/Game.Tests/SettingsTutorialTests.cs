@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Lanbenex;
 using UnityEngine;
 using Xunit;
@@ -10,11 +9,8 @@ public class SettingsTutorialTests
     // Runs a command and returns what the game logged meanwhile.
     static string Logged(Commands c, string line)
     {
-        var old = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { c.Run(line); }
-        finally { Console.SetOut(old); }
+        using var log = new Kit.Log();
+        c.Run(line);
         return log.ToString();
     }
 
@@ -43,8 +39,7 @@ public class SettingsTutorialTests
         c.Run("click OnButtonCloseClicked");
         Assert.Equal("MainUIState", c.Screen());
 
-        Kit.Restart();
-        c = GameScene.Start();
+        c = Kit.Relaunch();
         Assert.Equal(0.25f, Music().volume);
         Assert.Equal(0f, SoundsManager.Instance.soundEffectsVolume);
         c.Run("click OnButtonTapToPlayClicked");
@@ -100,8 +95,7 @@ public class SettingsTutorialTests
         Assert.True(GameManager.Instance.RunInAutoMode);
         Assert.Equal(1, PlayerPrefs.GetInt("firstRunTutorialIsDone"));
 
-        Kit.Restart();
-        c = GameScene.Start();
+        c = Kit.Relaunch();
         c.Run("click OnButtonTapToPlayClicked");
         c.Run("click OnButtonPlayClicked");
         c.Run("wait 1");

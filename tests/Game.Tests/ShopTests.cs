@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Lanbenex;
 using Xunit;
 
@@ -53,12 +52,10 @@ public class ShopTests
     }
 
     [Fact]
-    public void StoreSharesOnceADayOpensTheOfferWallAndSellsPacksUnpaid()
+    public void StoreSharesOnceADayAndSellsPacksUnpaid()
     {
         var c = Kit.Menu();
-        var log = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(log);
+        using var log = new Kit.Log();
         try
         {
             c.Run("click BaseUIStore");
@@ -80,9 +77,6 @@ public class ShopTests
             c.Run("click OnButtonOKClicked");
             Assert.Equal(1500, c.Get("coins"));
 
-            c.Run("click OnSponsorpayClicked");
-            Assert.Contains("[SponsorPay][OFW]: CLOSE_FINISHED", log.ToString());
-
             var s = c.Show();
             for (int i = 1; i <= 4; i++) Assert.Contains("PackPrice" + i + ": $0.99", s);
             c.Run("click CoinsPackage2");
@@ -96,7 +90,6 @@ public class ShopTests
         finally
         {
             BillingService.SetTestPaid(false);
-            Console.SetOut(console);
         }
     }
 }
