@@ -98,14 +98,16 @@ public static class Build
         return go.Add<ValueEditScript>("ObjectType", ValueEditObjects.Text);
     }
 
-    // One NGUI control per public handler of the screen: a button for a parameterless one, a toggle for bool, a slider for float.
-    public static Dictionary<string, GameObject> Handlers(UIState screen)
+    // One NGUI control per public handler of the screen (a "...Clicked", "...Changed" or base-screen "BaseUI..." method), except those
+    // the screen's own widgets call: a button for a parameterless one, a toggle for bool, a slider for float.
+    public static Dictionary<string, GameObject> Handlers(UIState screen, params string[] throughWidgets)
     {
         var made = new Dictionary<string, GameObject>();
         foreach (var m in screen.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
         {
             var ps = m.GetParameters();
             if (m.IsSpecialName || m.ReturnType != typeof(void) || made.ContainsKey(m.Name) || !typeof(UIState).IsAssignableFrom(m.GetBaseDefinition().DeclaringType)
+                || !(m.Name.EndsWith("Clicked") || m.Name.EndsWith("Changed") || m.Name.EndsWith("Change") || m.Name.StartsWith("BaseUI")) || Array.IndexOf(throughWidgets, m.Name) >= 0
                 || ps.Length > 1 || (ps.Length == 1 && ps[0].ParameterType != typeof(bool) && ps[0].ParameterType != typeof(float)))
                 continue;
             var call = m;

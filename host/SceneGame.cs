@@ -60,9 +60,10 @@ public static partial class GameScene
         cutCamera.AddComponent<AudioListener>();
         var trigger = pagoda.GetComponent<OnTriggerSendEventToObjectScript>();
         trigger.EventReciverObj = cut;
+        // The menu intro's first leg moves along z only, so its midpoint keeps the start's height.
         cut.Add<CutSceneCameraScript>("cutSceneCamera", cutCamera, "mainCamera", cam, "startSegment", trigger,
             "ExtendedSegment", Obj("ExtendedSegment", pagoda), "mySkyboxRef", sky,
-            "OnStartGamePos", new Vector3(0, 6, -20), "OnMenuPos", new Vector3(0, 2, 6), "OnMenuWayMiddlePos", new Vector3(0, 4, -5),
+            "OnStartGamePos", new Vector3(0, 6, -20), "OnMenuPos", new Vector3(0, 2, 6), "OnMenuWayMiddlePos", new Vector3(0, 6, -5),
             "OnRunAnimationMaxPos", new Vector3(3, 3, 4), "OnMenuRotation", new Vector3(10, 180, 0), "OnRunAnimationMaxRotation", new Vector3(15, 200, 0),
             "StartGameToMenuInterval", 2f, "MenuToRunMaxPosInterval", 1f, "RunMaxPosToPlayerInterval", 1f);
         cut.SetActive(true);
@@ -184,7 +185,8 @@ public static partial class GameScene
         var exit = segment.NextSegmentPoints[0];
         exit.localPosition = new Vector3(2, 0, SegmentLength);
         exit.localRotation = Quaternion.Euler(0, 90, 0);
-        Part<DeathTrigger>(segment, "FallAtTurn", SegmentLength + 6, new Vector3(4, 1, 8), -1.5f, "deathType", global::Player.DeathType.FallAtTurn);
+        // Long and deep enough to catch a runner who goes straight on at boost speed (50 m/s) as well as running.
+        Part<DeathTrigger>(segment, "FallAtTurn", SegmentLength + 14, new Vector3(4, 2, 24), -2f, "deathType", global::Player.DeathType.FallAtTurn);
         return segment;
     }
 

@@ -18,7 +18,8 @@ public static partial class GameScene
                 "AllCharacterPurchaseAmount", CharacterPrices, "UserCoins", Text(s.gameObject, "UserCoins"));
         });
         Screen<PreGameUIState>(root);
-        Screen<GameHudUIState>(root, (s, b) => Hud(s));
+        // The boosts are clicked through boostSprite and megaBoostSprite, which the HUD shows when they are owned.
+        Screen<GameHudUIState>(root, (s, b) => Hud(s), "BoostClicked", "MegaBoostClicked");
         Screen<TutorialHudUIState>(root, (s, b) =>
         {
             var arrows = new GameObject[5];
@@ -71,10 +72,10 @@ public static partial class GameScene
         root.AddComponent<UIManager>();
     }
 
-    static void Screen<T>(GameObject root, System.Action<T, Dictionary<string, GameObject>> widgets = null) where T : UIState
+    static void Screen<T>(GameObject root, System.Action<T, Dictionary<string, GameObject>> widgets = null, params string[] throughWidgets) where T : UIState
     {
         var screen = Obj(typeof(T).Name, root).AddComponent<T>();
-        var buttons = Handlers(screen);
+        var buttons = Handlers(screen, throughWidgets);
         if (widgets != null) widgets(screen, buttons);
         Fill(screen, "Tweener", "UserCoins", "scoresBGRef", "coinsBGRef");
     }

@@ -103,6 +103,17 @@ public class GameManager : StateImplementor
 		DoubleCoins = DataManager.Instance.isNinjacelerateDone;
 		FingerGestures.OnSwipe -= OnSwipe;
 		FingerGestures.OnSwipe += OnSwipe;
+		// The menu intro: the cut-scene camera comes down to the menu.
+		InitializeCutScene().PlayStartGameAnimation();
+	}
+
+	// Going to the background during a run pauses it, as the HUD's pause button does.
+	private void OnApplicationPause(bool pause)
+	{
+		if (pause && UIManager.Instance.hudUIState.isActived && DataManager.Instance.canShowPauseMenu)
+		{
+			DataManager.Instance.ShowPauseMenu();
+		}
 	}
 
 	protected override void SetupStateHandlers()
@@ -181,6 +192,17 @@ public class GameManager : StateImplementor
 	#region Run flow
 	public void PlayStartRunCutScene()
 	{
+		CutSceneCameraScript cutScene = InitializeCutScene();
+		// Play during the menu intro skips the rest of it.
+		if (cutScene.CurrentState == CutSceneState.MovingForMenu)
+		{
+			cutScene.UpdateToMenu();
+		}
+		cutScene.PlayRunStartAnimation();
+	}
+
+	private CutSceneCameraScript InitializeCutScene()
+	{
 		CutSceneCameraScript cutScene = CutSceneCameraScript.instance;
 		// The begin delegates exist only after the first initialisation, so this adds the
 		// hand-over to the player camera once.
@@ -191,7 +213,7 @@ public class GameManager : StateImplementor
 			// The HUD offers the bought boosts once the camera has reached the runner.
 			cutScene.AddDelegateOnBeginState(CutSceneState.CutSceneFinished, UIManager.Instance.hudUIState.SetUtilities);
 		}
-		cutScene.PlayRunStartAnimation();
+		return cutScene;
 	}
 
 	/// <summary>
@@ -247,6 +269,8 @@ public class GameManager : StateImplementor
 		// Keeps the slowed start speed of a run-start cut scene already playing.
 		float wantedSpeed = PlayerController.wantedSpeed;
 		PlayerGO.transform.position = startPosition;
+		// The lane centre goes back to the start piece's, not the last piece of the run before.
+		PlayerGO.SendMessage("UpdateSegmentInfo", startPosition);
 		PlayerController.DistanceTravelled = 0f;
 		PlayerController.Init();
 		if (CutSceneCameraScript.instance.CurrentState == CutSceneState.RunStartAnimation)

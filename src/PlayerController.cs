@@ -970,6 +970,9 @@ public class PlayerController : MonoBehaviour
             transform.position = new Vector3(transform.position.x * Mathf.Abs(transform.forward.x), transform.position.y, transform.position.z * Mathf.Abs(transform.forward.z));
             transform.position += laneCenterCoord;
             controller.enabled = true;
+            MissionsManager.Singleton.Fetch(MissionEnum.OneTurn);
+            AchievementsManager.Singleton.Fetch(AchievementEnum.OneTurn);
+            GameManager.Instance.DataForAchievementsProgress.NumberOfTurns++;
 
 
             moveDirection = transform.forward * initialMag;

@@ -55,6 +55,8 @@ public class Segment : MonoBehaviour
 	{
 		if (enteredOnce && !pivotReached && Pivot != null)
 		{
+			// A swipe at the corner turns and never trips (landing from a jump turns tripping back on).
+			GameManager.Instance.PlayerController.DisableTrippingInput();
 			Vector3 toPivot = GameManager.Instance.PlayerGO.transform.position - Pivot.position;
 			toPivot.y = 0;
 			if (toPivot.magnitude < pivotRange)
@@ -83,6 +85,8 @@ public class Segment : MonoBehaviour
 		GameObject player = other.gameObject;
 		player.SendMessage("UpdateSegmentInfo", transform.position);
 		player.SendMessage("AllowTurnInput", segmentType != SegmentTypes.Straight);
+		if (segmentType == SegmentTypes.Straight)
+			player.SendMessage("EnableTrippingInput");
 		if (segmentType != SegmentTypes.Straight && GameManager.Instance.RunInAutoMode)
 		{
 			player.SendMessage("AutoTurn", (TurnDirections)segmentType);

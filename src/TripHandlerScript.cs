@@ -36,12 +36,16 @@ public class TripHandlerScript : MonoBehaviour
 			tripTriggered = false;
 			TripCount++;
 			recoverTime = tripWindow;
+			// A run without tripping is measured again from here.
+			GameManager.Instance.DataForAchievementsProgress.NumberOfTripsWithoutDying++;
+			GameManager.Instance.DataForAchievementsProgress.NumberOfTripStartDistance = GameManager.Instance.PlayerController.DistanceTravelled;
 			if (TripCount > 1 && GameManager.Instance.PlayerController.enablePlayerInput)
 				GameManager.Instance.PlayerController.Die(gameObject);
 		}
 		else if (TripCount > 0 && (recoverTime -= Time.deltaTime) <= 0)
 		{
 			TripCount = 0;
+			GameManager.Instance.DataForAchievementsProgress.NumberOfTripsWithoutDying = 0;
 		}
 	}
 

@@ -121,9 +121,9 @@ public class GoalsTests
         c.Run("click BoostClicked");
         c.Run("click BaseUIGoBack");
         c.Run("click OnButtonPlayClicked");
-        c.Run("wait 2");
+        c.Run("wait 3");
         Assert.Empty(DataManager.Instance.GetRecentAchievments());
-        c.Run("click BoostClicked");
+        c.Run("click boostSprite");
         Assert.Equal(new[] { dash }, DataManager.Instance.GetRecentAchievments().Select(a => a.Name));
         Assert.True(DataManager.Instance.GetObjectives(ObjectivesTypes.Sprinter));
         Assert.Equal(1, PlayerPrefs.GetInt(dash + "_Earned"));

@@ -16,6 +16,10 @@ public class JobTests
         Assert.Equal(1f, LoadGameSceneWithProgressScript.Instance.progressBar.value);
         Assert.False(SimpleLoadingScreen.Instance.gameObject.activeSelf);
         Assert.True(GameCenterInitialize.IsLoggedIn);
+        // The menu intro: the cut-scene camera comes down to the menu.
+        Assert.Equal(CutSceneState.MovingForMenu, CutSceneCameraScript.instance.CurrentState);
+        c.Run("wait 2");
+        Assert.Equal(CutSceneState.ShowingMenu, CutSceneCameraScript.instance.CurrentState);
         c.Run("click OnButtonTapToPlayClicked");
         Assert.Equal("MainUIState", c.Screen());
     }
@@ -59,13 +63,19 @@ public class JobTests
     }
 
     [Fact]
-    public void SwipesTapsAndTiltMoveTheRunner()
+    public void SwipesTapsAndTiltMoveTheRunnerAndANewRunStartsOnTheCentreLineAfterATurn()
     {
+        Random.seed = 0; // OneTurn is an active mission
         var c = Kit.Play();
         c.Run("wait 1");
+        float distance = c.Get("distance");
         c.Run("swipe left");
         c.Run("frames 5");
         Assert.Equal("Tripping", c.Player());
+        // The trip is recorded: a run without tripping counts from here.
+        var data = GameManager.Instance.DataForAchievementsProgress;
+        Assert.Equal(1, data.NumberOfTripsWithoutDying);
+        Assert.InRange(data.NumberOfTripStartDistance, distance, GameManager.Instance.PlayerController.DistanceTravelled);
         c.Run("frames 25");
         c.Run("swipe up");
         Assert.Equal("Jumping", c.Player());
@@ -90,13 +100,27 @@ public class JobTests
         c.RunTo(155);
         c.Run("swipe up");
         c.RunTo(173);
+        Assert.Equal(0, GameManager.Instance.DataForAchievementsProgress.NumberOfTripsWithoutDying);
         c.Run("swipe left");
         c.Run("frames 3");
         Assert.Contains("RunOnWall", c.Player());
         c.RunTo(196);
         c.Run("swipe right");
-        c.Run("frames 30");
+        c.Run("frames 5");
+        // A swipe at the corner turns and does not trip.
+        Assert.Equal("Running", c.Player());
+        c.Run("frames 25");
         Assert.True(GameManager.Instance.PlayerGO.transform.forward.z < -0.99f);
+        Assert.Equal(1, GameManager.Instance.DataForAchievementsProgress.NumberOfTurns);
+        Assert.Equal(1f, MissionsManager.Singleton.GetActiveMission(false).Single(m => m.key == MissionEnum.OneTurn).current);
+        Assert.Equal(1f, GameObject.Find("Achievement3 - OneTurn").GetComponent<AchievementInfo>().current);
+
+        c.Run("click PauseButtonClicked");
+        c.Run("click NewGameClicked");
+        c.Run("click OnButtonYesClicked");
+        c.Run("wait 2");
+        Assert.Equal(0f, GameManager.Instance.PlayerGO.transform.position.z, 1);
+        Assert.Equal("Running", c.Player());
     }
 
     [Fact]
@@ -161,11 +185,11 @@ public class JobTests
     }
 
     [Fact]
-    public void PauseResumesAfterTheCountdownAndRestartAndExitAskFirst()
+    public void GoingToTheBackgroundPausesResumeWaitsForTheCountdownAndRestartAndExitAskFirst()
     {
         var c = Kit.Play();
         c.Run("wait 1");
-        c.Run("click PauseButtonClicked");
+        c.Run("background");
         float distance = c.Get("distance");
         c.Run("wait 1");
         Assert.Equal("PauseUIState", c.Screen());
@@ -176,12 +200,18 @@ public class JobTests
         Assert.Equal(distance, c.Get("distance"));
         c.Run("wait 1.5");
         Assert.True(c.Get("distance") > distance);
+        // As if the run had reached the hard level: the new run's cut scene still starts slowed.
+        GameManager.Instance.PlayerController.DistanceTravelled = 1000;
+        c.Run("frames 1");
+        Assert.Equal("Hard", DifficultyManager.Instance.currentLevel.LevelName);
         c.Run("click PauseButtonClicked");
         c.Run("click NewGameClicked");
         Assert.Contains("content: Restart this run?", c.Show());
         c.Run("click OnButtonYesClicked");
         Assert.Equal("GameHudUIState", c.Screen());
         Assert.True(c.Get("distance") < 2);
+        c.Run("frames 5");
+        Assert.True(GameManager.Instance.PlayerController.wantedSpeed < 0.7f * 20);
         c.Run("wait 1");
         c.Run("click PauseButtonClicked");
         c.Run("click MainMenuClicked");
@@ -235,7 +265,29 @@ public class JobTests
         c.Run("click OnButtonYesClicked");
         c.Run("wait 3");
         Assert.Null(GameObject.Find("boostSprite"));
+        // Only the HUD's own widgets use the boosts.
+        c.Run("click BoostClicked");
+        Assert.DoesNotContain(" turbo", c.Show());
         c.Run("click megaBoostSprite");
         Assert.Contains(" turbo", c.Show());
+    }
+
+    [Fact]
+    public void ABoostedRunnerWhoMissesTheTurnFallsThereAndContinuesFromTheCorner()
+    {
+        var c = Kit.Menu(coins: 1000, deaths: 3);
+        c.Run("click OnButtonUpgradesClicked");
+        c.Run("click BoostClicked");
+        c.Run("click BaseUIGoBack");
+        c.Run("click OnButtonPlayClicked");
+        c.Run("wait 3");
+        c.Run("click boostSprite");
+        c.Run("wait 5");
+        Assert.Equal("ContinueUIState", c.Screen());
+        c.Run("click OnOKClicked");
+        c.Run("wait 4");
+        // Back on the corner, running on along the new heading.
+        Assert.True(GameManager.Instance.PlayerGO.transform.forward.z < -0.99f);
+        Assert.True(GameManager.Instance.PlayerGO.transform.position.z < -1);
     }
 }
