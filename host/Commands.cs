@@ -28,6 +28,7 @@ public class Commands
                 case "tilt": Input.simulatedAcceleration = new Vector3(Num(arg), 0, 0); return Frame();
                 case "key": return Key(arg);
                 case "background": EngineLoop.SendApplicationPause(true); EngineLoop.Step(1); EngineLoop.SendApplicationPause(false); return Frame();
+                case "gift": return Gift(arg);
                 case "show": return Show();
                 case "quit": Quit(); return "bye";
                 default: return "unknown command: " + parts[0];
@@ -64,6 +65,14 @@ public class Commands
         EngineLoop.Step(1);
         Input.SimulateKey(k, false);
         return "";
+    }
+
+    // A friend of the Facebook stand-in (name or id) sends the player one gift, a request as the game's SendGiftToMyFriend builds it.
+    static string Gift(string friend)
+    {
+        var gifts = new Dictionary<FBGifts, int> { { FBGifts.gift, 1 } };
+        var message = string.Format(Localization.Localize("FB-giftGift-Message"), string.Format(Localization.Localize("FB-Gifts-1"), 1));
+        return FB.FriendRequest(friend, message, Facebook.FBExtensions.ToFBGiftData(gifts)) ? "" : "no such friend: " + friend;
     }
 
     // Active clickable objects named NAME, the current screen's first.

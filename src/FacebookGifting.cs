@@ -1,4 +1,5 @@
 using Facebook;
+using Facebook.MiniJSON;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -59,9 +60,9 @@ public class FacebookGifting
 				if (dict.ContainsKey(fbItem.from_id))
 				{
 					if (dict[fbItem.from_id].ToFBGift().created_time < fbItem.created_time)
-						dict[fbItem.from_id] = item;
+						dict[fbItem.from_id] = Json.Serialize(item);
 				}
-				else dict.Add(fbItem.from_id, item);
+				else dict.Add(fbItem.from_id, Json.Serialize(item));
 				// Every fetched request is deleted, including older ones that were not kept, so
 				// those are dropped.
 				FacebookInitialize.Utils.DeleteRequest(fbItem.req_id);

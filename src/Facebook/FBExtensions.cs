@@ -96,7 +96,7 @@ namespace Facebook
         {
             // This throws if id, from, from.id, from.name or created_time is missing. Only data
             // has a fallback.
-            var dict = o.ToFBDict();
+            var dict = o is string ? ((string)o).NewFBDict() : o.ToFBDict();
             var gift = new FBGift();
             gift.req_id = dict["id"].ToString();
             gift.from_id = dict["from"].ToFBDict()["id"].ToString();

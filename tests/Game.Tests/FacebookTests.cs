@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Facebook.MiniJSON;
 using UnityEngine;
 using Xunit;
 
@@ -10,13 +9,13 @@ public class FacebookTests
     const string Me = "100000000000001", Alex = "100000000000002", Sam = "100000000000003", Kim = "100000000000004";
 
     // Opens the friends screen and logs in through its Facebook button (meanwhile runs as the login is answered), closing the first-login reward alert.
-    static Commands LoggedIn(System.Action meanwhile = null)
+    static Commands LoggedIn(System.Action<Commands> meanwhile = null)
     {
         var c = Kit.Menu();
         c.Run("click OnButtonFriendsClicked");
         c.Run("click btnFacebook");
         c.Run("click OnButtonYesClicked");
-        meanwhile?.Invoke();
+        meanwhile?.Invoke(c);
         c.Run("wait 1");
         c.Run("click OnButtonOKClicked");
         c.Run("frames 3");
@@ -169,10 +168,10 @@ public class FacebookTests
     public void GiftsFromFriendsAreFetchedParsedAndReceivedOnceForExp()
     {
         // Of a sender's requests the newest is kept; one whose data is not a gift list counts as an unknown gift.
-        var c = LoggedIn(() =>
+        var c = LoggedIn(l =>
         {
             FriendSends("700_1", Alex, "not a gift", "2024-05-22T09:00:00+0000");
-            FriendSends("700_2", Alex, Json.Serialize(new Dictionary<FBGifts, int> { { FBGifts.gift, 1 } }), "2024-05-22T10:00:00+0000");
+            l.Run("gift Alex Rivers");
             FriendSends("700_3", Sam, "not a gift", "2024-05-22T11:00:00+0000");
         });
         Assert.Empty(Requests());
@@ -188,6 +187,22 @@ public class FacebookTests
         c.Run("click OnButtonOKClicked");
         Assert.Equal(exp + 10, MissionsManager.Singleton.EXPAndLevel.EXP);
         Assert.DoesNotContain("labReceive", c.Show());
+    }
+
+    [Fact]
+    public void GiftNotYetReceivedIsKeptOverARestart()
+    {
+        var c = LoggedIn(l => l.Run("gift Alex Rivers"));
+        c.Run("click btnReceiveNewFriend");
+        c = Kit.Relaunch();
+        c.Run("wait 1");
+        c.Run("click OnButtonTapToPlayClicked");
+        c.Run("click OnButtonFriendsClicked");
+        c.Run("frames 3");
+        var exp = MissionsManager.Singleton.EXPAndLevel.EXP;
+        c.Run("click btnReceiveNormal");
+        c.Run("click OnButtonOKClicked");
+        Assert.Equal(exp + 10, MissionsManager.Singleton.EXPAndLevel.EXP);
     }
 
     [Fact]

@@ -78,4 +78,10 @@ public static class FB
     {
         G.Answer(callback, G.AppRequest(message, to, filters, excludeIds, maxRecipients, data));
     }
+
+    // Not the SDK's: the start's way for a friend (id or name) to send the local user a request from their own device.
+    public static bool FriendRequest(string friend, string message, string data)
+    {
+        return G.FriendRequest(friend, message, data);
+    }
 }

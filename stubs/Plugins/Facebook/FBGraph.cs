@@ -98,10 +98,22 @@ internal sealed class FBGraph : MonoBehaviour
         ids = ids.Where(id => users.Any(u => u[0] == id)).ToArray();
         if (ids.Length == 0) return "{\"cancelled\":true}";
         string request = (nextId++).ToString(CultureInfo.InvariantCulture);
-        foreach (var id in ids)
-            requests[request + "_" + id] = new Dictionary<string, object> { { "id", request + "_" + id }, { "from", Who(Me) }, { "to", Who(id) },
-                { "message", message }, { "data", data }, { "created_time", DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'+0000'", CultureInfo.InvariantCulture) } };
+        foreach (var id in ids) Request(request, Me, id, message, data);
         return Json.Serialize(new Dictionary<string, object> { { "request", request }, { "to", ids } });
+    }
+
+    // A friend, by id or name, sends the local user a request from their own device; false when there is no such friend.
+    internal bool FriendRequest(string friend, string message, string data)
+    {
+        var from = users.Skip(1).FirstOrDefault(u => u[0] == friend || u[1] == friend);
+        if (from != null) Request((nextId++).ToString(CultureInfo.InvariantCulture), from[0], Me, message, data);
+        return from != null;
+    }
+
+    void Request(string request, string from, string to, string message, string data)
+    {
+        requests[request + "_" + to] = new Dictionary<string, object> { { "id", request + "_" + to }, { "from", Who(from) }, { "to", Who(to) },
+            { "message", message }, { "data", data }, { "created_time", DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'+0000'", CultureInfo.InvariantCulture) } };
     }
 
     string Fql(string q)
