@@ -5,7 +5,8 @@ using Lanbenex;
 
 /// <summary>
 /// Keeps the objectives list (in ObjectivesTypes order), marks them by name, remembers those
-/// earned in the current run and saves each Earned flag under "<Name>_Earned".
+/// earned in the current run, saves each Earned flag under "<Name>_Earned" and raises the
+/// multiplier by one per earned objective.
 /// </summary>
 public class AchievementManager : MonoBehaviour
 {
@@ -37,6 +38,7 @@ public class AchievementManager : MonoBehaviour
 			if (achievement.Earned)
 				numberOfAchievementsUnlocked++;
 		}
+		StatsManager.Instance.IncreaseMutiplyer(numberOfAchievementsUnlocked);
 	}
 
 	void Update() {
@@ -45,6 +47,9 @@ public class AchievementManager : MonoBehaviour
 		UIState state = UIManager.Instance != null ? UIManager.Instance.currentState : null;
 		if (state != lastSeenState && state is GameHudUIState && (state.lastState is MainUIState || state.lastState is PreGameUIState))
 			recentAchievements.Clear();
+		// The HUD shows the multiplier that earned objectives have raised.
+		if (state is GameHudUIState)
+			((GameHudUIState)state).SetObjectiveMultiplier(StatsManager.Instance.Multiplier);
 		lastSeenState = state;
 	}
 
@@ -82,6 +87,7 @@ public class AchievementManager : MonoBehaviour
 
 	private void AchievementEarned(Achievement achievement) {
 		numberOfAchievementsUnlocked++;
+		StatsManager.Instance.IncreaseMutiplyer(1);
 		recentAchievements.Add(achievement);
 		SaveAchievementsToPlayerPrefs();
 	}
@@ -105,6 +111,7 @@ public class AchievementManager : MonoBehaviour
 		achievement.currentProgress = earned ? achievement.TargetProgress : 0;
 		PlayerPrefs.SetFloat(achievement.Name + "_CurrentProgress", achievement.currentProgress);
 		numberOfAchievementsUnlocked += earned ? 1 : -1;
+		StatsManager.Instance.IncreaseMutiplyer(earned ? 1 : -1);
 		if (!earned)
 			recentAchievements.Remove(achievement);
 		SaveAchievementsToPlayerPrefs();

@@ -358,7 +358,9 @@ public class GameManager : StateImplementor
 
 		CoinsCollected += amount;
 		MissionsManager.Singleton.Fetch(MissionEnum.OneCoins, amount);
+		MissionsManager.Singleton.Fetch(MissionEnum.TotalCoins, amount);
 		AchievementsManager.Singleton.Fetch(AchievementEnum.OneCoins, amount);
+		AchievementsManager.Singleton.Fetch(AchievementEnum.TotalCoins, amount);
 		DataManager.Instance.SetCoins(CoinsCollected);
 	}
 

@@ -407,6 +407,7 @@ public class MissionsManager : MonoBehaviour {
                     foreach(KeyValuePair<MissionEnum, MissionInfo> item in tmp)
                     {
                         if (item.Value.daily) {
+                            item.Value.Reset();
                             if(!item.Value.IsComplete)
                                 Deactive(item.Key);
                         }

@@ -782,6 +782,7 @@ public class PlayerController : MonoBehaviour
             LevelDistanceScore += speedMag * GameManager.Instance.GetMutiplier();
             MissionsManager.Singleton.Fetch(MissionEnum.OneMeters, speedMag);
             MissionsManager.Singleton.Fetch(MissionEnum.TotalMeters, speedMag);
+            MissionsManager.Singleton.Fetch(MissionEnum.DailyMission1, speedMag);
             AchievementsManager.Singleton.Fetch(AchievementEnum.OneMeters, speedMag);
             AchievementsManager.Singleton.Fetch(AchievementEnum.TotalMeters, speedMag);
         }

@@ -23,7 +23,8 @@ public class StatsManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The multiplier starts at 10 on every run. It is never saved.
+	/// The multiplier starts at 10 on every launch, and AchievementManager adds one per earned
+	/// objective. It is never saved.
 	/// </summary>
 	private int multiplier = 10;
 

@@ -48,23 +48,35 @@ public class GoalsTests
     }
 
     [Fact]
-    public void ADailyMissionIsListedApartAndClaimedForCoins()
+    public void ADailyMissionIsListedApartCountsTheMetresRunTodayAndIsClaimedForCoins()
     {
         var c = Kit.Menu();
         c.Run("click OnButtonMissionsClicked");
         var row = GameObject.Find("Daily").GetComponentsInChildren<UIMissionItem>().Single();
         Assert.Equal(MissionEnum.DailyMission1, row.mission.key);
         Assert.Contains("Run 2000 m today", c.Show());
-        c.Run("click BaseUIGoBack");
 
-        // Nothing in a run feeds the daily key; this is the call the run code makes for a mission.
-        MissionsManager.Singleton.Fetch(MissionEnum.DailyMission1, 2000);
+        // 1,990 m run yesterday: the new day starts from 0.
+        xDataPrefs.Set("Mission", "DailyMission1-C", 1990f);
+        xDataPrefs.Set("Mission", "Daily-DateTime", xDataPrefs.Get<System.DateTime>("Mission", "Daily-DateTime").AddDays(-1));
+        Kit.Relaunch();
+        Assert.Equal(0f, MissionsManager.Singleton.GetActiveMission(true).Single().current);
+
+        // 1,990 m run earlier today: a run makes the 2,000.
+        xDataPrefs.Set("Mission", "DailyMission1-C", 1990f);
+        c = Kit.Relaunch();
+        c.Run("click OnButtonTapToPlayClicked");
+        c.Run("click OnButtonPlayClicked");
+        c.ToGameOver();
+        c.Run("wait 2"); // the game-over screen claims the finished normal missions, so "ok" is the daily row's
+        c.Run("click OnMenuClicked");
         c.Run("click OnButtonMissionsClicked");
         Assert.Contains("RateOfProgress: 2000/2000", c.Show());
+        float coins = c.Get("coins"), exp = MissionsManager.Singleton.EXPAndLevel.EXP;
         c.Run("click ok");
         c.Run("wait 1.5");
-        Assert.Equal(500f, c.Get("coins"));
-        Assert.Equal(0f, MissionsManager.Singleton.EXPAndLevel.EXP);
+        Assert.Equal(coins + 500, c.Get("coins"));
+        Assert.Equal(exp, MissionsManager.Singleton.EXPAndLevel.EXP);
         Assert.DoesNotContain("Run 2000 m today", c.Show());
         Assert.Empty(MissionsManager.Singleton.GetActiveMission(true));
     }
@@ -96,6 +108,7 @@ public class GoalsTests
     {
         var c = Kit.Play();
         var jumps = GameObject.Find("Achievement2 - OneJump").GetComponent<AchievementInfo>();
+        var coins = GameObject.Find("Achievement1 - TotalCoins").GetComponent<AchievementInfo>();
         c.Run("wait 2");
         Jumps(c, 3);
         Assert.Equal(3f, jumps.current);
@@ -107,9 +120,11 @@ public class GoalsTests
         Assert.Equal(new[] { -1, -1, -1 }, jumps.reports);
         Assert.Equal(80, AchievementsManager.Singleton.TotalPoints);
         Assert.Equal("Achievement - Complete", jumps.transform.parent.name);
+        Assert.Equal("Jump 250 times", jumps.Description);
 
         c.ToGameOver();
         Assert.Equal(80, client.scores["YOUR_LEADERBOARD_ID_2"]);
+        Assert.Equal(c.Get("run coins"), coins.current);
     }
 
     [Fact]
@@ -127,6 +142,7 @@ public class GoalsTests
         Assert.Equal(new[] { dash }, DataManager.Instance.GetRecentAchievments().Select(a => a.Name));
         Assert.True(DataManager.Instance.GetObjectives(ObjectivesTypes.Sprinter));
         Assert.Equal(1, PlayerPrefs.GetInt(dash + "_Earned"));
+        Assert.Contains("objectiveMultiplier: 11x+", c.Show());
 
         c.ToGameOver();
         Assert.Equal(new[] { dash }, DataManager.Instance.GetRecentAchievments().Select(a => a.Name));
@@ -134,5 +150,13 @@ public class GoalsTests
         c.Run("frames 5");
         Assert.Empty(DataManager.Instance.GetRecentAchievments());
         Assert.Equal(1, AchievementManager.Instance.numberOfAchievementsUnlocked);
+
+        // Earned in an earlier launch, it still raises the multiplier.
+        c = Kit.Relaunch();
+        c.Run("click OnButtonTapToPlayClicked");
+        c.Run("click OnButtonPlayClicked");
+        c.Run("frames 2");
+        Assert.Contains("objectiveMultiplier: 11x+", c.Show());
+        Assert.Equal(11 + DataManager.Instance.thisRunMultiplier, GameManager.Instance.GetMutiplier());
     }
 }
