@@ -1,17 +1,26 @@
+using System.Collections.Generic;
 using Lanbenex;
 using UnityEngine;
 using static Build;
 
-// The store screen's coin packs: the product ids the store is asked for, the coins of each pack, one button and price per pack, restore.
+// The store screen's coin packs: the product ids the store is asked for, the coins of each pack, one button and price per pack, restore;
+// its tab swaps the packs for the Earn Coins panel.
 public static partial class GameScene
 {
     public static readonly string[] PackIds = { "coins_pack_1", "coins_pack_2", "coins_pack_3", "coins_pack_4" };
     public static readonly int[] PackCoins = { 5000, 12000, 30000, 75000 };
 
-    static void Shop(StoreUIState s)
+    static void Shop(StoreUIState s, Dictionary<string, GameObject> b)
     {
         var store = Obj("Store", s.gameObject);
-        Set(s, "Store", store);
+        var earn = Obj("EarnCoins", s.gameObject, false);
+        Set(s, "Store", store, "EarnCoins", earn);
+        // The tab swaps the panels before its handler reads which one is shown.
+        b["OnToggleValueChange"].GetComponent<UIButton>().onClick.Insert(0, new EventDelegate(() =>
+        {
+            store.SetActive(!store.activeSelf);
+            earn.SetActive(!earn.activeSelf);
+        }));
         PluginsManager.StoreKitKeys = PackIds;
         DataManager.Instance.StoreKitPackagesCoins = PackCoins;
         var labels = new UILabel[PackIds.Length];

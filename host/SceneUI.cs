@@ -58,7 +58,7 @@ public static partial class GameScene
             }
             Set(s, "Close", b["OnButtonCloseClicked"]);
         });
-        Screen<StoreUIState>(root, (s, b) => { Set(s, "UserCoins", Text(s.gameObject, "UserCoins")); Shop(s); });
+        Screen<StoreUIState>(root, (s, b) => { Set(s, "UserCoins", Text(s.gameObject, "UserCoins")); Shop(s, b); });
         Screen<UpgradesUIState>(root, (s, b) => Upgrades(s, b));
         Screen<SettingsUIState>(root, Settings);
         Screen<MissionUIState>(root, (s, b) => MissionScreen(s));

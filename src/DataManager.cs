@@ -919,6 +919,7 @@ public class DataManager : MonoBehaviour {
     #endregion
 
     public void ShowPopup(string Title, string TextToShow, PopUpMenuScript.PopupDelegate YesBtnDelegate, PopUpMenuScript.PopupDelegate NoDeleagate, PopUpType type) {
+        MenuManager.Instance.popupRef.ShowPopup(Title, TextToShow, YesBtnDelegate, NoDeleagate, type, PopUpSize.Normal, "Yes", "No", "Ok");
 
     }
 

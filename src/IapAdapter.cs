@@ -40,10 +40,11 @@ public static class IapAdapter
 	}
 
 	/// <summary>
-	/// Adds the coins of the pack in the same slot as the product.
+	/// Adds the coins of the pack in the same slot as the product; the purchase counts as shopping.
 	/// </summary>
 	static void Deliver(string productId)
 	{
+		ShoppingMonitor.DoShop();
 		StorePackagesData[] packages = DataManager.Instance.packagesPricesData;
 		int[] coins = DataManager.Instance.StoreKitPackagesCoins;
 		for (int i = 0; i < packages.Length; i++) {

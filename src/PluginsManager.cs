@@ -100,6 +100,14 @@ public class PluginsManager : MonoBehaviour
 	void OnDisable()
 	{
 	}
+	/// <summary>
+	/// The keys are set and the store's products asked for once, at start.
+	/// </summary>
+	void Start()
+	{
+		SetAllKeys();
+		RequestPackage();
+	}
 	public static void  SetAllKeys()
 	{
 		// Every per-project key array below is sized from NumberOfProjects, and ProjectIndex must
@@ -147,6 +155,7 @@ public class PluginsManager : MonoBehaviour
 
 	//Facebook methods
 	public static void OpenFacebookLike() {
+		Application.OpenURL(FacebookLink);
 	}
 	public static void OpenFacebookShare(){
 
@@ -197,6 +206,7 @@ public class PluginsManager : MonoBehaviour
 	
 	public static void TwiterShare( int Score , bool postHightScore){
 		Debug.Log("TwitterScore:"+Score);	
+		Application.OpenURL("https://twitter.com/intent/tweet?text=" + Score);
 	}
 	
 	//gameCenter methods
@@ -204,6 +214,7 @@ public class PluginsManager : MonoBehaviour
 	}
 	
 	public static void OpenGameCenter (int Score) {
+		GameCenterInitialize.Singleton.ShowLeaderboardUI(string.Empty);
 	}
 	public static void GameCenterDoneInitialization(){
 	}

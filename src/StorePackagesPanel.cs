@@ -1,14 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Coin packs of the store screen: each time the panel shows it asks the store for its products and
-/// shows one price per pack; a pack with no price is hidden.
+/// Coin packs of the store screen: each time the panel shows it shows one price per pack from the
+/// products asked for at start; a pack with no price is hidden.
 /// </summary>
 public class StorePackagesPanel : MonoBehaviour {
 	public UILabel[] PackagesPriceLable;
 
 	void OnEnable() {
-		PluginsManager.RequestPackage();
 		StorePackagesData[] packages = DataManager.Instance.packagesPricesData;
 		for (int i = 0; i < PackagesPriceLable.Length; i++) {
 			bool offered = i < packages.Length && packages[i].price != " ";

@@ -98,8 +98,17 @@ public class DailyMenusTests
         var start = shop.moreMenuScrollDefaultPos;
         Assert.Equal(start, list.localPosition);
         c.Run("frames 20");
-        Assert.True(GameObject.Find("CoinsPackage1Clicked") == null);
+        Assert.Contains("price: $0.99", c.Show());
+        Application.internetReachability = NetworkReachability.NotReachable;
         c.Run("click FacebookPackageClicked");
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Assert.Contains("textLabel: Not Connected To Internet", c.Show());
+        c.Run("click OK");
+        using (var log = new Kit.Log())
+        {
+            c.Run("click FacebookPackageClicked");
+            Assert.Contains("OpenURL: " + PluginsManager.FacebookLink, log.ToString());
+        }
         Assert.Equal(500, c.Get("coins"));
         Assert.Contains("coinsCounter: 500", c.Show());
         Assert.True(GameObject.Find("FacebookPackageClicked") == null);

@@ -1,8 +1,9 @@
 using System;
 using Lanbenex;
+using UnityEngine;
 using Xunit;
 
-// The upgrade shop and the store, driven from the main menu through the screens' buttons.
+// The upgrade shop and the store, driven from the main menu through the screens' buttons, and the game-over screen's outside services.
 public class ShopTests
 {
     // Buys one item and checks that the coins went down by the price the screen showed.
@@ -77,6 +78,7 @@ public class ShopTests
             c.Run("click OnButtonOKClicked");
             Assert.Equal(1500, c.Get("coins"));
 
+            var mark = log.ToString().Length;
             var s = c.Show();
             for (int i = 1; i <= 4; i++) Assert.Contains("PackPrice" + i + ": $0.99", s);
             c.Run("click CoinsPackage2");
@@ -86,10 +88,33 @@ public class ShopTests
             BillingService.SetTestPaid(true);
             c.Run("click CoinsPackage2");
             Assert.Equal(1500 + GameScene.PackCoins[1], c.Get("coins"));
+            c.Run("click OnToggleValueChange");
+            s = c.Show();
+            Assert.Contains("labTitle: Earn Coins", s);
+            Assert.DoesNotContain("PackPrice", s);
+            c.Run("click BaseUIGoBack");
+            Assert.DoesNotContain("store_exit_without_purchase", log.ToString().Substring(mark));
         }
         finally
         {
             BillingService.SetTestPaid(false);
         }
+    }
+
+    [Fact]
+    public void GameOverTweetsTheHighScoreShowsTheLeaderboardsAndAsksForARatingEveryFifthPlay()
+    {
+        var c = Kit.Play();
+        c.ToGameOver();
+        PlayerPrefs.SetInt("ReviewPlays", 4);
+        using var log = new Kit.Log();
+        c.Run("click OnTweetClicked");
+        Assert.Contains("OpenURL: https://twitter.com/intent/tweet?text=" + StatsManager.Instance.HighestScore + "\n", log.ToString());
+        c.Run("click OnGameCenterClicked");
+        Assert.Contains("Show Leaderboard UI []", log.ToString());
+        c.Run("click OnPlayAgainClicked");
+        Assert.Matches(@"title: Rate the game\s+content: Enjoying the run\?", c.Show());
+        c.Run("click OnButtonYesClicked");
+        Assert.Contains("OpenURL: " + PluginsManager.ReviewDefault + " \n", log.ToString());
     }
 }
