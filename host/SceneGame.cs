@@ -66,6 +66,7 @@ public static partial class GameScene
             "OnRunAnimationMaxPos", new Vector3(3, 3, 4), "OnMenuRotation", new Vector3(10, 180, 0), "OnRunAnimationMaxRotation", new Vector3(15, 200, 0),
             "StartGameToMenuInterval", 2f, "MenuToRunMaxPosInterval", 1f, "RunMaxPosToPlayerInterval", 1f);
         cut.SetActive(true);
+        BuildDebug();
     }
 
     // The start pagoda: the ground the runner stands on in the menus, which tells the cut scene when he has left it.

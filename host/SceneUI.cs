@@ -45,6 +45,8 @@ public static partial class GameScene
             Set(s, "missions", MissionList(missions), "tweenerMissions", missions.Tween<TweenPosition>(0.3f),
                 "tweenerDetails", details.Tween<TweenPosition>(0.3f), "tweenerBtnMissions", b["ShowMissionsClicked"].Tween<TweenScale>(0.3f),
                 "btnDetails", b["ShowDetailsClicked"].GetComponent<UIButton>());
+            // The missions' slide calls TweenFinished each time it ends, as the old menus' tweens do.
+            EventDelegate.Add(s.tweenerMissions.onFinished, () => s.SendMessage("TweenFinished"));
             foreach (var f in new[] { "thisRunScore", "thisRunDistance", "thisRunCoins", "multiplyer", "deathDetail" })
                 Set(s, f, Text(details, f));
         });

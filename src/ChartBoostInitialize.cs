@@ -84,6 +84,7 @@ public class ChartBoostInitialize : MonoBehaviour {
         // No retry happens here. After a failed load, nothing is cached again until something
         // calls CacheInterstitial.
         Debug.Log("didFailToLoadInterstitialEvent: " + location);
+        PluginsManager.Chartboost_InterstitialFailToLoad(location);
     }
 
     private void didDismissInterstitialEvent (string location) {
@@ -104,6 +105,7 @@ public class ChartBoostInitialize : MonoBehaviour {
 
     private void didCacheInterstitialEvent (string location) {
         Debug.Log("didCacheInterstitialEvent: " + location);
+        PluginsManager.Chartboost_InterstitialCached(location);
     }
 
     private void didShowInterstitialEvent (string location) {
@@ -132,6 +134,7 @@ public class ChartBoostInitialize : MonoBehaviour {
 
     private void didCacheMoreAppsEvent () {
         Debug.Log("didCacheMoreAppsEvent");
+        PluginsManager.Chartboost_MoreAppsCached();
     }
 
     private void didShowMoreAppsEvent () {

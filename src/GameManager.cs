@@ -195,11 +195,13 @@ public class GameManager : StateImplementor
 	}
 
 	/// <summary>
-	/// Starts a fresh run from the start of the track: the tutorial while it is on, else a game.
+	/// Starts a fresh run from the start of the track, with no old menu shown: the tutorial while it is on, else a game.
 	/// </summary>
 	public void StartLevel()
 	{
 		RestartLevel();
+		if (MenuManager.Instance != null)
+			MenuManager.Instance.HideMenus();
 		UpdateState(DataManager.Instance.isTutorialOn ? PlayingTutorial : PlayingGame);
 		PlayerController.enablePlayerInput = true;
 		Debug.Log("GameManager::StartLevel:" + currentState.Name);
@@ -220,6 +222,7 @@ public class GameManager : StateImplementor
 		powerUpsThisRun = 0;
 		lastScoreShown = -1;
 		objectivesPopupShown = false;
+		ChartboostDeathPopupHasShowed = false;
 		RunInAutoMode = false;
 		enableDeathTrigger = false;
 		DataForAchievementsProgress = new AchievementsData();

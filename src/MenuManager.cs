@@ -75,12 +75,15 @@ public class MenuManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The state changes before the menu shows, so a menu may open another while showing.
+	/// The state changes before the menu shows, so a menu may open another while showing; that one
+	/// is then the only one shown.
 	/// </summary>
 	void Show(MenuStates state, Menu menu) {
 		_currentMenuState = state;
 		currentMenu = menu;
 		menu.hidden = false;
+		if (currentMenu != menu)
+			menu.hidden = true;
 	}
 
 	public void ShowPreviousMenu() {
@@ -92,13 +95,20 @@ public class MenuManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Leaves the menus and starts a run on the game screens, as the main screen's Play does.
+	/// Hides the menu shown and forgets the ones before it, as a run starts.
 	/// </summary>
-	public void PlayButtonClicked() {
+	public void HideMenus() {
 		if (currentMenu != null)
 			currentMenu.hidden = true;
 		currentMenu = null;
 		previousMenus.Clear();
+	}
+
+	/// <summary>
+	/// Leaves the menus and starts a run on the game screens, as the main screen's Play does.
+	/// </summary>
+	public void PlayButtonClicked() {
+		HideMenus();
 		DataManager.Instance.continueCount = 0;
 		DataManager.Instance.Play_StartGame();
 		if (DataManager.Instance.isTutorialOn)

@@ -288,8 +288,13 @@ public class PluginsManager : MonoBehaviour
 
 
 	//ChartBoost
+	void Start()
+	{
+		Chartboost_init();
+	}
+
 	public static void Chartboost_init(){
-		
+		Chartboost_CacheMoreApps();
 	}
 
 	public static void Chartboost_MoreAppsCached(){
@@ -297,19 +302,21 @@ public class PluginsManager : MonoBehaviour
 	}
 
 	public static void Chartboost_CacheInterstitial( string location = null){
-		
+		if(ADManager.Singleton.IsActive)
+			ChartBoostInitialize.Singleton.CacheInterstitial(location);
 	}
 	
 	public static void Chartboost_ShowInterstitial( string location = null){
-		
+		if(ADManager.Singleton.IsActive)
+			ChartBoostInitialize.Singleton.ShowInterstitial(location);
 	}
 	
 	public static void Chartboost_CacheMoreApps(){
-		
+		ChartBoostInitialize.Singleton.CacheMoreApps();
 	}
 	
 	public static void Chartboost_ShowMoreApps(){
-	
+		ChartBoostInitialize.Singleton.ShowMoreApps();
 	}
 	
 	/// <summary>

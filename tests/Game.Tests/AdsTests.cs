@@ -59,6 +59,27 @@ public class AdsTests : IDisposable
     }
 
     [Fact]
+    public void AHighScoreCachesTheChartboostDeathAdAndTheNextHighScoreShowsIt()
+    {
+        Launch(2);
+        Kit.Restart();
+        PlayerPrefs.SetInt("highScore", 1);
+        var c = GameScene.Start();
+        c.Run("click OnButtonTapToPlayClicked");
+        c.Run("click OnButtonPlayClicked");
+        c.ToGameOver(1);
+        c.Run("wait 0.5");
+        Assert.Contains("Chartboost:Cached:LocDeathHighScore", log.ToString());
+        Assert.DoesNotContain("didShowInterstitialEvent: DeathHighScore", log.ToString());
+        c.Run("click OnPlayAgainClicked");
+        c.RunTo(120);
+        c.Run("swipe up");
+        c.ToGameOver(1);
+        c.Run("wait 0.5");
+        Assert.Contains("didShowInterstitialEvent: DeathHighScore", log.ToString());
+    }
+
+    [Fact]
     public void ScreensRequestTheirPlayHavenPlacements()
     {
         var c = Launch(3);

@@ -45,11 +45,14 @@ public class DailyMenusTests
     [Fact]
     public void OldMenusOpenFromTheirMainMenuWithDebugPanelsAndShowObjectivesCompletedAfterARun()
     {
+        using var log = new Kit.Log();
         Kit.Fresh();
         PlayerPrefs.SetInt("firstRunTutorialIsDone", 1);
         PlayerPrefs.SetInt("utiltitesData1PurchasedCount", 1);
         var c = GameScene.Start();
-        Assert.Contains("menu: MainMenuScript", c.Show());
+        Assert.Matches(@"menu: MainMenuScript\s+moreAppLable: FREE APPS", c.Show());
+        c.Run("click MoreCoinsClicked");
+        Assert.Contains("didShowMoreAppsEvent", log.ToString());
 
         c.Run("click ObjectivesClicked");
         var s = c.Show();
@@ -79,13 +82,33 @@ public class DailyMenusTests
         c.Run("click OnButtonYesClicked");
         s = c.Show();
         Assert.Contains("menu: ObjectivesCompletedMenuScript", s);
+        Assert.DoesNotContain("menu: MainMenuScript", s);
         Assert.Matches(@"detailObject: Use a Ninja Dash Powerup\s+nextObjectiveDetail: Jump 10 times\s+multipler: \d", s);
         c.Run("wait 0.5");
         c.Run("click NextBtnClicked");
         Assert.DoesNotContain("ObjectivesCompleted", c.Show());
 
+        c.Run("click OnButtonPlayClicked");
+        Assert.DoesNotContain("menu: ", c.Show());
+        c.Run("click DeletePrefs");
+        Assert.True(PlayerPrefs.HasKey("firstRunTutorialIsDone"));
+        c.Run("click PauseButtonClicked");
+        c.Run("click MainMenuClicked");
+        c.Run("click OnButtonYesClicked");
         c.Run("click DeletePrefs");
         Assert.False(PlayerPrefs.HasKey("firstRunTutorialIsDone"));
+    }
+
+    [Fact]
+    public void TheGameScenesDebugPanelsSpawnSetTheLightAndLogGestures()
+    {
+        var c = Kit.Menu();
+        c.Run("click Create Obstacle");
+        Assert.Equal(Vector3.zero, GameObject.Find("DebugCollision").GetComponentInChildren<Obstacle>().transform.position);
+        c.Run("click Ambient Light");
+        Assert.Equal(0.5f, GameManager.Instance.PlayerGO.GetComponentInChildren<Light>().intensity);
+        c.Run("tap");
+        Assert.StartsWith("Tapped 1 times with finger 0", GameObject.Find("Result3").GetComponent<GUIText>().text);
     }
 
     [Fact]

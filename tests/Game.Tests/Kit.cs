@@ -30,13 +30,14 @@ static class Kit
         new GameObject("xData").AddComponent<xData>();
     }
 
-    // Runners and ad wrappers of earlier tests stay subscribed to the static gesture and Chartboost events, the banner anchor count stays, and Facebook's login state and caches stay set; a new process would have none of these.
+    // Runners and ad wrappers of earlier tests stay subscribed to the static gesture and Chartboost events, the banner anchor count and Chartboost's cached flags stay, and Facebook's login state and caches stay set; a new process would have none of these.
     static void ClearStatics()
     {
         const BindingFlags S = BindingFlags.Static | BindingFlags.NonPublic;
         typeof(xData).GetField("isInstantiated", S).SetValue(null, false);
         typeof(xDataPrefs).GetField("uniqueIdentifier", S).SetValue(null, null);
         ADManager.AdMobAnchors = 0;
+        PluginsManager.ChartboostDeathAdCached = PluginsManager.ChartboostMoreAppsIsCached = false;
         foreach (var f in typeof(FingerGestures).GetFields(S).Concat(typeof(Chartboost.CBManager).GetFields(S)).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
             f.SetValue(null, null);
         FacebookInitialize.Utils = new FacebookUtils();
