@@ -101,12 +101,13 @@ public class PluginsManager : MonoBehaviour
 	{
 	}
 	/// <summary>
-	/// The keys are set and the store's products asked for once, at start.
+	/// The keys are set, the store's products asked for and Chartboost started once, at start.
 	/// </summary>
 	void Start()
 	{
 		SetAllKeys();
 		RequestPackage();
+		Chartboost_init();
 	}
 	public static void  SetAllKeys()
 	{
@@ -299,11 +300,6 @@ public class PluginsManager : MonoBehaviour
 
 
 	//ChartBoost
-	void Start()
-	{
-		Chartboost_init();
-	}
-
 	public static void Chartboost_init(){
 		Chartboost_CacheMoreApps();
 	}
