@@ -46,11 +46,7 @@ public class DifficultyManager : MonoBehaviour
 		if (level != current)
 		{
 			current = level;
-			// A new run goes back to the first level without undoing the run-start cut scene's slowed start.
-			float wantedSpeed = game.PlayerController.wantedSpeed;
 			game.PlayerController.ApplyPlayerSettings(level.playerSettings);
-			if (CutSceneCameraScript.instance.CurrentState == CutSceneState.RunStartAnimation)
-				game.PlayerController.wantedSpeed = Mathf.Min(wantedSpeed, game.PlayerController.wantedSpeed);
 			Debug.Log("DifficultyManager::Level:" + level.LevelName);
 		}
 	}

@@ -1531,7 +1531,7 @@ public class PlayerController : MonoBehaviour
             // Lowering the cap also lowers wantedSpeed so it cannot stay above it. Raising the cap
             // leaves wantedSpeed to climb through acceleration.
             if (settings.MaxSpeed < MaxSpeed)
-                wantedSpeed = MaxSpeed = settings.MaxSpeed;
+                wantedSpeed = Mathf.Min(wantedSpeed, MaxSpeed = settings.MaxSpeed);
             else
                 MaxSpeed = settings.MaxSpeed;
         }
