@@ -47,10 +47,15 @@ public class AchievementManager : MonoBehaviour
 		UIState state = UIManager.Instance != null ? UIManager.Instance.currentState : null;
 		if (state != lastSeenState && state is GameHudUIState && (state.lastState is MainUIState || state.lastState is PreGameUIState))
 			recentAchievements.Clear();
-		// The HUD shows the multiplier that earned objectives have raised.
-		if (state is GameHudUIState)
-			((GameHudUIState)state).SetObjectiveMultiplier(StatsManager.Instance.Multiplier);
+		if (state != lastSeenState)
+			ShowMultiplier();
 		lastSeenState = state;
+	}
+
+	// The HUD shows the multiplier that earned objectives have raised.
+	private void ShowMultiplier() {
+		if (UIManager.Instance != null && UIManager.Instance.currentState is GameHudUIState)
+			UIManager.Instance.hudUIState.SetObjectiveMultiplier(StatsManager.Instance.Multiplier);
 	}
 
 	public void SetAchievmentCompleted(string name) {
@@ -88,6 +93,7 @@ public class AchievementManager : MonoBehaviour
 	private void AchievementEarned(Achievement achievement) {
 		numberOfAchievementsUnlocked++;
 		StatsManager.Instance.IncreaseMutiplyer(1);
+		ShowMultiplier();
 		recentAchievements.Add(achievement);
 		SaveAchievementsToPlayerPrefs();
 	}
