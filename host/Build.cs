@@ -146,6 +146,16 @@ public static class Build
         return b.gameObject;
     }
 
+    // A tab button that swaps two panels, as a toggle's toggled objects would, before its handler reads which one is shown.
+    public static void Tab(GameObject tab, GameObject first, GameObject second)
+    {
+        tab.GetComponent<UIButton>().onClick.Insert(0, new EventDelegate(() =>
+        {
+            first.SetActive(!first.activeSelf);
+            second.SetActive(!second.activeSelf);
+        }));
+    }
+
     // An object that wakes with its inspector fields already set, as a loaded scene's objects do.
     public static T Loaded<T>(string name, params object[] fields) where T : Component
     {

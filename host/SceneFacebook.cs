@@ -25,12 +25,7 @@ public static partial class GameScene
         });
         var board = Panel<LeaderboardScores>(s.gameObject, "Leaderboard", row => Fill(row.AddComponent<LeaderboardScore>()));
         board.gameObject.SetActive(false);
-        // The tab swaps the panels before its handler reads which one is shown.
-        b["OnToggleValueChange"].GetComponent<UIButton>().onClick.Insert(0, new EventDelegate(() =>
-        {
-            friends.gameObject.SetActive(!friends.gameObject.activeSelf);
-            board.gameObject.SetActive(!board.gameObject.activeSelf);
-        }));
+        Tab(b["OnToggleValueChange"], friends.gameObject, board.gameObject);
         var share = Button(s.gameObject, "btnShare");
         share.AddComponent<UISprite>();
         var reward = Obj("Reward", share);

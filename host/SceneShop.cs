@@ -15,12 +15,7 @@ public static partial class GameScene
         var store = Obj("Store", s.gameObject);
         var earn = Obj("EarnCoins", s.gameObject, false);
         Set(s, "Store", store, "EarnCoins", earn);
-        // The tab swaps the panels before its handler reads which one is shown.
-        b["OnToggleValueChange"].GetComponent<UIButton>().onClick.Insert(0, new EventDelegate(() =>
-        {
-            store.SetActive(!store.activeSelf);
-            earn.SetActive(!earn.activeSelf);
-        }));
+        Tab(b["OnToggleValueChange"], store, earn);
         PluginsManager.StoreKitKeys = PackIds;
         DataManager.Instance.StoreKitPackagesCoins = PackCoins;
         var labels = new UILabel[PackIds.Length];
