@@ -122,6 +122,9 @@ public class AchievementInfo : MonoBehaviour
                     id = "CgkI-" + ids[i];
                     try {
                         GameCenterInitialize.Singleton.ReportProgress (id, 100.0, (bool result) => {
+                            // A tier sent again while its first report was pending gets a second
+                            // answer; only the first, while the tier is still pending, counts.
+                            if (reports [idx] != 1) return;
                             if (result) {
                                 Debug.Log ("Successfully reported progress of " + id);
                                 int point = points [idx];

@@ -117,6 +117,8 @@ public class GoalsTests
         for (int i = 0; i < 247; i++) AchievementsManager.Singleton.Fetch(AchievementEnum.OneJump);
         var client = (Client)typeof(GameCenterInitialize).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameCenterInitialize.Singleton);
         Assert.Equal(new[] { "CgkI-OneJump1", "CgkI-OneJump2", "CgkI-OneJump3" }, client.achievements.OrderBy(a => a));
+        // A tier sent again while its report was pending (several tiers in one jump, or ReportAll) gets a second answer: its points count once.
+        typeof(Callbacks).GetMethod("Unlocked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(client.callbacks, new object[] { true });
         Assert.Equal(new[] { -1, -1, -1 }, jumps.reports);
         Assert.Equal(80, AchievementsManager.Singleton.TotalPoints);
         Assert.Equal("Achievement - Complete", jumps.transform.parent.name);
