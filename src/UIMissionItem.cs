@@ -31,6 +31,11 @@ public class UIMissionItem : MonoBehaviour
 		Messenger.AddListener("MissionStatusChanged", Refresh);
 	}
 	
+	private void OnDestroy()
+	{
+		Messenger.RemoveListener("MissionStatusChanged", Refresh);
+	}
+	
 	public void SetMission(int _index,MissionInfo _mission, bool _daily)
 	{
 		index = _index;
@@ -76,6 +81,8 @@ public class UIMissionItem : MonoBehaviour
 	
 	public void OnReward()
 	{
+		// An empty row (no new mission was available) has nothing to reward.
+		if (mission == null) return;
 		// The item slides out only when the reward returns a value; otherwise it stays in place.
 		MissionsManager.Singleton.Reward(mission.key, reward => {
 			if(reward.HasValue){

@@ -13,6 +13,12 @@ public static class Messenger
         listeners[eventType] = current + handler;
     }
 
+    public static void RemoveListener(string eventType, Action handler)
+    {
+        Action current;
+        if (listeners.TryGetValue(eventType, out current)) listeners[eventType] = current - handler;
+    }
+
     public static void Broadcast(string eventType)
     {
         Action handler;
