@@ -217,6 +217,8 @@ public class MissionsManager : MonoBehaviour {
 				"Yes",
 				"No",
 				()=> {
+                    // The mission may have left the active pool while the prompt was open.
+                    if (!activeMissionPool.ContainsKey(key)) return;
                     var result2 = activeMissionPool[key].Skip();
                     if(result2 != null)
                     {

@@ -168,7 +168,7 @@ public class xDataFactory {
             object value = xObject.values[xObject.keys.IndexOf(key)];
             // Only an exact runtime type match is returned. A stored int read as long, or a
             // subclass, gives def.
-            return  value.GetType() == typeof(T) ? (T)value : def;
+            return  value != null && value.GetType() == typeof(T) ? (T)value : def;
         }
         return def;
     }
