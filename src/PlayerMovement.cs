@@ -56,32 +56,32 @@ public class PlayerMovement : MonoBehaviour
 		// Pause stops movement and turning only; the tilt tracking above keeps running.
 		if ( !isPaused )
 		{
-			// move forwards
-			moveDir = transform.forward * Time.deltaTime * speed;
+			// move forwards; moveDir is a velocity whose vertical part carries over while airborne
+			moveDir = transform.forward * speed + new Vector3 ( 0, controller.isGrounded ? 0 : moveDir.y, 0);
 			
 			// add gravity
-			moveDir += new Vector3 ( 0, gravity, 0);
+			moveDir += new Vector3 ( 0, gravity * Time.deltaTime, 0);
 			
-			// if jumping
+			// if jumping, jumpForce is the upward speed
 			if ( controller.isGrounded && Input.GetKey(KeyCode.Space) ) 
 			{		 
 				 moveDir += new Vector3( 0, jumpForce, 0);
 			}
 			
 			// turn left
-			if ( Input.GetKey(KeyCode.LeftArrow) ) 
+			if ( Input.GetKeyDown(KeyCode.LeftArrow) ) 
 			{		 
 				 transform.forward = -transform.right;
 			}
 			
 			// turn right
-			if ( Input.GetKey(KeyCode.RightArrow) ) 
+			if ( Input.GetKeyDown(KeyCode.RightArrow) ) 
 			{		 
 				 transform.forward =  transform.right;
 			}
 			
 			if ( controller != null )
-				controller.Move(moveDir);
+				controller.Move(moveDir * Time.deltaTime);
 		}
 	}
 	

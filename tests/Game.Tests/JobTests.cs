@@ -290,4 +290,34 @@ public class JobTests
         Assert.True(GameManager.Instance.PlayerGO.transform.forward.z < -0.99f);
         Assert.True(GameManager.Instance.PlayerGO.transform.position.z < -1);
     }
+
+    [Fact]
+    public void TheKeyboardMoverFallsAndJumpsWithTimeAndTurnsOncePerPress()
+    {
+        Kit.Fresh();
+        var c = new Commands();
+        new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(1000, 0, 1000);
+        var mover = new GameObject("Mover");
+        mover.AddComponent<CharacterController>();
+        mover.AddComponent<PlayerMovement>();
+        mover.transform.position = new Vector3(0, 20, 0);
+        // Falling from rest: a frame of 1/30 s drops about a hundredth, and gravity takes about two seconds to land it.
+        c.Run("frames 1");
+        Assert.InRange(mover.transform.position.y, 19.9f, 20f);
+        c.Run("wait 1");
+        Assert.InRange(mover.transform.position.y, 13f, 16f);
+        c.Run("wait 1.5");
+        Assert.Equal(1f, mover.transform.position.y, 2);
+        // A jump gives an upward speed: a little height on the first frame, more on the next.
+        c.Run("key Space");
+        float y = mover.transform.position.y;
+        Assert.InRange(y, 1.5f, 3f);
+        c.Run("frames 1");
+        Assert.True(mover.transform.position.y > y + 1);
+        // An arrow key held for several frames turns once.
+        Input.SimulateKey(KeyCode.LeftArrow, true);
+        c.Run("frames 3");
+        Input.SimulateKey(KeyCode.LeftArrow, false);
+        Assert.Equal(-1f, mover.transform.forward.x, 2);
+    }
 }
