@@ -898,6 +898,7 @@ public class Player : StateImplementor
 			{
 				queuedInput = QueuedInputType.None;
 				UpdateState(Sliding);
+				return;
 			}
 		}
 		
@@ -993,12 +994,13 @@ public class Player : StateImplementor
     /// </summary>
     private void Sliding_Begin()
     {
-		// If Sliding is re-entered while slide_loop plays, slide_start is skipped and the original
-		// start distance is kept. lastSlideTime still restarts, so a repeated slide lengthens the
-		// current one.
+		// If Sliding is re-entered while slide_loop plays, slide_start is skipped; on any re-entry
+		// the original start distance is kept. lastSlideTime still restarts, so a repeated slide
+		// lengthens the current one.
 		if (!mAnimation.IsPlaying("slide_loop"))
 		{
-			slidingStartDistance = DataManager.Instance.thisRunDistance;
+			if (prevState != Sliding)
+				slidingStartDistance = DataManager.Instance.thisRunDistance;
 			currentAnimationClipName = "slide_start";
 			AnimationsHelper.PlayClip(mAnimation, currentAnimationClipName, WrapMode.Once);
 			
@@ -1253,7 +1255,7 @@ public class Player : StateImplementor
         {
             UpdateState(Running);
         }
-		else if (Time.time >= (tripStartTime + mAnimation[currentAnimationClipName].length * mAnimation[currentAnimationClipName].speed))
+		else if (Time.time >= (tripStartTime + mAnimation[currentAnimationClipName].length / mAnimation[currentAnimationClipName].speed))
 		{
 			UpdateState(Running);
 		}

@@ -1258,7 +1258,7 @@ public class PlayerController : MonoBehaviour
                             spawnPos = tempSegment.Pivot.position + Vector3.up * 1;
                             transform.forward = (tempSegment.NextSegmentPoints[0].position - tempSegment.Pivot.position).normalized;
 
-                            Vector3 pos = transform.position - new Vector3(Mathf.Abs(transform.forward.x), Mathf.Abs(transform.forward.y), Mathf.Abs(transform.forward.z)) * 5f;
+                            Vector3 pos = transform.position - transform.forward * 5f;
                             // Camera and target are moved to the same point so the chase camera
                             // starts there rather than travelling from the death spot.
                             cameraTarget.position = pos;
@@ -1279,7 +1279,7 @@ public class PlayerController : MonoBehaviour
                             spawnPos = tempSegment.Pivot.position + Vector3.up * 1;
                             transform.forward = (tempSegment.NextSegmentPoints[0].position - tempSegment.Pivot.position).normalized;
 
-                            Vector3 pos = transform.position - new Vector3(Mathf.Abs(transform.forward.x), Mathf.Abs(transform.forward.y), Mathf.Abs(transform.forward.z)) * 5f;
+                            Vector3 pos = transform.position - transform.forward * 5f;
                             cameraTarget.position = pos;
                             Camera.mainCamera.transform.position = pos;
                         }
@@ -1299,7 +1299,7 @@ public class PlayerController : MonoBehaviour
                             transform.forward = (tempSegment.NextSegmentPoints[0].position - tempSegment.Pivot.position).normalized;
 
 
-                            Vector3 pos = transform.position - new Vector3(Mathf.Abs(transform.forward.x), Mathf.Abs(transform.forward.y), Mathf.Abs(transform.forward.z)) * 5f;
+                            Vector3 pos = transform.position - transform.forward * 5f;
                             cameraTarget.position = pos;
                             Camera.mainCamera.transform.position = pos;
                         }
@@ -1328,7 +1328,7 @@ public class PlayerController : MonoBehaviour
                         UpdateSegmentInfo(pivot.center);
                         transform.forward = tempSegment.NextSegmentPoints[0].forward;
                         moveDirection = transform.forward * initialMag;
-                        Vector3 pos = transform.position - new Vector3(Mathf.Abs(transform.forward.x), Mathf.Abs(transform.forward.y), Mathf.Abs(transform.forward.z)) * 5f;
+                        Vector3 pos = transform.position - transform.forward * 5f;
                         cameraTarget.position = pos;
                         Camera.mainCamera.transform.position = pos;
 
