@@ -16,15 +16,15 @@ public class OnTriggerSendEventToObjectByNameScript : MonoBehaviour
 		
 	void Awake()
 	{
-		// The lookup happens once; a receiver created later is not found, and a missing one makes
-		// the sends throw.
+		// The lookup happens once; a receiver created later is not found, and a missing one gets
+		// no sends.
 		EventToSendObj = GameObject.Find(EventReciverObj);				
 	}
 	
 	void OnTriggerEnter(Collider other)
 	{
 		// Only enter is limited to the Player tag; stay and exit fire for any collider.
-		if ((EventReciverObj != null) && (EventOnEnter != string.Empty) && (other.tag == "Player"))
+		if ((EventToSendObj != null) && (EventOnEnter != string.Empty) && (other.tag == "Player"))
 		{
 			Debug.Log("Other : " + other.name);
 			EventToSendObj.SendMessage(EventOnEnter, Text.text, SendMessageOptions.DontRequireReceiver);						
@@ -33,7 +33,7 @@ public class OnTriggerSendEventToObjectByNameScript : MonoBehaviour
 	
 	void OnTriggerExit(Collider other)
 	{
-		if ((EventReciverObj != null) && (EventOnExit != string.Empty))
+		if ((EventToSendObj != null) && (EventOnExit != string.Empty))
 		{
 			EventToSendObj.SendMessage(EventOnExit, other.gameObject.tag, SendMessageOptions.DontRequireReceiver);
 		}
@@ -41,7 +41,7 @@ public class OnTriggerSendEventToObjectByNameScript : MonoBehaviour
 	
 	void OnTriggerStay(Collider other) 	
 	{
-		if (EventReciverObj != null && EventOnStay != string.Empty)
+		if (EventToSendObj != null && EventOnStay != string.Empty)
 		{			
 			EventToSendObj.SendMessage(EventOnStay, Text.text, SendMessageOptions.DontRequireReceiver);						
 		}

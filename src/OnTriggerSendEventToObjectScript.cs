@@ -20,7 +20,7 @@ public class OnTriggerSendEventToObjectScript : MonoBehaviour
 
 			if(other.gameObject.tag == "Player")
 			{
-				// The flag only changes when the matching event name is set.
+				// The flag is only set when the matching event name is set; leaving always clears it.
 				havePlayerInPagoda = true;
 			}
 		}
@@ -31,11 +31,11 @@ public class OnTriggerSendEventToObjectScript : MonoBehaviour
 		if ((EventReciverObj != null) && (EventOnExit != string.Empty))
 		{
 			EventReciverObj.SendMessage(EventOnExit, other.gameObject.tag, SendMessageOptions.DontRequireReceiver);
+		}
 
-			if(other.gameObject.tag == "Player")
-			{
-				havePlayerInPagoda = false;
-			}
+		if(other.gameObject.tag == "Player")
+		{
+			havePlayerInPagoda = false;
 		}
 	}
 	
