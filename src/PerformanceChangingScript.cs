@@ -40,9 +40,8 @@ public class PerformanceChangingScript : MonoBehaviour
 	
 	void OnGUI()
 	{	
-		// int.Parse throws on an empty or non-numeric field, so clearing the box raises an
-		// exception every GUI pass.
-		numberOfButtons = int.Parse ( GUI.TextField ( new Rect ( 0.0f, Screen.height / 4, 150.0f, 50.0f ), numberOfButtons.ToString() ) );
+		// An empty or non-numeric field reads as 0.
+		int.TryParse ( GUI.TextField ( new Rect ( 0.0f, Screen.height / 4, 150.0f, 50.0f ), numberOfButtons.ToString() ), out numberOfButtons );
 	
 		for( int i= 0;  i < numberOfButtons; i++ )
 		{	
@@ -50,7 +49,7 @@ public class PerformanceChangingScript : MonoBehaviour
 			GUI.Button ( new Rect ( 0.0f, Screen.height / 4 + 60, 150.0f, 50.0f ), "FPSDroper:" + ( i + 1) );
 		}
 		
-		numberOfVariablesToCreate = int.Parse ( GUI.TextField ( new Rect ( 0.0f, Screen.height / 2, 150.0f, 50.0f ), numberOfVariablesToCreate.ToString() ) );
+		int.TryParse ( GUI.TextField ( new Rect ( 0.0f, Screen.height / 2, 150.0f, 50.0f ), numberOfVariablesToCreate.ToString() ), out numberOfVariablesToCreate );
 		
 		if ( GUI.Button ( new Rect ( 0.0f, Screen.height / 2 + 60, 150.0f, 50.0f ), "Spike" ) )
 		{

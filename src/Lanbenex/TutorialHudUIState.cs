@@ -85,9 +85,9 @@ public class TutorialHudUIState : UIState {
 	
 	public void ShowTutoiralMsg(string textToShow, float timeToShow) {
 		if(DataManager.Instance.isTutorialOn) {
+			// Cancels a pending hide so a previous timer cannot hide this new message early.
+			CancelInvoke("DisableTutorialMsg");
 			ShowTutoiralMsg(textToShow);
-			// An earlier timed call's Invoke is not cancelled and can hide this message before
-			// timeToShow.
 			Invoke("DisableTutorialMsg", timeToShow);
 		}
 	}
