@@ -136,7 +136,8 @@ public class FacebookInitialize : MonoBehaviour
 			Utils.GetAllMyFriends(true);
 			GetUserInfo(() =>
 			{
-				// Runs only after /me parses, FB.UserId is set and the picture has loaded.
+				// Runs once the picture has loaded, or at once when the user info is already cached or
+				// /me fails, so the login always completes.
 				isInited = true;
 				LoginCount++;
 				Debug.Log("[FB][LoginCount]: " + LoginCount);
@@ -170,8 +171,8 @@ public class FacebookInitialize : MonoBehaviour
 	public static string AppLogoUrl { get { return GetAppInfoValueByKey("logo_url"); } }
 	void GetAppInfo()
 	{
-		// Fetched at most once while the cache is empty. AppLink and AppLogoUrl return an empty
-		// string until the result arrives.
+		// Fetched while the cache is empty; a failed answer leaves it empty, so the next login asks
+		// again. AppLink and AppLogoUrl return an empty string until the result arrives.
 		if (AppInfos.Count == 0)
 		{
 			Debug.Log("GetAppInfo...");
@@ -179,8 +180,10 @@ public class FacebookInitialize : MonoBehaviour
 			{
 				Debug.Log("GetAppInfo:");
 				Debug.Log(result);
-				if (result.TryParse(out AppInfos))
+				Dictionary<string, object> infos;
+				if (result.TryParse(out infos))
 				{
+					AppInfos = infos;
 				}
 			});
 		}
@@ -202,8 +205,10 @@ public class FacebookInitialize : MonoBehaviour
 			{
 				Debug.Log("GetUserInfo:");
 				Debug.Log(result);
-				if (result.TryParse(out UserInfos))
+				Dictionary<string, object> infos;
+				if (result.TryParse(out infos))
 				{
+					UserInfos = infos;
 					if (!string.IsNullOrEmpty(FB.UserId)) {
 						InitCoroutine.FetchAndShowRemoteImage(FBImageUrl(FB.UserId), texture => {
 							UserImage = texture;
@@ -212,9 +217,15 @@ public class FacebookInitialize : MonoBehaviour
 								onComplete();
 						});
 					}
+					else if (onComplete != null)
+						onComplete();
 				}
+				else if (onComplete != null)
+					onComplete();
 			});
 		}
+		else if (onComplete != null)
+			onComplete();
 	}
 
 	public static string FBImageUrl(string id)

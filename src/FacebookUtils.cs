@@ -377,9 +377,8 @@ public class FacebookUtils
 	}
 
 	/// <summary>
-	/// Pairs the score rows and user rows by position, up to the length of the shorter list, and
-	/// merges each pair into one dictionary. If the two row orders differ, names are joined to the
-	/// wrong scores. A key that appears in both rows would throw.
+	/// Joins each score row, up to the length of the shorter list, to the user row whose uid is its
+	/// user_id, and merges the pair into one dictionary. A key that appears in both rows would throw.
 	/// </summary>
 	void AnalyzeScores(List<Dictionary<string, object>> scores, string multiquery, Action onComplete)
 	{
@@ -397,7 +396,7 @@ public class FacebookUtils
 				{
 					one.Add(item.Key, item.Value);
 				}
-				foreach (var item in user_list[i].ToFBDict())
+				foreach (var item in user_list.Find(u => u.ToFBDict()["uid"].ToString() == one["user_id"].ToString()).ToFBDict())
 				{
 					one.Add(item.Key, item.Value);
 				}
@@ -418,7 +417,7 @@ public class FacebookUtils
 			UnityEngine.Debug.Log("GetAllScores...");
 			Dictionary<string, string> query = new Dictionary<string, string> {
 				{"query1", "SELECT user_id, value FROM score WHERE app_id = app() ORDER BY value DESC"},
-				{"query2", "SELECT name, pic_square FROM user WHERE uid IN (SELECT user_id FROM #query1)"}
+				{"query2", "SELECT uid, name, pic_square FROM user WHERE uid IN (SELECT user_id FROM #query1)"}
 			};
 			string multiquery = Multiquery(query);
 			AnalyzeScores(AllScores, multiquery, onComplete);
@@ -433,8 +432,8 @@ public class FacebookUtils
 		{
 			UnityEngine.Debug.Log("GetFriendsScores...");
 			Dictionary<string, string> query = new Dictionary<string, string> {
-				{"query1", "SELECT user_id, value FROM score WHERE user_id IN (SELECT uid2 FROM friend WHERE uid1 = me()) OR user_id = me() AND app_id = app() ORDER BY value DESC"},
-				{"query2", "SELECT name, pic_square FROM user WHERE uid IN (SELECT user_id FROM #query1)"}
+				{"query1", "SELECT user_id, value FROM score WHERE (user_id IN (SELECT uid2 FROM friend WHERE uid1 = me()) OR user_id = me()) AND app_id = app() ORDER BY value DESC"},
+				{"query2", "SELECT uid, name, pic_square FROM user WHERE uid IN (SELECT user_id FROM #query1)"}
 			};
 			string multiquery = Multiquery(query);
 			AnalyzeScores(FriendsScores, multiquery, onComplete);

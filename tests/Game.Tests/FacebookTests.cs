@@ -22,12 +22,14 @@ public class FacebookTests
         return c;
     }
 
-    // The app requests the Facebook stand-in holds, as its servers would.
-    static Dictionary<string, Dictionary<string, object>> Requests()
+    // What the Facebook stand-in holds, as its servers would: app requests, scores in other games, paths answered with a service error.
+    static T StandIn<T>(string field)
     {
         var graph = UnityEngine.Object.FindObjectOfType(typeof(FB).Assembly.GetType("FBGraph"));
-        return (Dictionary<string, Dictionary<string, object>>)graph.GetType().GetField("requests", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(graph);
+        return (T)graph.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(graph);
     }
+
+    static Dictionary<string, Dictionary<string, object>> Requests() => StandIn<Dictionary<string, Dictionary<string, object>>>("requests");
 
     // A friend sends the player an app request from their own device.
     static void FriendSends(string id, string from, string data, string time)
@@ -218,5 +220,43 @@ public class FacebookTests
         Assert.DoesNotContain("Local Player", s);
         c.Run("click OnToggleValueChange");
         Assert.Contains("labTitle: Friends", c.Show());
+    }
+
+    [Fact]
+    public void LoginCompletesWhenTheProfileCannotBeRead()
+    {
+        var c = LoggedIn(l => StandIn<HashSet<string>>("down").Add("GET me"));
+        Assert.True(FacebookInitialize.IsLoggedIn);
+        Assert.Equal(500, c.Get("coins"));
+    }
+
+    [Fact]
+    public void LoggingInAgainInTheSessionCompletesAndAsksAgainForTheAppLinkThatFailed()
+    {
+        var c = LoggedIn(l => StandIn<HashSet<string>>("down").Add("GET app"));
+        Assert.Equal("", FacebookInitialize.AppLink);
+        StandIn<HashSet<string>>("down").Clear();
+        FB.Logout();
+        c.Run("click BaseUIGoBack");
+        c.Run("click BaseUIStore");
+        c.Run("click OnFacebookClicked");
+        c.Run("wait 1");
+        Assert.True(FacebookInitialize.IsLoggedIn);
+        c.Run("click OnFacebookClicked");
+        c.Run("frames 2");
+        Assert.Contains("content: Shared!", c.Show());
+    }
+
+    [Fact]
+    public void ScoreListsJoinEachScoreToItsPlayerAndKeepToThisGame()
+    {
+        var c = LoggedIn();
+        StandIn<Dictionary<string, long>>("otherAppScores")[Kim] = 5000;
+        FacebookInitialize.Utils.GetAllScores(null);
+        FacebookInitialize.Utils.GetFriendsScores(null);
+        c.Run("frames 2");
+        var expected = new[] { "Alex Rivers 1200", "Sam Hill 800", "Local Player 0" };
+        Assert.Equal(expected, FacebookInitialize.Utils.AllScores.Select(d => d["name"] + " " + d["value"]));
+        Assert.Equal(expected, FacebookInitialize.Utils.FriendsScores.Select(d => d["name"] + " " + d["value"]));
     }
 }

@@ -20,6 +20,9 @@ internal sealed class FBGraph : MonoBehaviour
         new[] { "100000000000004", "Kim Lee", "0" },
     };
     readonly Dictionary<string, long> scores = new Dictionary<string, long> { { "100000000000002", 1200 }, { "100000000000003", 800 } };
+    // Scores users have in other games (none unless a test adds them), and paths ("GET app") answered as when the service is down.
+    readonly Dictionary<string, long> otherAppScores = new Dictionary<string, long>();
+    readonly HashSet<string> down = new HashSet<string>();
     readonly Dictionary<string, Dictionary<string, object>> requests = new Dictionary<string, Dictionary<string, object>>();
     readonly HashSet<string> posts = new HashSet<string>();
     long nextId = 500000000000000;
@@ -52,6 +55,7 @@ internal sealed class FBGraph : MonoBehaviour
     {
         if (Permissions == null) return Error("An active access token must be used to query information about the current user.", 2500);
         string path = query.Split('?')[0].Trim('/');
+        if (down.Contains(method + " " + path)) return Error("An unexpected error has occurred. Please retry your request later.", 2);
         bool publish = Permissions.Contains("publish_actions");
         switch (method + " " + path)
         {
@@ -122,7 +126,8 @@ internal sealed class FBGraph : MonoBehaviour
         {
             { "user", users.Select(u => new Dictionary<string, object> { { "uid", u[0] }, { "name", u[1] }, { "pic_square", Picture(u[0]) }, { "is_app_user", u[2] } }).ToList() },
             { "friend", users.Skip(1).SelectMany(u => new[] { new Dictionary<string, object> { { "uid1", Me }, { "uid2", u[0] } }, new Dictionary<string, object> { { "uid1", u[0] }, { "uid2", Me } } }).ToList() },
-            { "score", scores.Select(s => new Dictionary<string, object> { { "user_id", s.Key }, { "value", s.Value }, { "app_id", App } }).ToList() },
+            { "score", scores.Select(s => new Dictionary<string, object> { { "user_id", s.Key }, { "value", s.Value }, { "app_id", App } })
+                .Concat(otherAppScores.Select(s => new Dictionary<string, object> { { "user_id", s.Key }, { "value", s.Value }, { "app_id", "200000000000000" } })).ToList() },
         };
         var fql = new Fql(tables);
         try

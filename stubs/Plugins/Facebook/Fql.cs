@@ -1,4 +1,4 @@
-// Stand-in for Facebook's FQL endpoint: evaluates SELECT cols FROM table [WHERE col IN (query) | col = value, AND, OR] [ORDER BY col [DESC]] on the stand-in's tables.
+// Stand-in for Facebook's FQL endpoint: evaluates SELECT cols FROM table [WHERE col IN (query) | col = value, AND, OR, (...)] [ORDER BY col [DESC]] on the stand-in's tables.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -80,9 +80,10 @@ internal sealed class Fql
         return a;
     }
 
-    // col IN (query of one column), or col = a number, me() or app().
+    // (conditions), col IN (query of one column), or col = a number, me() or app().
     Func<Row, bool> Cmp()
     {
+        if (Accept("(")) { var g = Or(); Expect(")"); return g; }
         string col = Next();
         if (Accept("IN"))
         {
