@@ -59,6 +59,7 @@ public class ADManager : MonoBehaviour {
             Singleton = this;
         } else {
             Destroy(this);
+            return;
         }
 
         Debug.Log(">>>Awake::ADManager<<<");

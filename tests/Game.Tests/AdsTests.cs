@@ -39,6 +39,8 @@ public class AdsTests : IDisposable
             Assert.Equal(on, ADManager.Singleton.IsActive);
             Assert.Equal(on, ADManager.Singleton.Ads.activeSelf);
             Assert.Contains("[" + on + "] PlayHaven Content Request: game_launch.", Since(mark));
+            // A scene loaded later with an ADManager of its own counts no launch.
+            new GameObject("ADManager").AddComponent<ADManager>();
         }
         Assert.Equal(3, xDataPrefs.Get<int>("ADdelayStart"));
     }
