@@ -16,9 +16,9 @@ public class TweenPositionWithRange : UITweener {
     {
         get
         {
-            // With no fromOptions the start always reads as zero, whatever value was assigned.
+            // With or without fromOptions the start reads as the value last assigned or picked by SetFrom.
             if (fromOptions == null || fromOptions.Length == 0)
-                return Vector3.zero;
+                return _from;
             return _from;
         }
         set { _from = value; }
@@ -28,8 +28,8 @@ public class TweenPositionWithRange : UITweener {
     {
         get
         {
-            // The random target is picked on the first read and then reused, so it stays fixed for
-            // every later frame.
+            // Unless a target was assigned, a random one is picked on the first read and then reused,
+            // so it stays fixed for every later frame.
             if(!toAssigned)
             {
                 _to = new Vector3(Random.Range(toMin.x, toMax.x), Random.Range(toMin.y, toMax.y),
@@ -38,7 +38,7 @@ public class TweenPositionWithRange : UITweener {
             }
             return _to;
         }
-        set { _to = value; }
+        set { _to = value; toAssigned = true; }
     }
 	
 	Transform mTrans;

@@ -21,7 +21,7 @@ public class UpdateScaleScript : MonoBehaviour
         {
             // Places the right border relative to this object's position and its new scale.
             RightBorderSprite.gameObject.transform.localPosition = 
-                new Vector3(gameObject.transform.localPosition.x - gameObject.transform.localScale.x + RightBorderSprite.gameObject.transform.localScale.x / 2, 
+                new Vector3(gameObject.transform.localPosition.x + gameObject.transform.localScale.x + RightBorderSprite.gameObject.transform.localScale.x / 2, 
                             gameObject.transform.localPosition.y,
                             gameObject.transform.localPosition.z);
         }
