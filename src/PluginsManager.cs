@@ -94,7 +94,7 @@ public class PluginsManager : MonoBehaviour
         phTransaction.quantity=0;
         phPreviouseTransaction= new PHVGCData();
         phPreviouseTransaction.productid="previousTransaction";
-		phTransaction.ProductTitle="currentTransaction";
+		phPreviouseTransaction.ProductTitle="previousTransaction";
         phPreviouseTransaction.quantity=0;
 	}
 	void OnDisable()

@@ -384,6 +384,7 @@ namespace Lanbenex
             tex.Apply();
             // Finally, convert the texture to PNG. Note: EncodeToPNG converts texture to ARGB32.
             byte[] screenshot = tex.EncodeToPNG();
+            Destroy(tex);
             yield return screenshot;
 
             QualitySettings.antiAliasing = antiAliasing;
