@@ -773,8 +773,10 @@ public class DataManager : MonoBehaviour {
                 // before the loop runs. The loop then finds that key and marks Character1 as
                 // unlocked.
                 if (!PlayerPrefs.HasKey(PlayerCharacters.Character1 + "PlayerUnlocked")) {
+                    PlayerCharacters asked = selectedCharacter;
                     selectedCharacter = PlayerCharacters.Character1;
                     selectedCharacterStatus = true;
+                    selectedCharacter = asked;
                 }
 
                 for (int i = 0; i < _allCharacterStatus.Length; i++) {

@@ -52,6 +52,17 @@ public class ShopTests
         Assert.Equal("StoreUIState", c.Screen());
     }
 
+    // On a fresh install the first status looked up may be a locked character's: it stays locked and keeps its price.
+    [Fact]
+    public void ALockedCharacterLookedUpFirstStaysLocked()
+    {
+        var c = Kit.Returning();
+        Assert.False(DataManager.Instance.GetCharactersStatus(PlayerCharacters.Character2));
+        c.Run("click OnButtonTapToPlayClicked");
+        c.Run("click OnRightClicked");
+        Assert.Contains("labPrice: 1000", c.Show());
+    }
+
     [Fact]
     public void StoreSharesOnceADayAndSellsPacksUnpaid()
     {
