@@ -88,7 +88,7 @@ public class DailyRewards : MonoBehaviour
 		DataManager.Instance.Play_ButtonClickSound();
 		NetworkTime.Run(datetime =>
 		{
-			if (datetime.HasValue)
+			if (datetime.HasValue && IsNewDay)
 			{
 				ReceiveTime = datetime.Value;
 				ReceiveDays++;

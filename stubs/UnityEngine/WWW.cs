@@ -1,4 +1,4 @@
-// Stand-in for Unity's WWW and WWWForm: real HTTP GET for loopback hosts, registered stand-in hosts, every other host fails.
+// Stand-in for Unity's WWW and WWWForm: real HTTP GET for loopback hosts, registered stand-in hosts (which send a Date header, as servers do), every other host fails.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,7 +31,7 @@ namespace UnityEngine
             Uri uri;
             Func<string, byte[]> answer;
             if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || (uri.Scheme != "http" && uri.Scheme != "https")) Finish("Could not resolve host");
-            else if (hosts.TryGetValue(uri.Host, out answer)) { body = answer(url); Finish(body == null ? "404 Not Found" : null); }
+            else if (hosts.TryGetValue(uri.Host, out answer)) { body = answer(url); headers["DATE"] = DateTime.UtcNow.ToString("r"); Finish(body == null ? "404 Not Found" : null); }
             else if (!uri.IsLoopback) Finish("Could not resolve host");
             else Task.Run(() => Fetch(uri));
         }

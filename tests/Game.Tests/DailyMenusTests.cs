@@ -42,6 +42,23 @@ public class DailyMenusTests
         Assert.Equal(400, c.Get("coins"));
     }
 
+    // Back from the background the time is looked up again; two quick taps before it arrives claim once.
+    [Fact]
+    public void TwoTapsWhileTheTimeIsLookedUpClaimTheRewardOnce()
+    {
+        var c = Kit.Menu();
+        c.Run("click OnButtonDailyChallengeClicked");
+        UnityEngine.Object.FindObjectOfType<NetworkTime>().UseLocalTime = false;
+        WWW.RegisterHost("www.google.com", url => new byte[0]);
+        EngineLoop.SendApplicationPause(true);
+        EngineLoop.SendApplicationPause(false);
+        var receive = GameObject.Find("btnReceive");
+        receive.SendMessage("OnClick");
+        receive.SendMessage("OnClick");
+        c.Run("frames 2");
+        Assert.Equal(100, c.Get("coins"));
+    }
+
     [Fact]
     public void OldMenusOpenFromTheirMainMenuWithDebugPanelsAndShowObjectivesCompletedAfterARun()
     {
