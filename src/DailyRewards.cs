@@ -67,9 +67,9 @@ public class DailyRewards : MonoBehaviour
 		UIEventListener.Get(btnReceive.gameObject).onClick = OnReceive;
 		if (IsNewToday)
 		{
-			// A gap of two or more whole days since the last claim wipes all four stored values.
+			// A gap of two or more calendar days since the last claim wipes all four stored values.
 			// The current day then counts as day 1 again.
-			if ((NetworkTime.UtcNow.Value - ReceiveTime).Days >= 2)
+			if ((NetworkTime.UtcNow.Value.Date - ReceiveTime.Date).Days >= 2)
 			{
 				Debug.Log(string.Format("Break after day {0}", ReceiveDays));
 				ReceiveTime = default(DateTime);
