@@ -30,8 +30,8 @@ public class CoinLogicTest : MonoBehaviour {
 		{
 			// Digit count comes from ToString, so a negative value counts its minus sign and gives
 			// a wrong power.
-			PowerVal = Mathf.Pow(10.0f, (value.ToString().Length - 1));
-			coinAnalyicsMinValue = (int)(value / PowerVal);
+			PowerVal = Mathf.Pow(10.0f, ((value - 1).ToString().Length - 1));
+			coinAnalyicsMinValue = (int)((value - 1) / PowerVal);
 			coinAnalyicsMaxValue = coinAnalyicsMinValue + 1;
 			
 			coinAnalyicsMinValue = ((int)PowerVal) * coinAnalyicsMinValue;
