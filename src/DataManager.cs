@@ -211,7 +211,7 @@ public class DataManager : MonoBehaviour {
 
 
     /// <summary>
-    /// Read from PlayerPrefs only on the first access. Later sets change only the in-memory value;
+    /// Read from PlayerPrefs only when first read before any set. Sets change only the in-memory value;
     /// FirstTimeTutorialCompleted is what saves the completed state.
     /// </summary>
     public bool isTutorialOn {
@@ -227,6 +227,7 @@ public class DataManager : MonoBehaviour {
         }
         set {
             _isTutorialOn = value;
+            _isTutorialGetFirstTime = false;
             // Turning the tutorial off also cancels a running one, when a TutorialManager exists.
             if (!_isTutorialOn && TutorialManager.Instance != null)
                 TutorialManager.Instance.TutorialCancelled();
@@ -973,7 +974,7 @@ public class DataManager : MonoBehaviour {
         if (postHighScore)
             PluginsManager.TwiterShare(StatsManager.Instance.HighestScore, true);
         else
-            PluginsManager.TwiterShare(StatsManager.Instance.HighestScore, true);
+            PluginsManager.TwiterShare(StatsManager.Instance.HighestScore, false);
     }
 
     public void OpenFacebookShare() {
