@@ -115,9 +115,9 @@ public class DailyRewards : MonoBehaviour
 			labDayComponent.text = string.Format(Localization.Localize("DC-labDay"),
 				day < days.Count ? day.ToString() : string.Format("{0}+", days.Count));
 		}
-		// For example, TodayCount 9 with 7 slots shows slot 7. TodayCount must be at least 1 here,
-		// or the index below is -1.
-		var today = TodayCount > days.Count ? days.Count : TodayCount;
+		// For example, TodayCount 9 with 7 slots shows slot 7, and TodayCount 0 (no day counted yet,
+		// as when first opened offline) shows slot 1.
+		var today = Mathf.Clamp(TodayCount, 1, days.Count);
 		var labTodayComponent = days[today - 1].FindChild("labDay").GetComponent<UILabel>();
 		labTodayComponent.color = Color.white;
 		labTodayComponent.effectColor = Color.black;

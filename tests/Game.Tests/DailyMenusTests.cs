@@ -59,6 +59,26 @@ public class DailyMenusTests
         Assert.Equal(100, c.Get("coins"));
     }
 
+    // Opened offline on a fresh install, before any day was counted, the panel shows day 1 and cannot claim.
+    [Fact]
+    public void OpenedOfflineFirstTheDailyPanelShowsDayOneAndCannotClaim()
+    {
+        var c = Kit.Menu();
+        UnityEngine.Object.FindObjectOfType<NetworkTime>().UseLocalTime = false;
+        Application.internetReachability = NetworkReachability.NotReachable;
+        try
+        {
+            c.Run("background");
+            c.Run("click OnButtonDailyChallengeClicked");
+            Assert.Matches(@"labRewards: 100\s+labDay: Today", c.Show());
+            Assert.Equal("btnReceive is disabled", c.Run("click btnReceive"));
+        }
+        finally
+        {
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        }
+    }
+
     [Fact]
     public void OldMenusOpenFromTheirMainMenuWithDebugPanelsAndShowObjectivesCompletedAfterARun()
     {
