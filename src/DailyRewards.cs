@@ -67,9 +67,9 @@ public class DailyRewards : MonoBehaviour
 		UIEventListener.Get(btnReceive.gameObject).onClick = OnReceive;
 		if (IsNewToday)
 		{
-			// A gap of two or more whole days since the last claim wipes all four stored values.
+			// A gap of two or more calendar days since the last claim wipes all four stored values.
 			// The current day then counts as day 1 again.
-			if ((NetworkTime.UtcNow.Value - ReceiveTime).Days >= 2)
+			if ((NetworkTime.UtcNow.Value.Date - ReceiveTime.Date).Days >= 2)
 			{
 				Debug.Log(string.Format("Break after day {0}", ReceiveDays));
 				ReceiveTime = default(DateTime);
@@ -88,7 +88,7 @@ public class DailyRewards : MonoBehaviour
 		DataManager.Instance.Play_ButtonClickSound();
 		NetworkTime.Run(datetime =>
 		{
-			if (datetime.HasValue)
+			if (datetime.HasValue && IsNewDay)
 			{
 				ReceiveTime = datetime.Value;
 				ReceiveDays++;
@@ -115,9 +115,9 @@ public class DailyRewards : MonoBehaviour
 			labDayComponent.text = string.Format(Localization.Localize("DC-labDay"),
 				day < days.Count ? day.ToString() : string.Format("{0}+", days.Count));
 		}
-		// For example, TodayCount 9 with 7 slots shows slot 7. TodayCount must be at least 1 here,
-		// or the index below is -1.
-		var today = TodayCount > days.Count ? days.Count : TodayCount;
+		// For example, TodayCount 9 with 7 slots shows slot 7, and TodayCount 0 (no day counted yet,
+		// as when first opened offline) shows slot 1.
+		var today = Mathf.Clamp(TodayCount, 1, days.Count);
 		var labTodayComponent = days[today - 1].FindChild("labDay").GetComponent<UILabel>();
 		labTodayComponent.color = Color.white;
 		labTodayComponent.effectColor = Color.black;

@@ -42,6 +42,43 @@ public class DailyMenusTests
         Assert.Equal(400, c.Get("coins"));
     }
 
+    // Back from the background the time is looked up again; two quick taps before it arrives claim once.
+    [Fact]
+    public void TwoTapsWhileTheTimeIsLookedUpClaimTheRewardOnce()
+    {
+        var c = Kit.Menu();
+        c.Run("click OnButtonDailyChallengeClicked");
+        UnityEngine.Object.FindObjectOfType<NetworkTime>().UseLocalTime = false;
+        WWW.RegisterHost("www.google.com", url => new byte[0]);
+        EngineLoop.SendApplicationPause(true);
+        EngineLoop.SendApplicationPause(false);
+        var receive = GameObject.Find("btnReceive");
+        receive.SendMessage("OnClick");
+        receive.SendMessage("OnClick");
+        c.Run("frames 2");
+        Assert.Equal(100, c.Get("coins"));
+    }
+
+    // Opened offline on a fresh install, before any day was counted, the panel shows day 1 and cannot claim.
+    [Fact]
+    public void OpenedOfflineFirstTheDailyPanelShowsDayOneAndCannotClaim()
+    {
+        var c = Kit.Menu();
+        UnityEngine.Object.FindObjectOfType<NetworkTime>().UseLocalTime = false;
+        Application.internetReachability = NetworkReachability.NotReachable;
+        try
+        {
+            c.Run("background");
+            c.Run("click OnButtonDailyChallengeClicked");
+            Assert.Matches(@"labRewards: 100\s+labDay: Today", c.Show());
+            Assert.Equal("btnReceive is disabled", c.Run("click btnReceive"));
+        }
+        finally
+        {
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        }
+    }
+
     [Fact]
     public void OldMenusOpenFromTheirMainMenuWithDebugPanelsAndShowObjectivesCompletedAfterARun()
     {
