@@ -604,7 +604,7 @@ public class PlayerController : MonoBehaviour
                         {
                             if (player.currentState.Name != "Idle")
                             {
-                                ((Component)player.Characters[GameManager.Instance.SelectedPlayerIndex]).gameObject.SetActiveRecursively(false);
+                                player.Characters[GameManager.Instance.SelectedPlayerIndex].gameObject.SetActiveRecursively(false);
                                 if (DataManager.Instance.isTutorialOn)
                                 {
                                     GameManager.Instance.EndGame();
@@ -670,21 +670,21 @@ public class PlayerController : MonoBehaviour
                 }
             }
 
-            float gotLaneCenterCoord;
+            float laneCoord;
             // When the lateral centre has no x part, the path runs along x and the lane offset is
             // applied on z. Otherwise it is applied on x.
             if (Mathf.Abs(tempCenter.x) < 0.001f)
             {
-                gotLaneCenterCoord = tempCenter.z + deviceTilt.x * pathWidth * transform.right.z;
+                laneCoord = tempCenter.z + deviceTilt.x * pathWidth * transform.right.z;
             }
             else
             {
-                gotLaneCenterCoord = tempCenter.x + deviceTilt.x * pathWidth * transform.right.x;
+                laneCoord = tempCenter.x + deviceTilt.x * pathWidth * transform.right.x;
             }
 
-            Vector3 laneCenterCoord = new Vector3(gotLaneCenterCoord * Mathf.Abs(transform.right.x), 0, gotLaneCenterCoord * Mathf.Abs(transform.right.z));
-            Vector3 iPos = new Vector3(transform.position.x * Mathf.Abs(transform.forward.x), transform.position.y, transform.position.z * Mathf.Abs(transform.forward.z));
-            debugMsg = "deviceTilt" + deviceTilt.x + ", laneCenterCoord: " + gotLaneCenterCoord + ", Segment Center: " + currentSegmentCenter;
+            Vector3 laneCenterCoord = new Vector3(laneCoord * Mathf.Abs(transform.right.x), 0, laneCoord * Mathf.Abs(transform.right.z));
+            Vector3 forwardPos = new Vector3(transform.position.x * Mathf.Abs(transform.forward.x), transform.position.y, transform.position.z * Mathf.Abs(transform.forward.z));
+            debugMsg = "deviceTilt" + deviceTilt.x + ", laneCenterCoord: " + laneCoord + ", Segment Center: " + currentSegmentCenter;
             //Make sure Player is not Idle or Dying or Falling
             if (player.currentState != null &&
                 (player.currentState.Name != "StartingRunOnWall" && player.currentState.Name != "RunningOnWall" && player.currentState.Name != "EndingRunOnWall"
@@ -692,9 +692,9 @@ public class PlayerController : MonoBehaviour
                 && player.currentState.Name != "NoSlideToDeath" && player.currentState.Name != "NoJumpToDeath" && player.currentState.Name != "BadJumpToDeath" && player.currentState.Name != "Falling"))
             {
 
-                Vector3 TargetPos = new Vector3(laneCenterCoord.x + iPos.x,
-                                         laneCenterCoord.y + iPos.y,
-                                         laneCenterCoord.z + iPos.z);
+                Vector3 TargetPos = new Vector3(laneCenterCoord.x + forwardPos.x,
+                                         laneCenterCoord.y + forwardPos.y,
+                                         laneCenterCoord.z + forwardPos.z);
                 // Moves only part of the way toward the lane target each step. Adding
                 // forceTiltFactor lets a caller make the sideways correction faster.
                 transform.position = Vector3.Lerp(transform.position, TargetPos, (tiltDamping + forceTiltFactor) * Time.deltaTime);
@@ -777,14 +777,14 @@ public class PlayerController : MonoBehaviour
             // Distance grows by speed × time each step. For example, speed 20 over a 0.02 s step
             // adds 0.4 m. The level score also takes the game multiplier, but raw distance does
             // not.
-            float speedMag = Speed * Time.deltaTime; // increment dist travel	
-            distanceTravelled += speedMag;
-            LevelDistanceScore += speedMag * GameManager.Instance.GetMutiplier();
-            MissionsManager.Singleton.Fetch(MissionEnum.OneMeters, speedMag);
-            MissionsManager.Singleton.Fetch(MissionEnum.TotalMeters, speedMag);
-            MissionsManager.Singleton.Fetch(MissionEnum.DailyMission1, speedMag);
-            AchievementsManager.Singleton.Fetch(AchievementEnum.OneMeters, speedMag);
-            AchievementsManager.Singleton.Fetch(AchievementEnum.TotalMeters, speedMag);
+            float distanceStep = Speed * Time.deltaTime; // increment dist travel	
+            distanceTravelled += distanceStep;
+            LevelDistanceScore += distanceStep * GameManager.Instance.GetMutiplier();
+            MissionsManager.Singleton.Fetch(MissionEnum.OneMeters, distanceStep);
+            MissionsManager.Singleton.Fetch(MissionEnum.TotalMeters, distanceStep);
+            MissionsManager.Singleton.Fetch(MissionEnum.DailyMission1, distanceStep);
+            AchievementsManager.Singleton.Fetch(AchievementEnum.OneMeters, distanceStep);
+            AchievementsManager.Singleton.Fetch(AchievementEnum.TotalMeters, distanceStep);
         }
         // The camera target is frozen during the jump, slide and bad-jump deaths, so the camera
         // does not follow the death animation.
@@ -856,10 +856,8 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     private void CalculateJumpSpeed()
     {
-        float newSpeed = Speed;
-
         // Sets the whole velocity: straight up at launch speed plus forward at the current speed.
-        moveDirection = transform.up * CalculateJumpVerticalSpeed() + transform.forward * newSpeed;
+        moveDirection = transform.up * CalculateJumpVerticalSpeed() + transform.forward * Speed;
     }
 
     /// <summary>
@@ -917,7 +915,7 @@ public class PlayerController : MonoBehaviour
         }
     }
 
-    public void ActivateTurn1(Vector3 position)
+    public void ActivateTurnAt(Vector3 position)
     {
         // Only records the turn point. The turn itself happens in FixedUpdate once the runner
         // passes it.
@@ -1059,7 +1057,7 @@ public class PlayerController : MonoBehaviour
             PowerUpsManager.Instance.CancelPickedPowerUp(PowerUpTypes.Ressurection);
             GameManager.Instance.UnpauseGame();
             PowerUpsManager.Instance.PickedPowerUp(PowerUpTypes.Invisibility, 0.5f);
-            ((Component)player.Characters[GameManager.Instance.SelectedPlayerIndex]).gameObject.SetActiveRecursively(false);
+            player.Characters[GameManager.Instance.SelectedPlayerIndex].gameObject.SetActiveRecursively(false);
             GameManager.Instance.PauseGame();
             if (deathSmokePrefab != null && showSmoke)
             {
@@ -1086,10 +1084,10 @@ public class PlayerController : MonoBehaviour
 
         // From here on, deathObject is expected to be a GameObject. Its components decide the kind
         // of death: Obstacle, DeathTrigger, TripHandlerScript, or anything else.
-        Obstacle tempTemplate = (deathObject as GameObject).GetComponent<Obstacle>();
-        if (tempTemplate != null && tempTemplate.mainActionForDeathAnimation != Obstacle.ObstacleAvoidanceActions.None)
+        Obstacle obstacle = (deathObject as GameObject).GetComponent<Obstacle>();
+        if (obstacle != null && obstacle.mainActionForDeathAnimation != Obstacle.ObstacleAvoidanceActions.None)
         {
-            switch (tempTemplate.mainActionForDeathAnimation)
+            switch (obstacle.mainActionForDeathAnimation)
             {
                 case Obstacle.ObstacleAvoidanceActions.Jump:
                     if (player.currentState.Name != "Jumping")
@@ -1107,7 +1105,7 @@ public class PlayerController : MonoBehaviour
                         player.DieForBadJump();
                     else
                     {
-                        ((Component)player.Characters[GameManager.Instance.SelectedPlayerIndex]).gameObject.SetActiveRecursively(false);
+                        player.Characters[GameManager.Instance.SelectedPlayerIndex].gameObject.SetActiveRecursively(false);
                         if (DataManager.Instance.isTutorialOn)
                         {
                             GameManager.Instance.EndGame();
@@ -1129,7 +1127,7 @@ public class PlayerController : MonoBehaviour
                         }
                         else
                         {
-                            ((Component)player.Characters[GameManager.Instance.SelectedPlayerIndex]).gameObject.SetActiveRecursively(false);
+                            player.Characters[GameManager.Instance.SelectedPlayerIndex].gameObject.SetActiveRecursively(false);
                             if (DataManager.Instance.isTutorialOn)
                             {
                                 GameManager.Instance.EndGame();
@@ -1150,7 +1148,7 @@ public class PlayerController : MonoBehaviour
                         }
                         else
                         {
-                            ((Component)player.Characters[GameManager.Instance.SelectedPlayerIndex]).gameObject.SetActiveRecursively(false);
+                            player.Characters[GameManager.Instance.SelectedPlayerIndex].gameObject.SetActiveRecursively(false);
                             if (DataManager.Instance.isTutorialOn)
                             {
                                 GameManager.Instance.EndGame();
@@ -1472,9 +1470,9 @@ public class PlayerController : MonoBehaviour
         player.AdjustJumpAnimationSpeed(height);
     }
 
-    internal void ReduceJumpSpeed(bool b)
+    internal void ReduceJumpSpeed(bool reduce)
     {
-        doReduceJumpSpeed = b;
+        doReduceJumpSpeed = reduce;
     }
 
     internal void DisableTrippingInput()

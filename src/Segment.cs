@@ -73,7 +73,7 @@ public class Segment : MonoBehaviour
 	protected virtual void InPivotTrigger()
 	{
 		GameManager.Instance.PlayerGO.SendMessage("UpdateSegmentInfo", Pivot.position);
-		GameManager.Instance.PlayerController.ActivateTurn1(Pivot.position);
+		GameManager.Instance.PlayerController.ActivateTurnAt(Pivot.position);
 	}
 
 	protected virtual void OnTriggerEnter(Collider other)
