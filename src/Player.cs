@@ -620,19 +620,19 @@ public class Player : StateImplementor
 		
 		EnemiesHandlerScript.Instance.UpdateEnemyAnimation(currentAnimationClipName);
 		
-		float abc;
+		float halfSpan;
 		// Pick the axis the player mostly faces along. Each coordinate is packed into a vector's
 		// x, so Distance is just the absolute difference on that axis. Halving it gives the span
 		// at which the arc peaks.
 		if (Mathf.Abs(transform.forward.x) > 0.5f)
 		{
-			abc = Vector3.Distance(new Vector3(runOnWallStartPosition.x, 0, 0), new Vector3(runOnWallEndPosition.x, 0, 0)) / 2;
-			tmpVal = abc;
+			halfSpan = Vector3.Distance(new Vector3(runOnWallStartPosition.x, 0, 0), new Vector3(runOnWallEndPosition.x, 0, 0)) / 2;
+			tmpVal = halfSpan;
 		}
 		else
 		{
-			abc = Vector3.Distance(new Vector3(runOnWallStartPosition.z, 0, 0), new Vector3(runOnWallEndPosition.z, 0, 0)) / 2;
-			tmpVal = abc;
+			halfSpan = Vector3.Distance(new Vector3(runOnWallStartPosition.z, 0, 0), new Vector3(runOnWallEndPosition.z, 0, 0)) / 2;
+			tmpVal = halfSpan;
 		}
 		
 		tempPos = transform.position;
@@ -641,7 +641,7 @@ public class Player : StateImplementor
 	
 	private void RunningOnWall_Update()
 	{
-		float abc;
+		float arcY;
 		if (Mathf.Abs(transform.forward.x) > 0.5f)
 		{
 			// Height follows a sine arc over the wall run. The ratio is the distance still to go
@@ -649,17 +649,17 @@ public class Player : StateImplementor
 			// midpoint to 0 at the end. Sin of that times π/2 gives 0, then 1, then 0, so the peak
 			// is runOnWallHeight above tempPos.y. Example: start x 0, end x 20, tmpVal 10; at x 5
 			// the ratio is 1.5, sin(0.75π) ≈ 0.707, height ≈ 2.83.
-			abc = tempPos.y + Mathf.Abs(runOnWallHeight * Mathf.Sin(
+			arcY = tempPos.y + Mathf.Abs(runOnWallHeight * Mathf.Sin(
 				((Mathf.Abs(runOnWallEndPosition.x - transform.position.x) / tmpVal) * (Mathf.PI / 2) ))
 			);
 			
-			transform.position = new Vector3(transform.position.x, abc, transform.position.z);
+			transform.position = new Vector3(transform.position.x, arcY, transform.position.z);
 		}
 		else
 		{
-			abc = tempPos.y + Mathf.Abs(runOnWallHeight * Mathf.Sin(((Mathf.Abs(runOnWallEndPosition.z - transform.position.z) / tmpVal) * (Mathf.PI / 2) )));
+			arcY = tempPos.y + Mathf.Abs(runOnWallHeight * Mathf.Sin(((Mathf.Abs(runOnWallEndPosition.z - transform.position.z) / tmpVal) * (Mathf.PI / 2) )));
 			
-			transform.position = new Vector3(transform.position.x, abc, transform.position.z);
+			transform.position = new Vector3(transform.position.x, arcY, transform.position.z);
 		}
 	}
 	
@@ -1030,13 +1030,13 @@ public class Player : StateImplementor
 			characterController.height = 0.2f;
 		}
 		
-		float deltaTime = GameManager.Instance.TimerTimeInSeconds - lastSlideTime;
+		float timeSinceSlide = GameManager.Instance.TimerTimeInSeconds - lastSlideTime;
 		
 		
 		// slide_end starts once elapsed time passes SlidingStateTime minus the slide_end length,
 		// so it ends near SlidingStateTime. Once slide_end has been started, or nothing is
 		// playing, the next pass switches to Running.
-		if (deltaTime > (SlidingStateTime - mAnimation["slide_end"].length))
+		if (timeSinceSlide > (SlidingStateTime - mAnimation["slide_end"].length))
 		{
 			if (mAnimation.isPlaying && currentAnimationClipName != "slide_end")
 			{
@@ -1187,7 +1187,7 @@ public class Player : StateImplementor
 		
 		mAnimation[currentAnimationClipName].speed = 0.7f;
 		
-		float jumpDuration = AnimationsHelper.PlayClip(mAnimation, currentAnimationClipName, WrapMode.Once);
+		AnimationsHelper.PlayClip(mAnimation, currentAnimationClipName, WrapMode.Once);
 	}
 	
 	void SlideAfterJump()
@@ -1274,7 +1274,6 @@ public class Player : StateImplementor
     /// </summary>
     private void Die_Begin()
     {
-        var pos = transform.position;
         float clipLength = AnimationsHelper.PlayClip(mAnimation, "Die");
         // Respawn waits for whichever is longer, the Die clip or the dying sound. With no sound,
         // it waits for the clip length.
@@ -1475,8 +1474,8 @@ public class Player : StateImplementor
     private void UpdateCategoryParams(SegmentCategory category)
     {
         playerController.SetCameraAccordingToJump();
-        float val = category.ambientBrightness;
-        RenderSettings.ambientLight = new Color(val, val, val, val);
+        float brightness = category.ambientBrightness;
+        RenderSettings.ambientLight = new Color(brightness, brightness, brightness, brightness);
         light.transform.localRotation = Quaternion.Euler(category.RotationXY);
         light.intensity = category.directionalLightIntensity;
     }
@@ -1677,15 +1676,15 @@ public class Player : StateImplementor
 		
 		DataManager.Instance.canShowPauseMenu = true;
 		
-		var camPosition = Camera.mainCamera.transform;
+		var cameraTransform = Camera.mainCamera.transform;
 		var playerPosition = transform.position;
 		
 		// Camera and its target are placed 8 units behind the player. Only the target is then
 		// raised 4 units.
-		var targetPosition = playerPosition - new Vector3(transform.forward.x, transform.forward.y, transform.forward.z) * 8f;
+		var targetPosition = playerPosition - transform.forward * 8f;
 		
 		playerController.cameraTarget.position = targetPosition;
-		camPosition.position = targetPosition;
+		cameraTransform.position = targetPosition;
 		playerController.cameraTarget.position += Vector3.up * 4f;
 		
 		SendMessage("CameraFix");
