@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PlayerMovement : MonoBehaviour
 {
-	private string debugMsg1;
+	private string debugMsg;
 	
 	CharacterController controller;
 	
@@ -51,7 +51,7 @@ public class PlayerMovement : MonoBehaviour
 			targetPosition = transform.position +  transform.right * currXDelta;
 		}
 
-		debugMsg1 = "AccelX: " + deviceTiltX + ", forward: " + transform.forward;
+		debugMsg = "AccelX: " + deviceTiltX + ", forward: " + transform.forward;
 		
 		// Pause stops movement and turning only; the tilt tracking above keeps running.
 		if ( !isPaused )
@@ -87,7 +87,7 @@ public class PlayerMovement : MonoBehaviour
 	
 	void OnGUI()
 	{
-		GUI.Label(new Rect (10, 10, 300, 50), debugMsg1);
+		GUI.Label(new Rect (10, 10, 300, 50), debugMsg);
 		if ( GUI.Button(new Rect(Screen.width - 70, 20, 60, 20), "Pause") )
 				isPaused = !isPaused;
 	}
