@@ -272,7 +272,7 @@ public class CutSceneCameraScript : MonoBehaviour {
 	}
 
 	private void UpdateState() {
-		this.currentState = (CutSceneState)(this.currentState + 1);
+		this.currentState = this.currentState + 1;
 		// Fires the begin delegates of the state just entered.
 		if (this.CutSceneOnBeginEvents[((int)this.currentState - 1)] != null) {
 			this.CutSceneOnBeginEvents[((int)this.currentState - 1)]();

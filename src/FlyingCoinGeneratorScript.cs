@@ -60,7 +60,7 @@ public class FlyingCoinGeneratorScript : MonoBehaviour
 		// the prefab sprite until another level is used.
 		if(levelOfCoin[coinCounter] != colorLevel)
 		{
-			coinsToUse[coinCounter].spriteName 	= spriteNames[(int)colorLevel];
+			coinsToUse[coinCounter].spriteName 	= spriteNames[colorLevel];
 			levelOfCoin[coinCounter]			= colorLevel;
 		}
 				
