@@ -46,8 +46,8 @@ public class DebugCollision : MonoBehaviour {
 		
 		if(GUILayout.Button("Create Powerup")) {
 			// The power-up spawns one unit up with no position update broadcast.
-			GameObject newObstacle  = Instantiate(PowerUprefab, Vector3.up, Quaternion.identity) as GameObject;
-			newObstacle.transform.parent = this.transform;
+			GameObject newPowerUp  = Instantiate(PowerUprefab, Vector3.up, Quaternion.identity) as GameObject;
+			newPowerUp.transform.parent = this.transform;
 		}		
 		
 		

@@ -57,9 +57,9 @@ public class JumpPointDetectingScript : MonoBehaviour
 		
 		// Each sample leaves an empty marker object in the scene, named by its sample count, which
 		// is never destroyed here.
-		GameObject ddd = new GameObject ( "Position:"+allPositions.Count );
+		GameObject marker = new GameObject ( "Position:"+allPositions.Count );
 		
-		ddd.transform.position = GameManager.Instance.PlayerController.gameObject.transform.position;
+		marker.transform.position = GameManager.Instance.PlayerController.gameObject.transform.position;
 		
 		// Schedules itself again, so sampling goes on until CancelInvoke in StopReading.
 		Invoke ( "ReadNext", delay );
