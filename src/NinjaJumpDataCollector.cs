@@ -18,8 +18,7 @@ public static class NinjaJumpDataCollector
 	/// </summary>
 	public static ArrayList ReadPositions()
 	{     
-		ArrayList result = null;
-		return result;
+		return null;
 	}
 
 };	// end of class NinjaJumpDataCollector
