@@ -75,29 +75,29 @@ public class UpgradesUIState : UIState
 
 
 			// Utility data uses purchasedCount/purchaseAmount, and power-up data below uses
-			// purchaseCount/purchaseAmout. The amount is cast to float for SetValue.
-			Resurrection.SetValue (DataManager.Instance.GetUtilityData(UtilitiesTypes.SmokeAndMirrors).purchasedCount, (float)DataManager.Instance.GetUtilityData(UtilitiesTypes.SmokeAndMirrors).purchaseAmount);
+			// purchaseCount/purchaseAmout.
+			Resurrection.SetValue (DataManager.Instance.GetUtilityData(UtilitiesTypes.SmokeAndMirrors).purchasedCount, DataManager.Instance.GetUtilityData(UtilitiesTypes.SmokeAndMirrors).purchaseAmount);
 
-			Boost.SetValue (DataManager.Instance.GetUtilityData(UtilitiesTypes.NinjaDash).purchasedCount, (float)DataManager.Instance.GetUtilityData(UtilitiesTypes.NinjaDash).purchaseAmount);
+			Boost.SetValue (DataManager.Instance.GetUtilityData(UtilitiesTypes.NinjaDash).purchasedCount, DataManager.Instance.GetUtilityData(UtilitiesTypes.NinjaDash).purchaseAmount);
 			
-			MegaBoost.SetValue (DataManager.Instance.GetUtilityData(UtilitiesTypes.NinjaSprint).purchasedCount, (float)DataManager.Instance.GetUtilityData(UtilitiesTypes.NinjaSprint).purchaseAmount);
+			MegaBoost.SetValue (DataManager.Instance.GetUtilityData(UtilitiesTypes.NinjaSprint).purchasedCount, DataManager.Instance.GetUtilityData(UtilitiesTypes.NinjaSprint).purchaseAmount);
 			
-			MegaCoin.SetValue (DataManager.Instance.GetPowerUpData(PowerUpTypes.MegaCoin).purchaseCount, (float)DataManager.Instance.GetPowerUpData(PowerUpTypes.MegaCoin).purchaseAmout);
+			MegaCoin.SetValue (DataManager.Instance.GetPowerUpData(PowerUpTypes.MegaCoin).purchaseCount, DataManager.Instance.GetPowerUpData(PowerUpTypes.MegaCoin).purchaseAmout);
 			// Only power-ups also update their description from the purchase count.
 			MegaCoin.SetItemDescription(	DataManager.Instance.GetPowerUpData(PowerUpTypes.MegaCoin).purchaseCount);
 			
-			Magnet.SetValue (DataManager.Instance.GetPowerUpData(PowerUpTypes.CoinMagnet).purchaseCount, (float)DataManager.Instance.GetPowerUpData(PowerUpTypes.CoinMagnet).purchaseAmout);
+			Magnet.SetValue (DataManager.Instance.GetPowerUpData(PowerUpTypes.CoinMagnet).purchaseCount, DataManager.Instance.GetPowerUpData(PowerUpTypes.CoinMagnet).purchaseAmout);
 			Magnet.SetItemDescription(	DataManager.Instance.GetPowerUpData(PowerUpTypes.CoinMagnet).purchaseCount);			
 	
-			Invisibility.SetValue (DataManager.Instance.GetPowerUpData(PowerUpTypes.Invisibility).purchaseCount, (float)DataManager.Instance.GetPowerUpData(PowerUpTypes.Invisibility).purchaseAmout);
+			Invisibility.SetValue (DataManager.Instance.GetPowerUpData(PowerUpTypes.Invisibility).purchaseCount, DataManager.Instance.GetPowerUpData(PowerUpTypes.Invisibility).purchaseAmout);
 			Invisibility.SetItemDescription(	DataManager.Instance.GetPowerUpData(PowerUpTypes.Invisibility).purchaseCount);			
 			
 			
-			BoostValue.SetValue (DataManager.Instance.GetPowerUpData(PowerUpTypes.TurboRun).purchaseCount, (float)DataManager.Instance.GetPowerUpData(PowerUpTypes.TurboRun).purchaseAmout);
+			BoostValue.SetValue (DataManager.Instance.GetPowerUpData(PowerUpTypes.TurboRun).purchaseCount, DataManager.Instance.GetPowerUpData(PowerUpTypes.TurboRun).purchaseAmout);
 			BoostValue.SetItemDescription(	DataManager.Instance.GetPowerUpData(PowerUpTypes.TurboRun).purchaseCount);			
 			
 			
-			CoinValue.SetValue (DataManager.Instance.GetPowerUpData(PowerUpTypes.CoinsValue).purchaseCount, (float)DataManager.Instance.GetPowerUpData(PowerUpTypes.CoinsValue).purchaseAmout);
+			CoinValue.SetValue (DataManager.Instance.GetPowerUpData(PowerUpTypes.CoinsValue).purchaseCount, DataManager.Instance.GetPowerUpData(PowerUpTypes.CoinsValue).purchaseAmout);
 			CoinValue.SetItemDescription(	DataManager.Instance.GetPowerUpData(PowerUpTypes.CoinsValue).purchaseCount);			
 			
 			
