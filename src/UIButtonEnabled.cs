@@ -33,10 +33,10 @@ public class UIButtonEnabled : MonoBehaviour {
         }
         
         // Only UIButtons on this same GameObject are switched, not those on children.
-        UIButton[] colliders = GetComponents<UIButton>();
-		if (colliders != null)
+        UIButton[] buttons = GetComponents<UIButton>();
+		if (buttons != null)
 		{
-			foreach (UIButton button in colliders)
+			foreach (UIButton button in buttons)
 			{
 				button.isEnabled = this.isEnabled;
 			}
