@@ -11,7 +11,7 @@ public class ADManager : MonoBehaviour {
     /// Stored launch count. Awake raises it by one per launch and stops once it reaches delayStart,
     /// so the stored value never climbs past that threshold.
     /// </summary>
-    private int DelayStart {
+    private int LaunchCount {
         get {
             return xDataPrefs.Get<int>("ADdelayStart");
         }
@@ -36,13 +36,9 @@ public class ADManager : MonoBehaviour {
     public bool testInEditor;
     public bool IsActive {
         get {
-            var active = false;
-
-            active = !this.IsStop;
-
             // && binds tighter than ||, so testInEditor overrides both the stop flag and the
             // launch delay.
-            return this.testInEditor || active && !(this.DelayStart < delayStart);
+            return this.testInEditor || !this.IsStop && !(this.LaunchCount < delayStart);
         }
     }
 
@@ -66,8 +62,8 @@ public class ADManager : MonoBehaviour {
 
         // This runs before InitAds so the launch that reaches the threshold already has ads. If
         // the stored count starts at 0 and delayStart is 3, ads become active on the third launch.
-        if(DelayStart < this.delayStart) {
-            DelayStart += 1;
+        if(LaunchCount < this.delayStart) {
+            LaunchCount += 1;
         }
 
         InitAds();
