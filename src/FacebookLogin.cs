@@ -6,8 +6,6 @@ using System;
 
 using Lanbenex;
 
-using IsLinked = System.Nullable<bool>;
-
 public class FacebookLogin : MonoBehaviour
 {
 	#region Helpers
@@ -21,12 +19,12 @@ public class FacebookLogin : MonoBehaviour
 	}
 	
 	int InitFailed { get { return xDataPrefs.Get<int>("Facebook", "InitFailed"); } set { xDataPrefs.Set("Facebook", "InitFailed", value); } }
-	IsLinked isInited { get { return FacebookInitialize.isInited; } set { FacebookInitialize.isInited = value; } }
+	bool? isInited { get { return FacebookInitialize.isInited; } set { FacebookInitialize.isInited = value; } }
 	/// <summary>
 	/// Null starts the timer. Any result closes it; true clears the failure count, and false adds
 	/// one, so with the default of 3 the third failure in a row disables the feature.
 	/// </summary>
-	IsLinked isInited2 { set {
+	bool? initOutcome { set {
 		if (value == null)
 		{
 			if (initTimer != null) initTimer.Start();
@@ -64,7 +62,7 @@ public class FacebookLogin : MonoBehaviour
 			
 			// Clears the shared state so the callbacks below go ahead; they do nothing once it is
 			// no longer null.
-			isInited = null; isInited2 = null;
+			isInited = null; initOutcome = null;
 			
 			Debug.Log("Facebook enabled.");
 			if (!inited)
@@ -77,7 +75,7 @@ public class FacebookLogin : MonoBehaviour
 		else
 		{
 			Debug.Log("Facebook disabled.");
-			Finish2();
+			FinishDisabled();
 		}
 	}
 	
@@ -166,11 +164,11 @@ public class FacebookLogin : MonoBehaviour
 	
 	void Finish(bool IsOK)
 	{
-		isInited2 = IsOK;
+		initOutcome = IsOK;
 		
 		FacebookInitialize.Singleton.OnLoggedIn(IsOK);
 	}
-	void Finish2()
+	void FinishDisabled()
 	{
 		// While the feature is disabled, the failure count is reset and the attempt is not counted
 		// as a failure.
