@@ -25,7 +25,7 @@ public class FacebookGifting
 				xDataPrefs.SetClassInstance<FBGiftsBin>("FBGiftsBin", Bin);
 			}
 		}
-		// Only one query runs at a time. cr clears the flag first, so a failed parse still allows
+		// Only one query runs at a time. onQueryGifts clears the flag first, so a failed parse still allows
 		// the next query.
 		if (!isQuerying)
 		{
@@ -34,13 +34,13 @@ public class FacebookGifting
 			{
 				isQuerying = true;
 				Debug.Log("QueryGifts...");
-				FB.API("/me/apprequests", HttpMethod.GET, cr);
+				FB.API("/me/apprequests", HttpMethod.GET, onQueryGifts);
 			}
 		}
 	}
 
 	bool isQuerying;
-	void cr(FBResult result)
+	void onQueryGifts(FBResult result)
 	{
 		isQuerying = false;
 		Debug.Log("QueryGifts:");
