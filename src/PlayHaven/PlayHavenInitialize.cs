@@ -26,7 +26,7 @@ namespace PlayHaven
 	    private static PlayHavenContentRequester MoreGames;
 
 		//triggers
-		private static PurchasePresentedTriggerHandler co;
+		private static PurchasePresentedTriggerHandler onPurchasePresented;
 	
 		public enum RewardType { coins, AppGratis }
 
@@ -235,8 +235,8 @@ namespace PlayHaven
 			try{
 				// Enum.Parse is case-sensitive and throws on an unknown reward name. The catch
 				// below logs it, so such a reward grants nothing.
-				RewardType tmp = (RewardType)Enum.Parse(typeof(RewardType), reward.name);
-				switch(tmp)
+				RewardType rewardType = (RewardType)Enum.Parse(typeof(RewardType), reward.name);
+				switch(rewardType)
 				{
 				case RewardType.coins:
 					// The quantity is negated, so a reward of 50 calls DecreaseCoins(-50).
