@@ -120,8 +120,7 @@ public class FacebookUtils
 
 	void FeedDialog(FacebookDelegate onCallback)
 	{
-		string appLink = FacebookInitialize.AppLink;
-		FB.Feed (string.Empty, appLink, 
+		FB.Feed (string.Empty, FacebookInitialize.AppLink, 
 		        Localization.Localize("FB-Share-Name"), 
 		        Localization.Localize("FB-Share-Caption"), 
 		        Localization.Localize("FB-Share-Description"), 

@@ -58,8 +58,7 @@ public class GameCenterInitialize : MonoBehaviour
 	{
 		client = new Client();
 		
-		bool supported = client.supported;
-		if (!supported)
+		if (!client.supported)
 		{
 			Debug.LogWarning(
 				"Play game services client on this device is not available: "+ client.serviceStatus

@@ -172,11 +172,9 @@ public class PluginsManager : MonoBehaviour
 	/// </summary>
 	private void GraphRequestCompleted(object obj){
 		
-		object dict=obj;
-
-		Debug.Log("Using this one: "+ dict);
+		Debug.Log("Using this one: "+ obj);
 		
-		Dictionary<string,object> result = dict as Dictionary<string,object>;
+		Dictionary<string,object> result = obj as Dictionary<string,object>;
 		
 		Debug.Log("dict[data]: "+result["data"]);
 		
