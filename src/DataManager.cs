@@ -966,7 +966,7 @@ public class DataManager : MonoBehaviour {
 
     #region GameCenter
     public void OpenGameCenter() {
-        PluginsManager.OpenGameCenter((int)recentRunScore);
+        PluginsManager.OpenGameCenter(recentRunScore);
     }
     #endregion
 

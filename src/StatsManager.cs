@@ -118,13 +118,13 @@ public class StatsManager : MonoBehaviour
         // sign flipped. For example, -50 reports 50. Zero reports nothing.
         if (val > 0)
         {
-            MissionsManager.Singleton.Fetch(MissionEnum.TotalCostCoins, (float)val);
-			AchievementsManager.Singleton.Fetch(AchievementEnum.TotalCostCoins, (float)val);
+            MissionsManager.Singleton.Fetch(MissionEnum.TotalCostCoins, val);
+			AchievementsManager.Singleton.Fetch(AchievementEnum.TotalCostCoins, val);
         }
         else if (val < 0)
         {
-            MissionsManager.Singleton.Fetch(MissionEnum.TotalCoins, (float)(-val));
-			AchievementsManager.Singleton.Fetch(AchievementEnum.TotalCoins, (float)(-val));
+            MissionsManager.Singleton.Fetch(MissionEnum.TotalCoins, -val);
+			AchievementsManager.Singleton.Fetch(AchievementEnum.TotalCoins, -val);
         }
     }
 
