@@ -394,21 +394,21 @@ public class DataManager : MonoBehaviour {
     //This function returning how many item of store product cna be purchased with that amount
     //For showing a message on store open
     public int GetNumberOfStoreProductCanBePurchased() {
-        // Reading utiltitesDataArray and powerUpsDataArray below builds both arrays on first use.
+        // Reading currentUtilityData and currentPowerUpData below builds both arrays on first use.
         // The loops then read the backing arrays directly.
         int totalCoins = StatsManager.Instance.TotalGoldCoins;
         int storeProductsCanBePurchased = 0;
 
         //Utility Purchase
         currentType = UtilitiesTypes.SmokeAndMirrors;
-        TempUtility = utiltitesDataArray;
+        TempUtility = currentUtilityData;
         for (int i = 0; i < _utiltitesDataArray.Length; i++) {
             if (totalCoins >= _utiltitesDataArray[i].purchaseAmount)
                 storeProductsCanBePurchased++;
         }
         //Power Ups Purchase
         currentPowerUpType = PowerUpTypes.Invisibility;
-        TempPowerup = powerUpsDataArray;
+        TempPowerup = currentPowerUpData;
         for (int i = 0; i < (_powerUpsDataArray.Length - 1); i++) {
             // Power-ups already at maxPowerUp are not counted, even when the player has enough
             // coins.
@@ -526,7 +526,7 @@ public class DataManager : MonoBehaviour {
     /// least as many prices as the enum has names. Reading returns only the entry at currentType,
     /// so callers set currentType first.
     /// </summary>
-    private UtilitiesData utiltitesDataArray {
+    private UtilitiesData currentUtilityData {
         get {
             if (_utiltitesDataArray == null) {
                 _utiltitesDataArray = new UtilitiesData[Enum.GetNames(typeof(UtilitiesTypes)).Length];
@@ -565,18 +565,18 @@ public class DataManager : MonoBehaviour {
     public void SetDefaultValueOfAllUtilities(int val) {
         currentType = UtilitiesTypes.NinjaDash;
         // This first read makes sure the array exists before the loop reads its Length.
-        TempUtility = utiltitesDataArray;
+        TempUtility = currentUtilityData;
         for (int i = 0; i < _utiltitesDataArray.Length; i++) {
             currentType = (UtilitiesTypes)i;
-            TempUtility = utiltitesDataArray;
+            TempUtility = currentUtilityData;
             if (TempUtility.purchasedCount < val)
                 TempUtility.purchasedCount = val;
-            utiltitesDataArray = TempUtility;
+            currentUtilityData = TempUtility;
         }
     }
     public UtilitiesData GetUtilityData(UtilitiesTypes type) {
         currentType = type;
-        return utiltitesDataArray;
+        return currentUtilityData;
     }
 
     public bool PurchaseUtility(UtilitiesTypes type) {
@@ -586,7 +586,7 @@ public class DataManager : MonoBehaviour {
             DecreaseCoins(_utiltitesDataArray[((int)type)].purchaseAmount);
             UtilitiesData p = _utiltitesDataArray[((int)type)];
             p.purchasedCount++;
-            utiltitesDataArray = p;
+            currentUtilityData = p;
             // Any successful purchase sets the persistent UpgradeOncePurchased flag.
             UpgradeOncePurchased = true;
             return true;
@@ -601,17 +601,17 @@ public class DataManager : MonoBehaviour {
     public void IncreaseUtility(UtilitiesTypes type, int ammount) {
         UtilitiesData p = GetUtilityData(type);
         p.purchasedCount += ammount;
-        utiltitesDataArray = p;
+        currentUtilityData = p;
     }
 
     public bool UseUtility(UtilitiesTypes type) {
         currentType = type;
         // Returns false and leaves the count unchanged when none are owned, so the count never
         // goes below 0 here.
-        if (utiltitesDataArray.purchasedCount > 0) {
+        if (currentUtilityData.purchasedCount > 0) {
             UtilitiesData p = _utiltitesDataArray[((int)type)];
             p.purchasedCount--;
-            utiltitesDataArray = p;
+            currentUtilityData = p;
             return true;
         }
         return false;
@@ -623,10 +623,10 @@ public class DataManager : MonoBehaviour {
     #region PowerUps
 
     /// <summary>
-    /// Same cursor pattern as utiltitesDataArray: reading returns the entry at currentPowerUpType,
+    /// Same cursor pattern as currentUtilityData: reading returns the entry at currentPowerUpType,
     /// and the first read builds and loads all entries.
     /// </summary>
-    private PowerUpsData powerUpsDataArray {
+    private PowerUpsData currentPowerUpData {
         get {
 
 
@@ -671,19 +671,19 @@ public class DataManager : MonoBehaviour {
     /// </summary>
     public void SetDefaultValueOfAllPowerUps(int val) {
         currentPowerUpType = PowerUpTypes.MegaCoin;
-        TempPowerup = powerUpsDataArray;
+        TempPowerup = currentPowerUpData;
         for (int i = 0; i < _powerUpsDataArray.Length; i++) {
             currentPowerUpType = (PowerUpTypes)i;
-            TempPowerup = powerUpsDataArray;
+            TempPowerup = currentPowerUpData;
             if (TempPowerup.purchaseCount < val)
                 TempPowerup.purchaseCount = val;
-            powerUpsDataArray = TempPowerup;
+            currentPowerUpData = TempPowerup;
         }
     }
 
     public PowerUpsData GetPowerUpData(PowerUpTypes type) {
         currentPowerUpType = type;
-        return powerUpsDataArray;
+        return currentPowerUpData;
     }
 
     public void IncreaseAllPowerUp(int amount) {
@@ -693,7 +693,7 @@ public class DataManager : MonoBehaviour {
             PowerUpsData p = GetPowerUpData((PowerUpTypes)i);
             if (p.purchaseCount < 1) {
                 p.purchaseCount += amount;
-                powerUpsDataArray = p;
+                currentPowerUpData = p;
             }
         }
     }
@@ -706,7 +706,7 @@ public class DataManager : MonoBehaviour {
             DecreaseCoins(_powerUpsDataArray[((int)type)].purchaseAmout);
             PowerUpsData p = _powerUpsDataArray[((int)type)];
             p.purchaseCount++;
-            powerUpsDataArray = p;
+            currentPowerUpData = p;
 
             UpgradeOncePurchased = true;
             return true;
@@ -714,25 +714,25 @@ public class DataManager : MonoBehaviour {
             if (_powerUpsDataArray[((int)type)].purchaseCount < maxPowerUp) {
                 UIManager.Instance.OutOfMoneyPopup();
             } else {
-                string dis = string.Empty;
+                string powerUpName = string.Empty;
                 switch( type ) {
                 case PowerUpTypes.CoinMagnet:
-                    dis = "Vortex";
+                    powerUpName = "Vortex";
                     break;
                 case PowerUpTypes.CoinsValue:
-                    dis = "Ninja Star Collector";
+                    powerUpName = "Ninja Star Collector";
                     break;
                 case PowerUpTypes.Invisibility:
-                    dis = "Shadow Form";
+                    powerUpName = "Shadow Form";
                     break;
                 case PowerUpTypes.MegaCoin:
-                    dis = "Golden Helmet";
+                    powerUpName = "Golden Helmet";
                     break;
                 case PowerUpTypes.TurboRun:
-                    dis = "Ninja Runner";
+                    powerUpName = "Ninja Runner";
                     break;
                 }
-                UIManager.Instance.ShowAlert("Upgrades",dis+" is already Maximum", null, null);
+                UIManager.Instance.ShowAlert("Upgrades",powerUpName+" is already Maximum", null, null);
             }
         }
         return false;
@@ -1058,9 +1058,9 @@ public class DataManager : MonoBehaviour {
         DecreaseCoins(-5000);
         GameManager.Instance.DoubleCoins = true;
         currentType = UtilitiesTypes.SmokeAndMirrors;
-        TempUtility = utiltitesDataArray;
+        TempUtility = currentUtilityData;
         TempUtility.purchasedCount += 2;
-        utiltitesDataArray = TempUtility;
+        currentUtilityData = TempUtility;
         if (!Instance.isAdDisabled)
             Instance.isAdDisabled = true;
         isNinjacelerateDone = true;
