@@ -41,7 +41,7 @@ public class NetworkTime : MonoBehaviour
 		{
 			// Clearing the offset while paused forces a fresh lookup on resume, since the device
 			// clock may have changed meanwhile.
-			tick = 0;
+			pendingRequests = 0;
 			internetTime = null;
 			localTime = null;
 		}
@@ -98,9 +98,9 @@ public class NetworkTime : MonoBehaviour
 		// Callers arriving while requests are in flight queue here and are answered together.
 		this.onCallback += onComplete;
 		
-		// A positive tick means requests are still pending, so no second batch is started.
-		if (this.tick > 0) return;
-		this.tick = 0;
+		// While requests are still pending, no second batch is started.
+		if (this.pendingRequests > 0) return;
+		this.pendingRequests = 0;
 		NetworkTime.internetTime = null;
 		NetworkTime.localTime = null;
 		StartCoroutine(this.timeout());
@@ -113,11 +113,11 @@ public class NetworkTime : MonoBehaviour
 	{
 		try
 		{
-			// tick counts pending requests; the callback fires when it returns to zero.
-			this.tick++;
+			// The callback fires when pendingRequests returns to zero.
+			this.pendingRequests++;
 			WWW request = new WWW(url);
 			yield return request;
-			this.tick--;
+			this.pendingRequests--;
 			string date; if (request.isDone && request.error == null && request.responseHeaders.TryGetValue("DATE", out date))
 			{
 				DateTime idt = date.ToDateTime().ToUniversalTime();
@@ -136,7 +136,7 @@ public class NetworkTime : MonoBehaviour
 		{
 			// Runs also when the coroutine is stopped, so the last request out answers the queue
 			// even on failure.
-			if (this.tick == 0) this.OnCallback();
+			if (this.pendingRequests == 0) this.OnCallback();
 		}
 	}
 
@@ -145,21 +145,21 @@ public class NetworkTime : MonoBehaviour
 		try
 		{
 			yield return new WaitForSeconds(5f);
-			if (this.tick > 0)
+			if (this.pendingRequests > 0)
 			{
 				// After five seconds all requests, including this one, are stopped and the queue
 				// is answered with whatever time is known, possibly null.
 				StopAllCoroutines();
-				this.tick = 0;
+				this.pendingRequests = 0;
 			}
 		}
 		finally
 		{
-			if (this.tick == 0) this.OnCallback();
+			if (this.pendingRequests == 0) this.OnCallback();
 		}
 	}
 
-	private int tick;
+	private int pendingRequests;
 	private NetworkTimeAction onCallback;
 	private void OnCallback()
 	{
