@@ -203,14 +203,14 @@ public class MissionsManager : MonoBehaviour {
 	public void Skip(MissionEnum key, Action<int?> onComplete)
 	{
         if (activeMissionPool.ContainsKey(key)) {
-		    var result = activeMissionPool[key].GetPriceOfSkip();
+		    var price = activeMissionPool[key].GetPriceOfSkip();
 			// The coin check happens before the prompt. On confirm, Skip computes the price again
 			// from the mission's step at that moment.
-			if (DataManager.Instance.GetTotalCoins () < result) {
+			if (DataManager.Instance.GetTotalCoins () < price) {
 				Lanbenex.UIManager.Instance.ShowAlert("NotEnoughCoins");
 				return;
 			}
-			var msg = string.Format(Localization.Localize("SkipMissionConfirm"), result);
+			var msg = string.Format(Localization.Localize("SkipMissionConfirm"), price);
 			Lanbenex.UIManager.Instance.ShowConform(
 				string.Empty,
 				msg,
@@ -219,13 +219,13 @@ public class MissionsManager : MonoBehaviour {
 				()=> {
                     // The mission may have left the active pool while the prompt was open.
                     if (!activeMissionPool.ContainsKey(key)) return;
-                    var result2 = activeMissionPool[key].Skip();
-                    if(result2 != null)
+                    var result = activeMissionPool[key].Skip();
+                    if(result != null)
                     {
                         Deactive(key);
                     }
                     if (onComplete != null)
-                        onComplete(result2);
+                        onComplete(result);
 				},
 				null
 			);
