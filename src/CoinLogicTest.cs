@@ -19,7 +19,7 @@ public class CoinLogicTest : MonoBehaviour {
 	/// Buckets value by its leading digit. Example: 3456 has 4 digits, so PowerVal is 1000, giving
 	/// the bucket 3001 to 4000; values up to 100 map to 0 to 100.
 	/// </summary>
-	void function()
+	void CalculateCoinBucket()
 	{
 		if (value <= 100)
 		{
