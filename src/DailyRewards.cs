@@ -133,10 +133,9 @@ public class DailyRewards : MonoBehaviour
 		{
 			if (NetworkTime.UtcNow.HasValue)
 			{
-				var overTime = TimeSpan.FromDays(1);
 				// This is the time left until the next UTC midnight. At 18:30 UTC it shows
 				// 05:30:00.
-				strTime = (overTime.Subtract(NetworkTime.UtcNow.Value.TimeOfDay)).ToString2();
+				strTime = (TimeSpan.FromDays(1).Subtract(NetworkTime.UtcNow.Value.TimeOfDay)).ToString2();
 			}
 			else
 			{
