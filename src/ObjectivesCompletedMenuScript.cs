@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class ObjectivesCompletedMenuScript : Menu 
 {
-	private UITweener MoreCoinsMenuTweener;
+	private UITweener ObjectivesCompletedMenuTweener;
 	private bool isOpen;
 	public UITweener[] AllMenuButtons;
 	private Vector3 defaultPosition;
@@ -66,16 +66,16 @@ public class ObjectivesCompletedMenuScript : Menu
 		
 		NGUITools.SetActive(gameObject, false);
 		
-		MoreCoinsMenuTweener = gameObject.GetComponent<UITweener>();
+		ObjectivesCompletedMenuTweener = gameObject.GetComponent<UITweener>();
 		defaultPosition = gameObject.transform.position;
 	}
 
 	public override void ShowMenu()
 	{		
 		isActive = true;
-		MoreCoinsMenuTweener.Toggle();
+		ObjectivesCompletedMenuTweener.Toggle();
 		isOpen = true;
-		MoreCoinsMenuTweener.Play(isOpen);
+		ObjectivesCompletedMenuTweener.Play(isOpen);
 		NGUITools.SetActive(gameObject, true);
 		
 		foreach(UITweener btn in AllMenuButtons){
@@ -89,7 +89,7 @@ public class ObjectivesCompletedMenuScript : Menu
 	public override void HideMenu()
 	{
 		isActive = false;
-		MoreCoinsMenuTweener.ResetToBeginning();
+		ObjectivesCompletedMenuTweener.ResetToBeginning();
 		foreach(UITweener btn in AllMenuButtons)
 			btn.ResetToBeginning();
 		

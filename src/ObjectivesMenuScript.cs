@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ObjectivesMenuScript : Menu 
 {
-	private UITweener MoreCoinsMenuTweener;
+	private UITweener ObjectivesMenuTweener;
 	private bool isOpen;
 	public UITweener[] AllMenuButtons;
 	private Vector3 defaultPosition;
@@ -31,7 +31,7 @@ public class ObjectivesMenuScript : Menu
 		if(MenuManager.Instance != null)
 			MenuManager.Instance.AddMenu(ID,this);
 		
-		MoreCoinsMenuTweener = gameObject.GetComponent<UITweener>();
+		ObjectivesMenuTweener = gameObject.GetComponent<UITweener>();
 		defaultPosition = gameObject.transform.position;
 		
 		Achievement[] achievements = DataManager.Instance.GetObjectivesArray();
@@ -69,9 +69,9 @@ public class ObjectivesMenuScript : Menu
 	public override void ShowMenu()
 	{		
 		isActive = true;
-		MoreCoinsMenuTweener.Toggle();
+		ObjectivesMenuTweener.Toggle();
 		isOpen = true;
-		MoreCoinsMenuTweener.Play(isOpen);
+		ObjectivesMenuTweener.Play(isOpen);
 		NGUITools.SetActive(gameObject, true);
 		
 		foreach(UITweener btn in AllMenuButtons){
@@ -92,7 +92,7 @@ public class ObjectivesMenuScript : Menu
 	public override void HideMenu()
 	{
 		isActive = false;
-		MoreCoinsMenuTweener.ResetToBeginning();
+		ObjectivesMenuTweener.ResetToBeginning();
 		foreach(UITweener btn in AllMenuButtons)
 			btn.ResetToBeginning();
 		
